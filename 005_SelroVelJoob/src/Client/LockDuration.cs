@@ -1,0 +1,10 @@
+namespace SelroVel.Joob.Client;
+
+/// <summary>
+/// Transaction is 0, so an unset value reads as Transaction.
+/// </summary>
+public enum LockDuration {
+    Transaction,
+    Session,
+    Permanent
+}

@@ -1,0 +1,12 @@
+namespace SelroVel.Joob;
+
+public enum JomExceptionKind {
+    Caller,
+
+    Internal,
+
+    /// <summary>
+    /// NotSet is 15, clear of Caller (0) and Internal (1).
+    /// </summary>
+    NotSet = 15
+}

@@ -1,0 +1,94 @@
+using BrasaTec.Common.Crypto.Signature.RSA;
+
+namespace BrasaTec.Server.Crypto
+{
+    /// <summary>
+    /// All members are static and pass through to RSAUtil; keys and signatures travel as strings.
+    /// </summary>
+    public class DNSignatureRSA
+    {
+        #region Generate Key
+
+        /// <summary>
+        /// keySize is handed to RSAUtil unchanged; this class does not check it.
+        /// </summary>
+        public static void GenerateKey(int keySize, out string privateKey, out string publicKey)
+        {
+            RSAUtil.GenerateKey(keySize, out privateKey, out publicKey);
+        }
+
+        public static bool IsRSAKey(string key)
+        {
+            var result = RSAUtil.IsRSAKey(key);
+            return result;
+        }
+
+        #endregion
+
+        #region SHA256/SHA1 Sign
+
+        /// <summary>
+        /// A SHA256 signature verifies only with the SHA256 verify methods, and a SHA1 signature
+        /// only with the SHA1 ones.
+        /// </summary>
+        public static string SignSHA256Binary(string privateKey, byte[] data)
+        {
+            var sign = RSAUtil.SignSHA256(privateKey, data);
+            return sign;
+        }
+
+        public static string SignSHA256File(string privateKey, string filePath)
+        {
+            // The string argument selects RSAUtil's file-path overload instead of the byte
+            // overload.
+            var sign = RSAUtil.SignSHA256(privateKey, filePath);
+            return sign;
+        }
+
+        public static string SignSHA1Binary(string privateKey, byte[] data)
+        {
+            var sign = RSAUtil.SignSHA1(privateKey, data);
+            return sign;
+        }
+
+        public static string SignSHA1File(string privateKey, string filePath)
+        {
+            var sign = RSAUtil.SignSHA1(privateKey, filePath);
+            return sign;
+        }
+
+        #endregion
+
+        #region SHA256/SHA1 Verify Signature
+
+        /// <summary>
+        /// Use the same hash that signed the data; a mismatched pair returns false or throws,
+        /// depending on RSAUtil.
+        /// </summary>
+        public static bool VerifySHA256Binary(string publicKey, byte[] data, string signature)
+        {
+            var result = RSAUtil.VerifySHA256(publicKey, data, signature);
+            return result;
+        }
+
+        public static bool VerifySHA256File(string publicKey, string filePath, string signature)
+        {
+            var result = RSAUtil.VerifySHA256(publicKey, filePath, signature);
+            return result;
+        }
+
+        public static bool VerifySHA1Binary(string publicKey, byte[] data, string signature)
+        {
+            var result = RSAUtil.VerifySHA1(publicKey, data, signature);
+            return result;
+        }
+
+        public static bool VerifySHA1File(string publicKey, string filePath, string signature)
+        {
+            var result = RSAUtil.VerifySHA1(publicKey, filePath, signature);
+            return result;
+        }
+
+        #endregion
+    }
+}
