@@ -38,7 +38,7 @@ namespace JadeJWTLibrary {
         /// </summary>
         public string GetKeyFromX5c(string x5c) {
             try {
-                var cert = new X509Certificate2(System.Text.Encoding.Unicode.GetBytes(x5c));
+                var cert = new X509Certificate2(Convert.FromBase64String(x5c));
                 byte[] publickeybyte = cert.GetPublicKey();
                 string pem = "-----BEGIN PUBLIC KEY-----\r\n" + Convert.ToBase64String(publickeybyte,
                     Base64FormattingOptions.InsertLineBreaks) + "\r\n-----END PUBLIC KEY-----";
