@@ -29,7 +29,7 @@ namespace SelroVel.Joob.Security {
 		}
 
 		private IPermission CreatePrincipalPermission() {
-			return new PrincipalPermission("", _resource);
+			return new PrincipalPermission(null, _resource);
 		}
 
 		private IPermission CreateClaimsPrincipalPermission() {

@@ -5,7 +5,7 @@ using Microsoft.IdentityModel.Tokens;
 using SelroVel.Joob.Extensions;
 
 namespace SelroVel.Joob.Security {
-	public class JoobUserNameSecurityTokenHandler : UserNameSecurityTokenHandler {
+	public class JoobUserNameSecurityTokenHandler : Microsoft.IdentityModel.Tokens.UserNameSecurityTokenHandler {
 		public override bool CanValidateToken {
 			get { return true; }
 		}
