@@ -350,6 +350,8 @@ namespace BrasaTec.Common.FileIO {
 
     public static string GetJadeServerDeployChildPathFromBase(string basePath, string childName) => Path.Combine(GetJadeServerDeployPathFromBase(basePath), childName);
 
+    public static string GetJadeServerJadeSslIniDefaultPathFromBase(string basePath) => GetJadeServerDeployChildPathFromBase(basePath, Name_jadesslconfig_ini);
+
     public static string GetJadeServerDeployPathCommandFromBase(string basePath) => "path=\"" + JadeServerIO.GetJadeServerDeployPathFromBase(basePath).StripEndSlash() + "\"";
 
     /// <summary>

@@ -311,7 +311,7 @@ namespace BrasaTec.Common.Network
             }
 
             // Drops a trailing dot, as left by a root-qualified name.
-            return hostname.TrimEnd( ".");
+            return hostname.TrimEnd('.');
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace BrasaTec.Common.Network
         {
             try
             {
-                var addresslist = Dns.GetHostAddresses(remoteAddress);
+                var addresslist = System.Net.Dns.GetHostAddresses(remoteAddress);
 
                 if (IPGlobalProperties.GetIPGlobalProperties()
                     .GetActiveTcpConnections()

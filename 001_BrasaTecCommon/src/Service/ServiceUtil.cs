@@ -28,6 +28,9 @@ namespace BrasaTec.Common.Service
 	/// </summary>
 	public static class ServiceUtil
 	{
+		/// <summary>The start types ChangeServiceConfig takes.</summary>
+		public enum ServiceStartType : uint { Boot = 0, System = 1, Automatic = 2, Manual = 3, Disabled = 4 }
+
 		#region Fields
 
 		/// <summary>
@@ -346,7 +349,7 @@ namespace BrasaTec.Common.Service
 		/// <summary>
 		/// serviceStarting overrides Running only. Every other state keeps its normal text.
 		/// </summary>
-		public static string GetServiceStatusString(ServiceControllerStatus? status, bool serviceStarting)
+		public static string GetServiceStatusString(ServiceControllerStatus? status, bool serviceStarting = false)
 		{
 			if (!status.HasValue)
 				return "";

@@ -211,7 +211,7 @@ namespace BrasaTec.Server.Barcode
 					{
 						// For an out-of-range level, the hint falls back to automatic error
 						// correction and the typed ErrorCorrection property is left unchanged.
-						_barcodeWriter.Options.Hints[EncodeHintType.ERROR_CORRECTION] = PDF417ErrorCorrectionLevel.AUTO_ERROR_CORRECTION;
+						_barcodeWriter.Options.Hints[EncodeHintType.ERROR_CORRECTION] = PDF417ErrorCorrectionLevel.AUTO;
 						return false;
 					}
 					_barcodeWriter.Options.Hints[EncodeHintType.ERROR_CORRECTION] = level;

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Security.Authentication;
 using System.Text;
 using System.Threading;
+using AuthenticationException = MailKit.Security.AuthenticationException;
 
 namespace BrasaTec.Server.SMTP
 {

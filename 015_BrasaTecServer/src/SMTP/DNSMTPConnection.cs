@@ -451,7 +451,7 @@ namespace BrasaTec.Server.SMTP
                     _logStringBuilder.AppendLine(LogPrefixClient + line);
                 }
             }
-            _currentWriter.WriteLine(line);
+            _currentWriter.Write(line + "\r\n");
         }
         public String ReadData(Int32 index, Int32 count)
         {

@@ -55,7 +55,7 @@ namespace BrasaTec.Server.SSH
             {
                 return pkFile.Key.GetType().FullName ?? string.Empty;
             }
-            if (_keyFile is SshNet.PuttyKeyFile.PuttyKeyFile ppkFile && ppkFile.Key != null)
+            if (_keyFile is PrivateKeyFile ppkFile && ppkFile.Key != null)
             {
                 return ppkFile.Key.GetType().FullName ?? string.Empty;
             }
@@ -70,7 +70,7 @@ namespace BrasaTec.Server.SSH
             get
             {
                 if (_keyFile == null) return -1;
-                if (_keyFile is SshNet.PuttyKeyFile.PuttyKeyFile ppkFile && ppkFile.Key != null)
+                if (_keyFile is PrivateKeyFile ppkFile && ppkFile.Key != null)
                 {
                     return ppkFile.Key.KeyLength;
                 }
@@ -119,9 +119,9 @@ namespace BrasaTec.Server.SSH
                 byte[] buffer = encoding.GetBytes(privateKey);
                 using (MemoryStream ms = new MemoryStream(buffer))
                 {
-                    if (!DisablePuttyPPKSupport && SshNet.PuttyKeyFile.PuttyKeyFile.IsPuttyPrivateKey(privateKey))
+                    if (!DisablePuttyPPKSupport && privateKey.TrimStart().StartsWith("PuTTY-User-Key-File-"))
                     {
-                        _keyFile = new SshNet.PuttyKeyFile.PuttyKeyFile(ms, passPhrase);
+                        _keyFile = new PrivateKeyFile(ms, passPhrase);
                     }
                     else
                     {
@@ -177,9 +177,9 @@ namespace BrasaTec.Server.SSH
                 byte[] buffer = encoding.GetBytes(privateKey);
                 using (var ms = new MemoryStream(buffer))
                 {
-                    if (!DisablePuttyPPKSupport && SshNet.PuttyKeyFile.PuttyKeyFile.IsPuttyPrivateKey(privateKey))
+                    if (!DisablePuttyPPKSupport && privateKey.TrimStart().StartsWith("PuTTY-User-Key-File-"))
                     {
-                        _keyFile = new SshNet.PuttyKeyFile.PuttyKeyFile(ms);
+                        _keyFile = new PrivateKeyFile(ms);
                     }
                     else
                     {

@@ -72,7 +72,7 @@ namespace BrasaTec.Common.Settings.JADE
                 // An unchanged value returns early, so nothing is written to the settings file and
                 // no change event is raised.
                 if (!CheckPropertyChanged("CaCertPemFilePath",
-                                ref _caCertPemFilePath, ref value, timingAssert:false)) return;
+                                ref _caCertPemFilePath, ref value, raiseEventPropertyChanged:false)) return;
 
                 // Must exist and be .pem to include
 

@@ -86,7 +86,7 @@ namespace BrasaTec.Common.FileIO
         /// <param name="section">The section including the key</param>
         /// <param name="key">The key line that contains the value to return</param>
         /// <param name="defaultValue">The default value if no value is found</param>
-        public string IniReadValue(string section, string key, string defaultValue)
+        public string IniReadValue(string section, string key, string defaultValue = "")
         {
             return IniStatic.IniReadValue(section, key, defaultValue, this.IniFilePath);
         }

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Serilog;
 using Serilog.Events;
 using BrasaTec.Common.Extension;
+using BrasaTec.Common.FileIO;
 
 namespace BrasaTec.Common.Debugging
 {

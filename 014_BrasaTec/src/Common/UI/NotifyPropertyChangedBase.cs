@@ -11,7 +11,7 @@ namespace BrasaTec.Common.UI
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void RaiseEventPropertyChanged(string propertyName)
+        protected void RaiseEventPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

@@ -129,7 +129,7 @@ namespace BrasaTec.Common.Security
                 // are not counted toward allow or deny.
                 IList<IdentityReference> identityReferences = wid.Groups?
                     .Where(g => ((SecurityIdentifier)g).IsAccountSid())
-                    .ToList()
+                    .ToArray()
                     ?? ArrayExtensions.Empty<IdentityReference>();
 
 
@@ -199,7 +199,7 @@ namespace BrasaTec.Common.Security
 
                 IList<IdentityReference> identityReferences = wid.Groups?
                      .Where(g => ((SecurityIdentifier)g).IsAccountSid())
-                     .ToList()
+                     .ToArray()
                      ?? ArrayExtensions.Empty<IdentityReference>();
 
 

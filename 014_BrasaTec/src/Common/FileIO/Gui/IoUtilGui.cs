@@ -47,7 +47,7 @@ namespace BrasaTec.Common.FileIO.Gui
 					const MessageBoxOptions options = (MessageBoxOptions)0x40000;
 					// The box is shown topmost so it is not hidden behind other windows; Retry
 					// goes to the next pass, Cancel stops without writing.
-					if (MessageBox.Show("File write error: " + ex.Message, "File Write Error", MessageBoxButtons.RetryCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, options) == DialogResult.Retry)
+					if (System.Windows.Forms.MessageBox.Show("File write error: " + ex.Message, "File Write Error", MessageBoxButtons.RetryCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, options) == DialogResult.Retry)
 					{
 						continue;
 					}
