@@ -21,4 +21,20 @@ public enum ClassPersistence {
 
     [EditorBrowsable(EditorBrowsableState.Never)]
     InMemory,
+
+    // The same lifetimes under the names that callers use. Existing and UOiD wrap an object that
+    // is already there, so nothing is created.
+    Existing = Default,
+    UOiD = Default,
+    Temporary = Transient,
+    TransientPersistence = Transient,
+    Normal = Transient,
+    App = Transient,
+    Private = Transient,
+    Lite = Transient,
+    Disk = Transient,
+    JDMTransient = Transient,
+    JDMExpiredTransient = Transient,
+    Recoverable = Persistent,
+    Schema = Persistent,
 }

@@ -8,5 +8,11 @@ public enum JomExceptionKind {
     /// <summary>
     /// NotSet is 15, clear of Caller (0) and Internal (1).
     /// </summary>
-    NotSet = 15
+    NotSet = 15,
+
+    // The same kinds under the names that callers use.
+    HostException = Caller,
+    Unknown = NotSet,
+    UnknownException = NotSet,
+    VoidException = NotSet
 }

@@ -144,7 +144,7 @@ namespace SelroVel.Joob {
 
             1088 => new JoobUpdateOnAutomaticNotAllowedException(message, info),
 
-            1090 => new JoobNullReferenceException(message),
+            1090 => new JoobNullReferenceException(message, info),
 
             1091 => new JoobLengthExceededException(message, info),
 

@@ -23,5 +23,7 @@ public enum JoobObjectLockedExceptionAction {
     /// <summary>
     /// Used to indicate that the exception is passed back for further handling.
     /// </summary>
-    PassBack = -1
+    PassBack = -1,
+
+    Unhandled = PassBack
 }

@@ -8,5 +8,7 @@ internal enum NotificationResponseType {
 
     Cancel,
 
-    Suspend
+    Suspend,
+
+    CALLCALLBACKSTRAIGHTAWAY = Continuous
 }

@@ -7,4 +7,6 @@ internal enum NotificationSubscriberType {
     /// Set to 2 explicitly, so 1 is not a named value.
     /// </summary>
     ReturnToDotNet = 2,
+
+    GENERIC = ReturnToDotNet
 }

@@ -296,8 +296,8 @@ namespace SelroVel.Joob
         }
 
         /// <summary>
-        /// Returns -1 as soon as any single field of this id is smaller, whatever the other fields
-        /// hold. Only equal ids return 0.
+        /// Compares field by field in declaration order; the first field that differs decides. Only
+        /// equal ids return 0.
         /// </summary>
         int IComparable<ObjectId>.CompareTo(ObjectId other)
         {
@@ -305,11 +305,11 @@ namespace SelroVel.Joob
             {
                 return 0;
             }
-            if (ClassId < other.ClassId
-                || InstanceId < other.InstanceId
-                || ParentClassId < other.ParentClassId
-                || Sublevel < other.Sublevel
-                || SubId < other.SubId)
+            if (ClassId != other.ClassId ? ClassId < other.ClassId
+                : InstanceId != other.InstanceId ? InstanceId < other.InstanceId
+                : ParentClassId != other.ParentClassId ? ParentClassId < other.ParentClassId
+                : Sublevel != other.Sublevel ? Sublevel < other.Sublevel
+                : SubId < other.SubId)
             {
                 return -1;
             }

@@ -364,7 +364,7 @@ namespace SelroVel.Joob.Internals
                 // The native metadata call is made while holding the process agent's synchronizer.
                 using (new JomProcessAgent.Synchronizer(processAgent))
                 {
-                    result = NativeMethods.joobGetMetadata(ref cPtr, _jomSchemaName, _jomClassName, ref metadata);
+                    result = NativeMethods.joobGetMetadata(ref cPtr, _jomSchemaName, _jomClassName, out metadata);
                 }
                 ExceptionHelper.CheckJomResult(result);
                 // Temporary pointer used for marshalling unmanaged structures

@@ -1,4 +1,4 @@
-using SelroVel.Joob.Internals.Client;
+using SelroVel.Joob.Client;
 using SelroVel.Joob.Internals.Utility;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -254,7 +254,7 @@ namespace SelroVel.Joob.Internals
 			int jomResult;
 			lock(_primaryLock)
 			{
-				jomResult=JomToolsNativeMethods.LoaderCreate(ref _loaderHandle, _jomLoaderCallbackMethodDelegate);
+				jomResult=JomToolsNativeMethods.LoaderCreate(out _loaderHandle, _jomLoaderCallbackMethodDelegate);
 			}
 			ExceptionHelper.CheckJomResult(jomResult);
 		}

@@ -25,7 +25,7 @@ namespace SelroVel.Joob.Internals
 			// LoggingLevel.Error for the object's lifetime.
 			_level=LoggingLevel.Error;
 
-			int jomResult=NativeMethods.joobOpenLogFile(ref _logFileHandle, selector, fileName);
+			int jomResult=NativeMethods.joobOpenLogFile(out _logFileHandle, selector, fileName);
 			ExceptionHelper.CheckJomResult(jomResult);
 		}
 

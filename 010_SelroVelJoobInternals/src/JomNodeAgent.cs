@@ -97,7 +97,7 @@ namespace SelroVel.Joob.Internals
             {
                 // The native call writes at most sb.Capacity characters.
                 var sb = new StringBuilder(1500);
-                JomosNativeMethods.GetIniFileName(sb, sb.Capacity, ref initializationFileState);
+                JomosNativeMethods.GetIniFileName(sb, sb.Capacity, out initializationFileState);
                 iniFilename = sb.ToString();
             }
 
@@ -274,7 +274,7 @@ namespace SelroVel.Joob.Internals
             Func<int, IDictionary> pred = (n) => n == 0 ? null : new Dictionary<string, object> { { "IniFileName", userParams.ConfigFile }, { "InvalidDirectory", _dataSource }, { "URI", serverMode } };
             lock (_locker)
             {
-                int hr = NativeMethods.joobInitialize(ref nodeHandle, _dataSource, serverMode, userParams.ConfigFile);
+                int hr = NativeMethods.joobInitialize(out nodeHandle, _dataSource, serverMode, userParams.ConfigFile);
                 ExceptionHelper.CheckJomResult(hr, pred(hr));
                 // Marked right after joobInitialize so that if a callback registration below
                 // throws, JomFinalize still finalizes the native node.
@@ -322,7 +322,7 @@ namespace SelroVel.Joob.Internals
                 _hLibrary = hLibrary;
                 _hService = hService;
 
-                hr = NativeMethods.joobDbServiceOnStart(_hService, ref nodeHandle);
+                hr = NativeMethods.joobDbServiceOnStart(_hService, out nodeHandle);
                 ExceptionHelper.CheckJomResult(hr, pred(hr));
 
                 _initialized = true;
@@ -591,7 +591,7 @@ namespace SelroVel.Joob.Internals
 
             foreach (var po in processOids)
             {
-                if (ObjectId.TryParse(po, ref objId))
+                if (ObjectId.TryParse(po, out objId))
                 {
                     foreach (var poolKey in _agentPools.Keys)
                     {

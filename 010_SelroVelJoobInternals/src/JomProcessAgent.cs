@@ -61,7 +61,7 @@ namespace SelroVel.Joob.Internals
             int rc;
             using (_ = new Synchronizer(this))
             {
-                rc = NativeMethods.SendMsgObject(ref handle, ref oid, "firstInstance", ref fHandle, ref objOut);
+                rc = NativeMethods.SendMsgObject(ref handle, ref oid, "firstInstance", ref fHandle, out objOut);
             }
             ExceptionHelper.CheckJomResult(rc, this);
 
@@ -92,7 +92,7 @@ namespace SelroVel.Joob.Internals
             int rc;
             using (_ = new Synchronizer(this))
             {
-                rc = NativeMethods.SendMsgObject(ref handle, ref oid, "lastInstance", ref fHandle, ref objOut);
+                rc = NativeMethods.SendMsgObject(ref handle, ref oid, "lastInstance", ref fHandle, out objOut);
             }
             ExceptionHelper.CheckJomResult(rc, this);
 
@@ -614,7 +614,7 @@ namespace SelroVel.Joob.Internals
         {
             Type instanceType = NodeAgent.GetTypeFromClassId(oid.ClassId, type, NodeAgent);
             uint valueClassNumber = 0;
-            int rc = NativeMethods.joobGetDynaDictionaryMemberClass(ref _procHandle, ref oid, ref valueClassNumber);
+            int rc = NativeMethods.joobGetDynaDictionaryMemberClass(ref _procHandle, ref oid, out valueClassNumber);
             if (rc == 0)
             {
                 Type[] typeArguments = instanceType.GetGenericArguments();
@@ -705,7 +705,7 @@ namespace SelroVel.Joob.Internals
             // Guard the class variables when performing the prepare statement and var update.
             using (_ = new Synchronizer(this))
             {
-                rc = NativeMethods.joobPrepareProcess(ref _nodeAgent.nodeHandle, ref _procHandle, ref _secHandle,
+                rc = NativeMethods.joobPrepareProcess(ref _nodeAgent.nodeHandle, out _procHandle, out _secHandle,
                              schema, application, userName, password, integratedSecurity,
                              9, 0,
                              ExceptionCallbackDelegate, NotificationCallbackDelegate, InvokeGenericCallBackViaSynchronizerDelegate);
@@ -903,7 +903,7 @@ namespace SelroVel.Joob.Internals
             ExceptionHelper.CheckJomResult(rc, this);
         }
 
-        internal void GetExecInstances(out DskObjectId global, out DskObjectId app, out DskObjectId rootschema, out DskObjectId schema, out DskObjectId system, out DskObjectId node, out DskObjectId process, out DskObjectId session)
+        internal void GetExecInstances(ref DskObjectId global, ref DskObjectId app, ref DskObjectId rootschema, ref DskObjectId schema, ref DskObjectId system, ref DskObjectId node, ref DskObjectId process, ref DskObjectId session)
         {
             int rc;
             using (_ = new Synchronizer(this))
@@ -992,7 +992,7 @@ namespace SelroVel.Joob.Internals
             DskObjectId lb = new DskObjectId(0, 0);
             using (_ = new Synchronizer(this))
             {
-                int retval = NativeMethods.joobGetLockStatus(ref _procHandle, ref oid, out type, out duration, out lb);
+                int retval = NativeMethods.joobGetLockStatus(ref _procHandle, ref oid, out type, out duration, ref lb);
                 ExceptionHelper.CheckJomResult(retval, this);
             }
             lockedBy = lb;

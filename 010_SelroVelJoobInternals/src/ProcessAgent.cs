@@ -39,7 +39,7 @@ internal class ProcessAgentPool : IDisposable
         DskHandle currentThreadContext = new();
 
         // Preserve the current thread context.
-        var result = NativeMethods.joobClearThreadContext(ref currentThreadContext);
+        var result = NativeMethods.joobClearThreadContext(out currentThreadContext);
         ExceptionHelper.CheckJomResult(result);
 
         // Create our JOM Sessions with no JOM Thread Context.

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Text;
-using SelroVel.Joob.Common;
 
 namespace SelroVel.Joob.Interop
 {

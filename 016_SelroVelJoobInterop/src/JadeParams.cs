@@ -12,18 +12,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamReal : JadeParam {
 		public JadeParamReal () {
-			createDskParam(0, JadeParam.Usage.Constant);
+			createDskParam(0, Usage.Constant);
 		}
 		
 		public JadeParamReal (double v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 
-		public JadeParamReal (double v, JadeParam.Usage usage) {
+		public JadeParamReal (double v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamReal (JadeParam.Usage usage) {
+		public JadeParamReal (Usage usage) {
 			createDskParam(0.0, usage);
 		}
 
@@ -56,7 +56,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (double v, JadeParam.Usage usage) {
+		private void createDskParam (double v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKDOUBLE;
 			shortParam.header.usage = usage;
@@ -79,18 +79,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamDouble : JadeParam {
 		public JadeParamDouble () {
-			createDskParam(0, JadeParam.Usage.Constant);
+			createDskParam(0, Usage.Constant);
 		}
 		
 		public JadeParamDouble (double v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamDouble (double v, JadeParam.Usage usage) {
+		public JadeParamDouble (double v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamDouble (JadeParam.Usage usage) {
+		public JadeParamDouble (Usage usage) {
 			createDskParam(0.0, usage);
 		}
 
@@ -118,7 +118,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (double v, JadeParam.Usage usage) {
+		private void createDskParam (double v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKDOUBLE;
 			shortParam.header.usage = usage;
@@ -137,18 +137,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamFloat : JadeParam {
 		public JadeParamFloat () {
-			createDskParam(0, JadeParam.Usage.Constant);
+			createDskParam(0, Usage.Constant);
 		}
 		
 		public JadeParamFloat (float v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamFloat (float v, JadeParam.Usage usage) {
+		public JadeParamFloat (float v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamFloat (JadeParam.Usage usage) {
+		public JadeParamFloat (Usage usage) {
 			createDskParam(0.0F, usage);
 		}
 
@@ -175,7 +175,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (float v, JadeParam.Usage usage) {
+		private void createDskParam (float v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKFLOAT;
 			shortParam.header.usage = usage;
@@ -195,21 +195,21 @@ namespace SelroVel.Joob.Interop  {
 	internal class JadeParamMemoryAddress : JadeParam {
 		[System.Security.SecuritySafeCritical]
 		public JadeParamMemoryAddress () {
-			createDskParam(IntPtr.Zero, JadeParam.Usage.Constant);
+			createDskParam(IntPtr.Zero, Usage.Constant);
 		}
 		
 		[System.Security.SecurityCritical]
 		public JadeParamMemoryAddress (IntPtr v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
 		[System.Security.SecurityCritical]
-		public JadeParamMemoryAddress (IntPtr v, JadeParam.Usage usage) {
+		public JadeParamMemoryAddress (IntPtr v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
 		[System.Security.SecuritySafeCritical]
-		public JadeParamMemoryAddress (JadeParam.Usage usage) {
+		public JadeParamMemoryAddress (Usage usage) {
 			createDskParam(IntPtr.Zero, usage);
 		}
 
@@ -238,7 +238,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecurityCritical]
-		private void createDskParam (IntPtr v, JadeParam.Usage usage) {
+		private void createDskParam (IntPtr v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKMEMORYADDRESS;
 			shortParam.header.usage = usage;
@@ -256,18 +256,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamByte : JadeParam {
 		public JadeParamByte () {
-			createDskParam(0, JadeParam.Usage.Constant);
+			createDskParam(0, Usage.Constant);
 		}
 		
 		public JadeParamByte (byte v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamByte (byte v, JadeParam.Usage usage) {
+		public JadeParamByte (byte v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamByte (JadeParam.Usage usage) {
+		public JadeParamByte (Usage usage) {
 			createDskParam(0, usage);
 		}
 
@@ -294,7 +294,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (byte v, JadeParam.Usage usage) {
+		private void createDskParam (byte v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKBYTE;
 			shortParam.header.usage = usage;
@@ -312,18 +312,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamBoolean : JadeParam {
 		public JadeParamBoolean () {
-			createDskParam(false, JadeParam.Usage.Constant);
+			createDskParam(false, Usage.Constant);
 		}
 		
 		public JadeParamBoolean (bool v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamBoolean (bool v, JadeParam.Usage usage) {
+		public JadeParamBoolean (bool v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamBoolean (JadeParam.Usage usage) {
+		public JadeParamBoolean (Usage usage) {
 			createDskParam(false, usage);
 		}
 
@@ -354,7 +354,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (bool v, JadeParam.Usage usage) {
+		private void createDskParam (bool v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKBOOLEAN;
 			shortParam.header.usage = usage;
@@ -373,18 +373,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamObjectId : JadeParam {
 		public JadeParamObjectId () {
-			createDskParam(new DskObjectId(), JadeParam.Usage.Constant);
+			createDskParam(new DskObjectId(), Usage.Constant);
 		}
 		
 		public JadeParamObjectId (DskObjectId v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamObjectId (DskObjectId v, JadeParam.Usage usage) {
+		public JadeParamObjectId (DskObjectId v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamObjectId (JadeParam.Usage usage) {
+		public JadeParamObjectId (Usage usage) {
 			createDskParam(new DskObjectId(), usage);
 		}
 
@@ -420,7 +420,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (DskObjectId v, JadeParam.Usage usage) {
+		private void createDskParam (DskObjectId v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKOBJECTID;
 			shortParam.header.usage = usage;
@@ -435,11 +435,17 @@ namespace SelroVel.Joob.Interop  {
 
 
 	/// <summary>
-	/// Object-id parameter that only offers the usage-only constructor, so it always starts from a
-	/// default id.
+	/// Object-id parameter for a JOOB object; the usage-only constructor starts from a default id,
+	/// and a null object is sent as the null id.
 	/// </summary>
 	internal class JadeParamJadeObject : JadeParamObjectId {
-		public JadeParamJadeObject (JadeParam.Usage usage) : base (usage) {
+		public JadeParamJadeObject (Usage usage) : base (usage) {
+		}
+
+		public JadeParamJadeObject (IJoobObject v) : this (v, Usage.Constant) {
+		}
+
+		public JadeParamJadeObject (IJoobObject v, Usage usage) : base (v == null ? new DskObjectId() : v.DiskObjectId(), usage) {
 		}
 	}
 
@@ -448,18 +454,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamPoint : JadeParam {
 		public JadeParamPoint () {
-			createDskParam(new Point(0, 0), JadeParam.Usage.Constant);
+			createDskParam(new Point(0, 0), Usage.Constant);
 		}
 		
 		public JadeParamPoint (Point v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamPoint (Point v, JadeParam.Usage usage) {
+		public JadeParamPoint (Point v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamPoint (JadeParam.Usage usage) {
+		public JadeParamPoint (Usage usage) {
 			createDskParam(new Point(0, 0), usage);
 		}
 
@@ -489,7 +495,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (Point v, JadeParam.Usage usage) {
+		private void createDskParam (Point v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKPOINT;
 			shortParam.header.usage = usage;
@@ -507,18 +513,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamFeature : JadeParam {
 		public JadeParamFeature () {
-			createDskParam(new JomClassFeature(), JadeParam.Usage.Constant);
+			createDskParam(new JomClassFeature(), Usage.Constant);
 		}
 		
 		public JadeParamFeature (JomClassFeature v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamFeature (JomClassFeature v, JadeParam.Usage usage) {
+		public JadeParamFeature (JomClassFeature v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamFeature (JadeParam.Usage usage) {
+		public JadeParamFeature (Usage usage) {
 			createDskParam(new JomClassFeature(), usage);
 		}
 
@@ -547,7 +553,7 @@ namespace SelroVel.Joob.Interop  {
 
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (JomClassFeature v, JadeParam.Usage usage) {
+		private void createDskParam (JomClassFeature v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKCLASSFEATURE;
 			shortParam.header.usage = usage;
@@ -568,18 +574,18 @@ namespace SelroVel.Joob.Interop  {
 		private bool	_disposed;
 
 		public JadeParamCString () {
-			createDskParam(null, JadeParam.Usage.Constant);
+			createDskParam(null, Usage.Constant);
 		}
 		
 		public JadeParamCString (string v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamCString (string v, JadeParam.Usage usage) {
+		public JadeParamCString (string v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamCString (JadeParam.Usage usage) {
+		public JadeParamCString (Usage usage) {
 			createDskParam(null, usage);
 		}
 
@@ -637,7 +643,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (string v, JadeParam.Usage usage) {
+		private void createDskParam (string v, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKCSTRING;
 			shortParam.header.usage = usage;
@@ -664,18 +670,18 @@ namespace SelroVel.Joob.Interop  {
 	/// </summary>
 	internal class JadeParamShortString : JadeParam {
 		public JadeParamShortString () {
-			createDskParam(null, JadeParam.Usage.Constant);
+			createDskParam(null, Usage.Constant);
 		}
 		
 		public JadeParamShortString (string v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamShortString (string v, JadeParam.Usage usage) {
+		public JadeParamShortString (string v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamShortString (JadeParam.Usage usage) {
+		public JadeParamShortString (Usage usage) {
 			createDskParam(null, usage);
 		}
 
@@ -707,7 +713,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (string v, JadeParam.Usage usage) {
+		private void createDskParam (string v, Usage usage) {
 			// insert into unmanaged memory as a dskParam to create a 528-byte allocated param
 			NativeParamPtr = Marshal.AllocHGlobal(528);
 			DskParam dskParam = new DskParam();
@@ -769,14 +775,14 @@ namespace SelroVel.Joob.Interop  {
 		/// Stores a pointer and a character length pair under the DSKCHARBLOCKPOINTER tag.
 		/// </summary>
 		public JadeParamCharBlockPointer (string s) {
-			createDskParam (s, JadeParam.Usage.Constant);
+			createDskParam (s, Usage.Constant);
 		}
 		
-		public JadeParamCharBlockPointer (string s, JadeParam.Usage usage) {
+		public JadeParamCharBlockPointer (string s, Usage usage) {
 			createDskParam(s, usage);
 		}
 		
-		public JadeParamCharBlockPointer (JadeParam.Usage usage) {
+		public JadeParamCharBlockPointer (Usage usage) {
 			createDskParam(null, usage);
 		}
 
@@ -818,7 +824,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (string str, JadeParam.Usage usage) {
+		private void createDskParam (string str, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKCHARBLOCKPOINTER;
 			shortParam.header.usage = usage;
@@ -886,18 +892,18 @@ namespace SelroVel.Joob.Interop  {
 		private bool	_disposed;
 
 		public JadeParamJadeString () {
-			createDskParam(null, JadeParam.Usage.Constant);
+			createDskParam(null, Usage.Constant);
 		}
 		
 		public JadeParamJadeString (string v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamJadeString (string v, JadeParam.Usage usage) {
+		public JadeParamJadeString (string v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamJadeString (JadeParam.Usage usage) {
+		public JadeParamJadeString (Usage usage) {
 			createDskParam(null, usage);
 		}
 
@@ -952,7 +958,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (string str, JadeParam.Usage usage) {
+		private void createDskParam (string str, Usage usage) {
 			// insert into unmanaged memory as a dskShortParam to create a 40-byte allocated param
 			ShortDskParam shortParam = new ShortDskParam();
 			// The header is written first because paramCreateJadeString builds the string inside
@@ -995,10 +1001,10 @@ namespace SelroVel.Joob.Interop  {
 		public JadeParamString (string v) : base (v) {
 		}
 		
-		public JadeParamString (string v, JadeParam.Usage usage) : base (v, usage) {
+		public JadeParamString (string v, Usage usage) : base (v, usage) {
 		}
 		
-		public JadeParamString (JadeParam.Usage usage) : base (usage) {
+		public JadeParamString (Usage usage) : base (usage) {
 		}
 
 		[System.Security.SecurityCritical]
@@ -1021,18 +1027,18 @@ namespace SelroVel.Joob.Interop  {
 		private bool	_disposed;
 
 		public JadeParamStringUtf8 () {
-			createDskParam(null, JadeParam.Usage.Constant);
+			createDskParam(null, Usage.Constant);
 		}
 		
 		public JadeParamStringUtf8 (string v) {
-			createDskParam(v, JadeParam.Usage.Constant);
+			createDskParam(v, Usage.Constant);
 		}
 		
-		public JadeParamStringUtf8 (string v, JadeParam.Usage usage) {
+		public JadeParamStringUtf8 (string v, Usage usage) {
 			createDskParam(v, usage);
 		}
 		
-		public JadeParamStringUtf8 (JadeParam.Usage usage) {
+		public JadeParamStringUtf8 (Usage usage) {
 			createDskParam(null, usage);
 		}
 
@@ -1118,7 +1124,7 @@ namespace SelroVel.Joob.Interop  {
 		}
 
 		[System.Security.SecuritySafeCritical]
-		private void createDskParam (string str, JadeParam.Usage usage) {
+		private void createDskParam (string str, Usage usage) {
 			ShortDskParam shortParam = new ShortDskParam();
 			shortParam.header.format = PFormat.DSKJADESTRINGUTF8;
 			shortParam.header.usage = usage;

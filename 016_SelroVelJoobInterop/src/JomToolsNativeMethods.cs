@@ -153,6 +153,17 @@ namespace SelroVel.Joob.Interop
 
 			MessageBox = 31,
 			DeleteIfAbsent = 32,
+
+			// The same events under the names that the loader uses.
+			DisplayHelpText = DisplayHelp,
+			LoadSchemaFileFailed = ErrorLoadSchemaFileFailed,
+			DisplayCompilerError = ErrorCompilerError,
+			DisplayProcessBlockingReorg = ErrorProcessBlockingReorg,
+			UpdateProgressPercentage = UpdatePercentage,
+			CreateProgressUi = ProgressUiCreate,
+			SetProgressUi = ProgressUiUpdate,
+			DestroyProgressUi = ProgressUiDestroy,
+			DeleteIfAbsentConfirmation = DeleteIfAbsent,
 		}
 
 		/// <summary>

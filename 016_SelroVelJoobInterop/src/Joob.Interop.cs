@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System;
 using System.Reflection;
 using System.Security;
-using SelroVel.Joob.Common;
 #pragma warning disable 1591
 
 namespace SelroVel.Joob.Interop

@@ -193,7 +193,7 @@ namespace SelroVel.Joob.Interop
         /// This mapping takes no process handle, so it can be called without signing on.
         /// </summary>
         [DllImport("jom", EntryPoint = "joobMapClassIdToClassNo")]
-        internal static extern UInt32 joobMapClassIdToClassNo(UInt32 classId, Boolean nonMapped);
+        internal static extern UInt32 joobMapClassIdToClassNo(UInt32 classId, Boolean isJadeUserClassOk);
 
         [DllImport("jom", EntryPoint = "joobGetDynaDictionaryMemberClass")]
         internal static extern Int32 joobGetDynaDictionaryMemberClass(
@@ -368,7 +368,7 @@ namespace SelroVel.Joob.Interop
             UInt32 classNumber,
             UInt32 featureNumber,
             PFormat typeNumber,
-            out IntPtr memory,
+            ref IntPtr memory,
             ref UInt32 size);
 
         [DllImport("jom", EntryPoint = "joobGetPropertyBlockFree")]

@@ -2,7 +2,6 @@ using SelroVel.Joob.Interop.Annotations;
 using System.Runtime.InteropServices;
 using System;
 using System.Security;
-using SelroVel.Joob.Common;
 
 namespace SelroVel.Joob.Interop
 {
@@ -93,7 +92,11 @@ namespace SelroVel.Joob.Interop
     TerminateProcessOnDisconnect,
     ProcessRequestSignOff,
     AppConfigIniFileRead,
-    AppConfigIniFileWrite
+    AppConfigIniFileWrite,
+
+    // The same callbacks under the names that the node agent uses.
+    TerminateProcessOnDisconnectCallBackId = TerminateProcessOnDisconnect,
+    RequestProcessSignOffCallBackId = ProcessRequestSignOff
   }
 
   // This callback is used to coordinate process disconnect and sign off processing between the VM and its clients.
@@ -104,7 +107,8 @@ namespace SelroVel.Joob.Interop
   internal enum JomTransactionType : byte
   {
     Persistent, 
-    Transient
+    Transient,
+    ReadOnly = Persistent
   }
 
 }
@@ -117,6 +121,7 @@ namespace SelroVel.Joob.Interop
   internal enum PFormat : ushort
   {
     DSKUNDEF = 0,
+    DSKNONE = DSKUNDEF,
     DSKCSTRING = 1,
     DSKPSTRING = 2,
     DSKOBJECTID = 3,
@@ -174,7 +179,62 @@ namespace SelroVel.Joob.Interop
     DSKJADESTRINGUTF8 = 54,
     DSKINTEGER64LIST = 55,
     DSKJOSUTCTIMESTAMP = 56,
-    DSKTIMESTAMPOFFSET = 57
+    DSKTIMESTAMPOFFSET = 57,
+
+    // The primitive-type numbers that property access, notifications and the class metadata use
+    // name the same formats.
+    P_BOOLEAN = DSKBOOLEAN,
+    P_BYTE = DSKBYTE,
+    P_CHARACTER = DSKCHARACTER,
+    P_DATE = DSKDATE,
+    P_TIME = DSKTIME,
+    P_TIMESTAMP = DSKTIMESTAMP,
+    P_TIMESTAMPINTERVAL = DSKTIMESTAMPINTERVAL,
+    P_INTEGER = DSKINTEGER,
+    P_INT64 = DSKINTEGER64,
+    P_POINT = DSKPOINT,
+    P_NUMBER = DSKDECIMAL,
+    P_IUNKNOWN = DSKOBJECTID,
+    P_STRING = DSKJADESTRING,
+    P_STRING_UTF8 = DSKJADESTRINGUTF8,
+    P_CSTRING = DSKCSTRING,
+    P_CSTRING_UTF8 = DSKSTRINGUTF8,
+    P_ANY = DSKANY,
+    P_BINARY = DSKJADEBINARY,
+    P_ANY_CSTRING = DSKANYLIST,
+    PfBoolean = DSKBOOLEAN,
+    PfUnsignedChar = DSKBYTE,
+    PfBinary = DSKJADEBINARY,
+    PfCharacter = DSKCHARACTER,
+    PfTimestamp = DSKTIMESTAMP,
+    PfTimestampOffset = DSKTIMESTAMPOFFSET,
+    PfTimestampInterval = DSKTIMESTAMPINTERVAL,
+    PfInteger_32 = DSKINTEGER,
+    PfJSS_Integer64 = DSKINTEGER64,
+    PfString = DSKJADESTRING,
+    PfStringUTF8 = DSKJADESTRINGUTF8,
+    PfDecimalInt = DSKDECIMAL,
+    PfReal = DSKREAL,
+    PfFloat = DSKFLOAT,
+    PfPoint = DSKPOINT,
+    booleanPrim = DSKBOOLEAN,
+    raw = DSKBYTE,
+    characterPrim = DSKCHARACTER,
+    longPrim = DSKINTEGER,
+    smallint = DSKINTEGER64,
+    decimalPrim = DSKDECIMAL,
+    floatPrim = DSKREAL,
+    dateTimePrim = DSKDATE,
+    timePrim = DSKTIME,
+    timeStampPrim = DSKTIMESTAMP,
+    timeStampOffsetPrim = DSKTIMESTAMPOFFSET,
+    timeSpanPrim = DSKTIMESTAMPINTERVAL,
+    point = DSKPOINT,
+    stringPrim = DSKJADESTRING,
+    textData = DSKJADESTRINGUTF8,
+    rawStream = DSKJADEBINARY,
+    characterStream = DSKBINARY,
+    objectPrim = DSKOBJECTID
   }
 
   /// <summary>
@@ -186,7 +246,21 @@ namespace SelroVel.Joob.Interop
     Input,
     IO,
     Output,
-    Key
+    Key,
+    // The same usages under the names that callers use.
+    In = Input,
+    InOut = IO,
+    Inout = IO,
+    InputOutput = IO,
+    Out = Output,
+    OUTPUT = Output,
+    Return = Output,
+    Results = Output,
+    ResultValue = Output,
+    usRet = Output,
+    UpdatableOutputParameter = Output,
+    NonUpdatableFunctionName = Constant,
+    Unknown = Constant
   }
 }
 #pragma warning restore 1591

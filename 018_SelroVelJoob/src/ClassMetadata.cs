@@ -917,7 +917,7 @@ namespace SelroVel.Joob
         /// <param name="connection">The Joob session against which the map is stored.</param>
         /// <returns>An instance of type IMDC.</returns>
         [SecuritySafeCritical]
-        public static T GetData(IJoobConnection connection)
+        public static T GetData(IJoobConnection connection = null)
         {
             // A null connection is resolved from the static default connection first and only then
             // from the current context. If both are absent, SetupData still receives null.

@@ -65,7 +65,7 @@ namespace SelroVel.Joob
                 // On success, the native call writes the iterator handle into _pIterator. Any
                 // nonzero result goes to CheckJomResult.
                 int jomResult =
-                    NativeMethods.joobLightIteratorCreate(ref _procHandle, ref beginObjId, ref _pIterator);
+                    NativeMethods.joobLightIteratorCreate(ref _procHandle, ref beginObjId, out _pIterator);
                 ExceptionHelper.CheckJomResult(jomResult, _processAgent);
             }
         }
@@ -151,7 +151,7 @@ namespace SelroVel.Joob
                 jomResult = NativeMethods.joobLightIteratorNext(
                                 ref _procHandle,
                                 _pIterator,
-                                ref oid);
+                                out oid);
 
                 // Any nonzero result marks the iterator Completed and sets the current id to (0,
                 // 0). Result 4 is the normal end and returns false. Other codes go to

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Security;
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Exceptions;
-using SelroVel.Joob.Extensions;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Metadata;
 

@@ -5,7 +5,6 @@ using SelroVel.Joob.Metadata;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Internals;
-using SelroVel.Joob.Common;
 
 namespace SelroVel.Joob
 {

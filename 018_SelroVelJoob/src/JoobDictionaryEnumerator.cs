@@ -4,7 +4,7 @@ using System.Security;
 
 namespace SelroVel.Joob
 {
-	internal class JoobDictionaryEnumerator<TKey, TValue> : JoobIteratorEnumerator<TValue>, IJoobDictionaryEnumerator<TKey, TValue>
+	internal class JoobDictionaryEnumerator<TKey, TValue> : JoobIteratorEnumerator<TValue>, IJoobDictionaryEnumerator<TKey, TValue>, IDictionaryEnumerator
 		where TKey : IJoobDictionaryKey
 		where TValue : JoobObject
 	{

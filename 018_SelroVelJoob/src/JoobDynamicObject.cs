@@ -10,7 +10,6 @@ using SelroVel.Joob.Metadata;
 using SelroVel.Joob.Internals;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Common;
 using System.Reflection;
 
 namespace SelroVel.Joob

@@ -133,7 +133,7 @@ namespace SelroVel.Joob
                 }
 
                 int srid = dimensions;
-                SpatialExceptionHelper.CheckError(Interop.GeosNativeMethods.GetSrid(Handle, this._embedded, ref srid));
+                SpatialExceptionHelper.CheckError(Interop.GeosNativeMethods.GetSrid(Handle, this._embedded, out srid));
                 this.Srid = srid;
 
                 // GeoData must be written after Srid and Dimension so the stored binary comes from

@@ -981,7 +981,7 @@ namespace SelroVel.Joob
 
             // CheckError receives both the code and the pointer so that a zero pointer is also
             // reported.
-            IntPtr ptr = GeosNativeMethods.CreatePoint (JoobGeometry.Handle, seq, ref errCode);
+            IntPtr ptr = GeosNativeMethods.CreatePoint (JoobGeometry.Handle, seq, out errCode);
             SpatialExceptionHelper.CheckError(errCode, ptr);
             return ptr;
         }
@@ -1049,8 +1049,8 @@ namespace SelroVel.Joob
                 }
             }
             
-            IntPtr ptr = isRing ? GeosNativeMethods.CreateLinearRing(JoobGeometry.Handle, seq, ref errCode)
-                        : GeosNativeMethods.CreateLineString(JoobGeometry.Handle, seq, ref errCode);
+            IntPtr ptr = isRing ? GeosNativeMethods.CreateLinearRing(JoobGeometry.Handle, seq, out errCode)
+                        : GeosNativeMethods.CreateLineString(JoobGeometry.Handle, seq, out errCode);
 
             SpatialExceptionHelper.CheckError(errCode, ptr);
             return ptr;

@@ -32,7 +32,7 @@ namespace SelroVel.Joob
             try
             {
                 // Always the GEOS reader convert so we need to force string to upper in invariant culture
-                var geomHandle = Interop.GeosNativeMethods.WktReaderRead(ctxHandle, readerHandle, wkt.ToUpperInvariant(), ref ret);
+                var geomHandle = Interop.GeosNativeMethods.WktReaderRead(ctxHandle, readerHandle, wkt.ToUpperInvariant(), out ret);
                 SpatialExceptionHelper.CheckError(ret, geomHandle);
                 return geomHandle;
             }
@@ -109,7 +109,7 @@ namespace SelroVel.Joob
 
             try
             {
-                var geomHandle = Interop.GeosNativeMethods.WkbReaderRead(ctxHandle, readerHandle, wkb, wkb.Length, ref ret);
+                var geomHandle = Interop.GeosNativeMethods.WkbReaderRead(ctxHandle, readerHandle, wkb, wkb.Length, out ret);
                 SpatialExceptionHelper.CheckError(ret, geomHandle);
                 return geomHandle;
             }

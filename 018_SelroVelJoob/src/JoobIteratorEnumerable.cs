@@ -11,7 +11,7 @@ namespace SelroVel.Joob
     /// <para>The JADE Iterator, JoobIteratorEnumerator and JoobIteratorEnumerable classes are used to provide enumerators on
     /// maintenance classes that implement the &apos;getIterator...&apos; methods.</para>
     /// </summary>
-    internal class JoobIteratorEnumerable<T> : IJoobEnumerable<T> where T : JoobObject
+    internal class JoobIteratorEnumerable<T> : IJoobEnumerable<T>, IJoobEnumerable where T : JoobObject
 	{
         /// <summary>
         /// Stays null until StartAtIndex or StartAtObject is called, and the later call replaces

@@ -16,7 +16,7 @@ namespace SelroVel.Joob
     /// Represents the iterator classes for iterating the contents of JADE Collections.
     /// </summary>
     [MetadataType(typeof(JoobIteratorMetadata))]
-    internal class JoobIteratorEnumerator<T> : JoobObject, IJoobEnumerator<T> where T : JoobObject
+    internal class JoobIteratorEnumerator<T> : JoobObject, IJoobEnumerator<T>, IJoobEnumerator, IPLinqEnumerator where T : JoobObject
     {
         private static readonly JoobIteratorMetadata _metaModel;
 

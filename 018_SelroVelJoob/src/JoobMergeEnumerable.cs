@@ -13,7 +13,7 @@ namespace SelroVel.Joob;
 #pragma warning disable CA1001
 internal class JoobMergeEnumerable<TKey, TValue> :
 #pragma warning restore CA1001
-    IMergedEnumerable<TKey, TValue> where
+    IMergedEnumerable<TKey, TValue>, IJoobEnumerable where
     TKey : IJoobDictionaryKey where
     TValue : JoobObject {
     /// <summary>

@@ -22,7 +22,7 @@ namespace SelroVel.Joob;
 internal class JoobMergeIterator<TKey, TValue> : JoobObject,
 #pragma warning restore CA1001
 #pragma warning restore CS1591
-    IJoobDictionaryEnumerator<TKey, TValue> where
+    IJoobDictionaryEnumerator<TKey, TValue>, IJoobEnumerator, IPLinqEnumerator where
     TKey : IJoobDictionaryKey where
     TValue : JoobObject {
 

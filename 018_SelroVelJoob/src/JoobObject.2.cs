@@ -889,7 +889,7 @@ namespace SelroVel.Joob
         [SecuritySafeCritical]
         private void DoNotify(NotificationType notificationType, int eventNo, bool immediate, JadeParam userInfo)
         {
-            this.Context.ProcessAgent.Notify(notificationType, this, (uint)eventNo, immediate, userInfo);
+            this.Context.ProcessAgent.Notify((NotifyType)notificationType, this, (uint)eventNo, immediate, userInfo);
         }
 
         /// <summary>
@@ -2373,7 +2373,7 @@ namespace SelroVel.Joob
         internal DskObjectId[] SendMsgShortOidArray(MethodMetadata methodMeta, IntPtr stateDskParam, ref bool more)
         {
             MethodDesc methodDesc = methodMeta.ClassMetadata.GetMethodDesc(ProcessAgent, methodMeta);
-            return ProcessAgent.SendMsgShortOidArray(methodDesc, DiskObjectId, stateDskParam, out more);
+            return ProcessAgent.SendMsgShortOidArray(methodDesc, DiskObjectId, stateDskParam, ref more);
         }
     }
 }

@@ -9,7 +9,7 @@ using SelroVel.Joob.Exceptions;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Internals;
 
-namespace SelroVel.Joob
+namespace SelroVel.Joob.Client
 {
     /// <summary>
     /// An enumerator that supports "light iteration" of objects. This class is specifically designed for the use
@@ -73,7 +73,7 @@ namespace SelroVel.Joob
             var collOid = coll.DiskObjectId;
             using (var sync = new JomProcessAgent.Synchronizer(_processAgent))
             {
-                int jomResult = NativeMethods.joobLightIteratorCreate(ref _procHandle, ref collOid, ref _pIterator);
+                int jomResult = NativeMethods.joobLightIteratorCreate(ref _procHandle, ref collOid, out _pIterator);
                 ExceptionHelper.CheckJomResult(jomResult, _processAgent);
             }
             // CollOid is assigned after the native create and before HandleInitLocking, which
@@ -102,7 +102,7 @@ namespace SelroVel.Joob
 
             // Takes a lock only when none is held on the collection. An existing lock is left
             // alone and is not released in Dispose.
-            _processAgent.GetLockStatus(CollOid, ref lockType, ref lockDuration, ref lockingEnvironmentOid);
+            _processAgent.GetLockStatus(CollOid, out lockType, out lockDuration, out lockingEnvironmentOid);
 
             if (lockType == LockType.None)
             {
@@ -145,7 +145,7 @@ namespace SelroVel.Joob
                 jomResult = NativeMethods.joobLightIteratorNext(
                                 ref _procHandle,
                                 _pIterator,
-                                ref nativeOid);
+                                out nativeOid);
             }
             oid = nativeOid;
             return jomResult == 0 ? true : false;
@@ -166,10 +166,10 @@ namespace SelroVel.Joob
                 jomResult = moveBack ? NativeMethods.joobLightIteratorBack(
                                            ref _procHandle,
                                            _pIterator,
-                                           ref oid) : NativeMethods.joobLightIteratorNext(
+                                           out oid) : NativeMethods.joobLightIteratorNext(
                                            ref _procHandle,
                                            _pIterator,
-                                           ref oid);
+                                           out oid);
 
                 if (jomResult != 0) // Not successful
                 {

@@ -5,7 +5,7 @@ using SelroVel.Joob.Exceptions;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Internals;
 
-namespace SelroVel.Joob
+namespace SelroVel.Joob.Client
 {
     /// <summary>
     /// An enumerator that supports "light iteration" of objects. This class is specifically designed for the use
@@ -54,10 +54,10 @@ namespace SelroVel.Joob
                 jomResult = moveBack ? NativeMethods.joobLightIteratorBack(
                                            ref _procHandle,
                                            _pIterator,
-                                           ref oid) : NativeMethods.joobLightIteratorNext(
+                                           out oid) : NativeMethods.joobLightIteratorNext(
                                            ref _procHandle,
                                            _pIterator,
-                                           ref oid);
+                                           out oid);
 
                 if (jomResult!= 0)
                 {

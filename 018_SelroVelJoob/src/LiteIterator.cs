@@ -10,7 +10,7 @@ using SelroVel.Joob.Exceptions;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Internals;
 
-namespace SelroVel.Joob
+namespace SelroVel.Joob.Client
 {
     /// <summary>
     /// An enumerator that supports "lite iteration" of objects. This class is specifically designed for the use
@@ -66,7 +66,7 @@ namespace SelroVel.Joob
                 var procHandle = Context.ProcessAgentHandle;
                 using (var sync = new JomProcessAgent.Synchronizer(Context.ProcessAgent))
                 {
-                    int jomResult = NativeMethods.joobLightIteratorCreate(ref procHandle, ref collOid, ref _pIterator);
+                    int jomResult = NativeMethods.joobLightIteratorCreate(ref procHandle, ref collOid, out _pIterator);
                     ExceptionHelper.CheckJomResult(jomResult, Context.ProcessAgent);
                 }
             }
@@ -102,7 +102,7 @@ namespace SelroVel.Joob
             var nativeOid = new DskObjectId();
             // Reads one id per call and leaves _oidBlock, _currentnx and Current untouched. Any
             // nonzero result returns false.
-            int jomResult = NativeMethods.lightIterator__1next(_pIterator, ref nativeOid);
+            int jomResult = NativeMethods.lightIterator__1next(_pIterator, out nativeOid);
             oid = nativeOid;
             return jomResult == 0 ? true : false;
         }

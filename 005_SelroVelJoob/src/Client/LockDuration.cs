@@ -6,5 +6,11 @@ namespace SelroVel.Joob.Client;
 public enum LockDuration {
     Transaction,
     Session,
-    Permanent
+    Permanent,
+
+    // The same durations under the names that callers use.
+    None = Transaction,
+    Instantaneous = Transaction,
+    Scoped = Transaction,
+    Query = Session
 }

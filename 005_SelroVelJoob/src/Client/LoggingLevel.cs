@@ -8,5 +8,11 @@ public enum LoggingLevel {
 
     Minimal = 1,
 
-    Verbose = 2
+    Verbose = 2,
+
+    // The same levels under the names that callers use.
+    Error = Minimal,
+    Low = Minimal,
+    Narrative = Verbose,
+    V4 = Verbose
 }

@@ -5,7 +5,6 @@ namespace SelroVel.Joob.Exceptions
     using System.Globalization;
     using System.Linq;
     using System.Runtime.Serialization;
-    using SelroVel.Joob.Common;
 
     /// <summary>
     /// Each exception type follows the same shape: a protected serialization constructor, the three
@@ -1699,9 +1698,10 @@ namespace SelroVel.Joob.Exceptions
             // Cause is used as a composite format string with the schema name as argument {0}. For
             // example, a Cause of "Schema {0} is invalid" with the name "Orders" becomes "Schema
             // Orders is invalid". A Cause holding braces that are not a valid placeholder for one
-            // argument, such as "{1}", makes string.Format throw FormatException. A null Cause
-            // makes it throw ArgumentNullException.
-            this.Cause = string.Format(CultureInfo.CurrentCulture, this.Cause, schemeName);
+            // argument, such as "{1}", makes string.Format throw FormatException. A null Cause (no
+            // resource text for the code) stays null.
+            if (this.Cause != null)
+                this.Cause = string.Format(CultureInfo.CurrentCulture, this.Cause, schemeName);
         }
 
         /// <summary>

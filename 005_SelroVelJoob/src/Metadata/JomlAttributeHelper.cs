@@ -151,7 +151,6 @@ namespace SelroVel.Joob.Metadata
                         else if (namedArgument.MemberInfo.Name == "Keys")
                         {
                             keys = (string)namedArgument.TypedValue.Value;
-                            break;
                         }
                     }
                     // It IS a JomL Type, so exit loop now

@@ -27,5 +27,26 @@ public enum JomlTypeKind {
     /// <summary>
     /// A <see cref="ClassCollection"/> or interface collection for a Jade class.
     /// </summary>
-    ClassCollection = 4
+    ClassCollection = 4,
+
+    // The same kinds under the names that the generated classes use.
+    Datatype = Class,
+    DomSubclass = Class,
+    Joob = Class,
+    User = Class,
+    System = Class,
+    MultiDimensionalObject = Class,
+    Array = PrimitiveCollection,
+    ValueArray = PrimitiveCollection,
+    PrimitiveArray = PrimitiveCollection,
+    Bytes = PrimitiveCollection,
+    Collection = ClassCollection,
+    CollectionClass = ClassCollection,
+    UserCollection = ClassCollection,
+    ObjectArray = ClassCollection,
+    Set = ClassCollection,
+    Dictionary = ClassCollection,
+    DynaDictionary = ClassCollection,
+    MemberKeyDictionary = ClassCollection,
+    ExternalKeyDictionary = ClassCollection
 }

@@ -54,11 +54,13 @@ namespace SelroVel.Joob.Interop.Annotations
     /// (e.g. via reflection, in external library), so this symbol
     /// will not be marked as unused (<c>as well as by other usage inspections</c>)
     /// </summary>
+#if ANNOTATIONS_SHORT_COPY // UsedImplicitlyAttribute is built from its fuller copy in Joob.Interop.cs
     [AttributeUsage(
         AttributeTargets.Class | AttributeTargets.Constructor | AttributeTargets.Field | AttributeTargets.Method | 
         AttributeTargets.Property, 
         AllowMultiple = false)]
     public sealed class UsedImplicitlyAttribute : Attribute { }
+#endif
 
     /// <summary>
     /// Indicates that the marked parameter receives the name of one of the invoking method's parameters.

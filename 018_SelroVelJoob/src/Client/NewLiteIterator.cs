@@ -70,7 +70,7 @@ namespace SelroVel.Joob.Client
 
             using (new JomProcessAgent.Synchronizer(_processAgent))
             {
-                var r = NativeMethods.joobLightIteratorCreate(ref _procHandle, ref collOid, ref _pIterator);
+                var r = NativeMethods.joobLightIteratorCreate(ref _procHandle, ref collOid, out _pIterator);
                 ExceptionHelper.CheckJomResult(r, _processAgent);
             }
 
@@ -107,7 +107,7 @@ namespace SelroVel.Joob.Client
             LockType lt = default(LockType);
             LockDuration ld = default(LockDuration);
             DskObjectId holderOid = default(DskObjectId);
-            _processAgent.GetLockStatus(CollOid, ref lt, ref ld, ref holderOid);
+            _processAgent.GetLockStatus(CollOid, out lt, out ld, out holderOid);
             if (lt == LockType.Unlocked)
             {
                 // A zero timeout is passed to the lock call.
@@ -147,7 +147,7 @@ namespace SelroVel.Joob.Client
             // Fetches a single id straight from the native iterator, bypassing the batch buffer.
             // It leaves _current and the position untouched.
             DskObjectId poid = default(DskObjectId);
-            var r = NativeMethods.lightIterator__1next(this._pIterator, ref poid);
+            var r = NativeMethods.lightIterator__1next(this._pIterator, out poid);
             oid = (ObjectId)poid;
             // A native result of 0 means an id was produced.
             return (r == 0);

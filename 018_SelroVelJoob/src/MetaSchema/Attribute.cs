@@ -7,7 +7,6 @@ using System.Security;
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Exceptions;
 using SelroVel.Joob.Interop;
-using SelroVel.Joob.Joml;
 using SelroVel.Joob.Internals;
 using SelroVel.Joob.Metadata;
 

@@ -1,7 +1,6 @@
 using System;
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Interop;
-using SelroVel.Joob.MetadataModel;
 using SelroVel.Joob.Metadata;
 
 namespace SelroVel.Joob.MetaSchema

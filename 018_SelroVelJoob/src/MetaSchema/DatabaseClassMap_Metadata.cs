@@ -1,6 +1,5 @@
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Interop;
-using SelroVel.Joob.MetadataModel;
 using SelroVel.Joob.Metadata;
 
 namespace SelroVel.Joob.MetaSchema

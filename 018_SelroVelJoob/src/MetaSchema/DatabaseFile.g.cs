@@ -8,9 +8,8 @@ namespace SelroVel.Joob.MetaSchema
     using SelroVel.Joob.Interop;
     using SelroVel.Joob.Internals;
     using SelroVel.Joob.Metadata;
-    using SelroVel.Joob.Metadata.Internals;
+    using SelroVel.Joob.Internals;
     using SelroVel.Joob.Client;
-    using SelroVel.Joob.Common;
     
     [KnownType(typeof(SelroVel.Joob.MetaSchema.SchemaEntity))]
     [DataContract(IsReference=true)]
@@ -552,7 +551,7 @@ namespace SelroVel.Joob.MetaSchema
         
         private void InitializeProperties()
         {
-            this.databaseMeta = this.metaClass.CheckProperty("database", typeof(SelroVel.Joob.Client.ObjectId));
+            this.databaseMeta = this.metaClass.CheckProperty("database", typeof(SelroVel.Joob.ObjectId));
             this.kindMeta = this.metaClass.CheckProperty("kind", typeof(System.Int32));
             this.excludeFromBackupMeta = this.metaClass.CheckProperty("excludeFromBackup", typeof(System.Boolean));
             this.partitionableMeta = this.metaClass.CheckProperty("partitionable", typeof(System.Boolean));

@@ -7,9 +7,8 @@ namespace SelroVel.Joob.MetaSchema
     using SelroVel.Joob.Interop;
     using SelroVel.Joob.Internals;
     using SelroVel.Joob.Metadata;
-    using SelroVel.Joob.Metadata.Internals;
+    using SelroVel.Joob.Internals;
     using SelroVel.Joob.Client;
-    using SelroVel.Joob.Common;
     
     [JoobDictionaryKeyClass(typeof(SelroVel.Joob.MetaSchema.DatabaseFileNDict))]
     public partial class DatabaseFileNDictKey : JoobDictionaryKey
@@ -110,7 +109,7 @@ namespace SelroVel.Joob.MetaSchema
         
         private void InitializeProperties(IJoobConnection connection)
         {
-            this.nameMeta = this.metaClass.CheckMemberKey(typeof(DatabaseFileNDict), typeof(DatabaseFile), "name", typeof(System.String), Length: ((uint)(100)), CaseSensitive: CaseSensitivityOption.Insensitive, KeyOrderings: KeyOrderOption.Ascending);
+            this.nameMeta = this.metaClass.CheckMemberKey(typeof(DatabaseFileNDict), typeof(DatabaseFile), "name", typeof(System.String), length: ((uint)(100)), caseInsensitive: CaseSensitivityOption.Insensitive, descending: KeyOrderOption.Ascending);
         }
         #endregion Methods
     }

@@ -7,9 +7,8 @@ namespace SelroVel.Joob.MetaSchema
     using SelroVel.Joob.Interop;
     using SelroVel.Joob.Internals;
     using SelroVel.Joob.Metadata;
-    using SelroVel.Joob.Metadata.Internals;
+    using SelroVel.Joob.Internals;
     using SelroVel.Joob.Client;
-    using SelroVel.Joob.Common;
     
     [JoobDictionaryKeyClass(typeof(SelroVel.Joob.MetaSchema.DatabaseNDict))]
     public partial class DatabaseNDictKey : JoobDictionaryKey
@@ -110,7 +109,7 @@ namespace SelroVel.Joob.MetaSchema
         
         private void InitializeProperties(IJoobConnection connection)
         {
-            this.nameMeta = this.metaClass.CheckMemberKey(typeof(DatabaseNDict), typeof(Database), "name", typeof(System.String), Length: ((uint)(100)), CaseSensitive: CaseSensitivityOption.Sensitive, KeyOrderings: KeyOrderOption.Ascending);
+            this.nameMeta = this.metaClass.CheckMemberKey(typeof(DatabaseNDict), typeof(Database), "name", typeof(System.String), length: ((uint)(100)), caseInsensitive: CaseSensitivityOption.Sensitive, descending: KeyOrderOption.Ascending);
         }
         #endregion Methods
     }

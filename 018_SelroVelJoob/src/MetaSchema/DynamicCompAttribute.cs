@@ -72,5 +72,10 @@ namespace SelroVel.Joob.MetaSchema
     }
 
     #endregion
+
+    public override void ChangeExclusiveDynamicProperty(string propertyName)
+    {
+      ChangeExclusiveDynamicPropertyInternal(propertyName);
+    }
   }
 }

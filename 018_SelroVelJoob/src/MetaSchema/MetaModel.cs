@@ -19,33 +19,33 @@ namespace SelroVel.Joob.MetaSchema
     /// <summary>
     /// Metadata information for Class type
     /// </summary>
-    public class Class_Metadata : SelroVel.Joob.Metadata.IDomainMetadata
+    public class Class_Metadata : SelroVel.Joob.IDomainMetadata
     {
-        internal SelroVel.Joob.Client.ClassMetadata metaClass;
-        internal SelroVel.Joob.Client.PropertyMetadata superclassMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata propertiesMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata subclassesMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata instancesMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata transientMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata classMapRefsMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata dynamicPropertyClustersMeta;
-        internal SelroVel.Joob.Client.MethodMetadata allInstancesMeta;
-        internal SelroVel.Joob.Client.MethodMetadata allPropertiesMeta;
-        internal SelroVel.Joob.Client.MethodMetadata allPropertiesUpToMeta;
-        internal SelroVel.Joob.Client.MethodMetadata countPersistentInstancesMeta;
-        internal SelroVel.Joob.Client.MethodMetadata countPersistentInstancesLimitMeta;
-        internal SelroVel.Joob.Client.MethodMetadata createInstanceMeta;
-        internal SelroVel.Joob.Client.MethodMetadata getDbFileMeta;
-        internal SelroVel.Joob.Client.MethodMetadata deleteAllInstancesMeta;
-        internal SelroVel.Joob.Client.MethodMetadata subclassesUpToSchemaVersionMeta;
-        internal SelroVel.Joob.Client.MethodMetadata addUserSubclassMeta;
-        internal SelroVel.Joob.Client.MethodMetadata deleteUserSubclassMeta;
-        internal SelroVel.Joob.Client.MethodMetadata addDynamicPropertyMeta;
-        internal SelroVel.Joob.Client.MethodMetadata addDynamicPropertyClusterMeta;
-        internal SelroVel.Joob.Client.MethodMetadata findDynamicPropertyClusterMeta;
-        internal SelroVel.Joob.Client.MethodMetadata deleteDynamicPropertyMeta;
-        internal SelroVel.Joob.Client.MethodMetadata deleteDynamicPropertyClusterMeta;
-        internal SelroVel.Joob.Client.MethodMetadata _getAcquisitionsMeta;
+        internal SelroVel.Joob.ClassMetadata metaClass;
+        internal SelroVel.Joob.PropertyMetadata superclassMeta;
+        internal SelroVel.Joob.PropertyMetadata propertiesMeta;
+        internal SelroVel.Joob.PropertyMetadata subclassesMeta;
+        internal SelroVel.Joob.PropertyMetadata instancesMeta;
+        internal SelroVel.Joob.PropertyMetadata transientMeta;
+        internal SelroVel.Joob.PropertyMetadata classMapRefsMeta;
+        internal SelroVel.Joob.PropertyMetadata dynamicPropertyClustersMeta;
+        internal SelroVel.Joob.MethodMetadata allInstancesMeta;
+        internal SelroVel.Joob.MethodMetadata allPropertiesMeta;
+        internal SelroVel.Joob.MethodMetadata allPropertiesUpToMeta;
+        internal SelroVel.Joob.MethodMetadata countPersistentInstancesMeta;
+        internal SelroVel.Joob.MethodMetadata countPersistentInstancesLimitMeta;
+        internal SelroVel.Joob.MethodMetadata createInstanceMeta;
+        internal SelroVel.Joob.MethodMetadata getDbFileMeta;
+        internal SelroVel.Joob.MethodMetadata deleteAllInstancesMeta;
+        internal SelroVel.Joob.MethodMetadata subclassesUpToSchemaVersionMeta;
+        internal SelroVel.Joob.MethodMetadata addUserSubclassMeta;
+        internal SelroVel.Joob.MethodMetadata deleteUserSubclassMeta;
+        internal SelroVel.Joob.MethodMetadata addDynamicPropertyMeta;
+        internal SelroVel.Joob.MethodMetadata addDynamicPropertyClusterMeta;
+        internal SelroVel.Joob.MethodMetadata findDynamicPropertyClusterMeta;
+        internal SelroVel.Joob.MethodMetadata deleteDynamicPropertyMeta;
+        internal SelroVel.Joob.MethodMetadata deleteDynamicPropertyClusterMeta;
+        internal SelroVel.Joob.MethodMetadata _getAcquisitionsMeta;
 
         private Class_Metadata()
         {
@@ -55,7 +55,7 @@ namespace SelroVel.Joob.MetaSchema
         {
             // The class metadata must exist before InitializeProperties runs, because every
             // property and method check is made against it.
-            this.metaClass = new SelroVel.Joob.Client.ClassMetadata(connection, typeof(Class), "Class", "RootSchema");
+            this.metaClass = new SelroVel.Joob.ClassMetadata(connection, typeof(Class), "Class", "RootSchema");
 
             this.InitializeProperties(connection);
         }
@@ -812,13 +812,13 @@ namespace SelroVel.Joob.MetaSchema
     /// <summary>
     /// Metadata information for ClassColl type
     /// </summary>
-    public class ClassColl_Metadata : SelroVel.Joob.Metadata.IDomainMetadata
+    public class ClassColl_Metadata : SelroVel.Joob.IDomainMetadata
     {
-        internal SelroVel.Joob.Client.ClassMetadata metaClass;
-        internal SelroVel.Joob.Client.PropertyMetadata memberTypeMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata memberTypePrecisionMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata memberTypeSFactorMeta;
-        internal SelroVel.Joob.Client.PropertyMetadata memberTypeSizeMeta;
+        internal SelroVel.Joob.ClassMetadata metaClass;
+        internal SelroVel.Joob.PropertyMetadata memberTypeMeta;
+        internal SelroVel.Joob.PropertyMetadata memberTypePrecisionMeta;
+        internal SelroVel.Joob.PropertyMetadata memberTypeSFactorMeta;
+        internal SelroVel.Joob.PropertyMetadata memberTypeSizeMeta;
 
         private ClassColl_Metadata()
         {
@@ -826,7 +826,7 @@ namespace SelroVel.Joob.MetaSchema
 
         public ClassColl_Metadata(IJoobConnection connection)
         {
-            this.metaClass = new SelroVel.Joob.Client.ClassMetadata(connection, typeof(ClassColl), "ClassColl", "RootSchema");
+            this.metaClass = new SelroVel.Joob.ClassMetadata(connection, typeof(ClassColl), "ClassColl", "RootSchema");
 
             this.InitializeProperties(connection);
         }
@@ -898,7 +898,7 @@ namespace SelroVel.Joob.MetaSchema
             // Setting _name here is a side effect of building the member class metadata, which
             // ties the key field to the static initialization of memberClass.
             _name = MetadataCache<ClassNDict_Metadata>.GetData(connection).nameMeta;
-            return new SelroVel.Joob.Client.ClassMetadata(connection, typeof(Class), "Class", "RootSchema");
+            return new SelroVel.Joob.ClassMetadata(connection, typeof(Class), "Class", "RootSchema");
         }
 
         /// <summary>
@@ -913,9 +913,9 @@ namespace SelroVel.Joob.MetaSchema
     /// <summary>
     /// Metadata information for ClassNDict type
     /// </summary>
-    public class ClassNDict_Metadata : SelroVel.Joob.Metadata.IDomainMetadata
+    public class ClassNDict_Metadata : SelroVel.Joob.IDomainMetadata
     {
-        internal SelroVel.Joob.Client.ClassMetadata metaClass;
+        internal SelroVel.Joob.ClassMetadata metaClass;
         internal KeyMetadata nameMeta;
 
         private ClassNDict_Metadata()
@@ -924,7 +924,7 @@ namespace SelroVel.Joob.MetaSchema
 
         public ClassNDict_Metadata(IJoobConnection connection)
         {
-            this.metaClass = new SelroVel.Joob.Client.ClassMetadata(connection, typeof(ClassNDict), "ClassNDict", "RootSchema");
+            this.metaClass = new SelroVel.Joob.ClassMetadata(connection, typeof(ClassNDict), "ClassNDict", "RootSchema");
 
             this.InitializeProperties(connection);
         }
@@ -1032,7 +1032,7 @@ namespace SelroVel.Joob.MetaSchema
             // Setting _number here is a side effect of building the member class metadata for
             // Class.
             _number = MetadataCache<ClassNumberDict_Metadata>.GetData(connection).numberMeta;
-            return new SelroVel.Joob.Client.ClassMetadata(connection, typeof(Class), "Class", "RootSchema");
+            return new SelroVel.Joob.ClassMetadata(connection, typeof(Class), "Class", "RootSchema");
         }
 
         protected static ClassMetadata memberClass = InitializeProperties(null);

@@ -1,5 +1,5 @@
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Client.Serialization;
+using SelroVel.Joob.Serialization;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Internals;
 using System;

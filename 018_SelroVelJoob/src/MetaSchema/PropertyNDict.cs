@@ -1,5 +1,5 @@
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Client.Serialization;
+using SelroVel.Joob.Serialization;
 using SelroVel.Joob.Interop;
 using System;
 using System.ComponentModel.DataAnnotations;
@@ -20,9 +20,9 @@ namespace SelroVel.Joob.MetaSchema {
     [KnownType(typeof(ExplicitInverseRef))]
     [CollectionDataContract(IsReference = true)]
     [MetadataType(typeof(PropertyNDict_Metadata))]
-    [SelroVel.Joob.Metadata.JomlTypeAttribute(SelroVel.Joob.Metadata.JomlTypeKind.Dictionary,"PropertyNDict",typeof(SelroVel.Joob.Collections.MemberKeyDictionary<SelroVel.Joob.MetaSchema.PropertyNDictKey, SelroVel.Joob.MetaSchema.Property>), MembershipType=typeof(SelroVel.Joob.MetaSchema.Property))]
+    [SelroVel.Joob.Metadata.JomlTypeAttribute(SelroVel.Joob.Metadata.JomlTypeKind.Dictionary,"PropertyNDict",typeof(SelroVel.Joob.MemberKeyDictionary<SelroVel.Joob.MetaSchema.PropertyNDictKey, SelroVel.Joob.MetaSchema.Property>), MembershipType=typeof(SelroVel.Joob.MetaSchema.Property))]
     [SelroVel.Joob.Client.JoobClassAttribute("PropertyNDict", "RootSchema")]
-    public sealed class PropertyNDict : SelroVel.Joob.Collections.MemberKeyDictionary<SelroVel.Joob.MetaSchema.PropertyNDictKey, SelroVel.Joob.MetaSchema.Property> {
+    public sealed class PropertyNDict : SelroVel.Joob.MemberKeyDictionary<SelroVel.Joob.MetaSchema.PropertyNDictKey, SelroVel.Joob.MetaSchema.Property> {
         private static PropertyNDict_Metadata _metaModel;
         
         static PropertyNDict() {

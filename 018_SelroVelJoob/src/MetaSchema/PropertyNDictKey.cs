@@ -1,5 +1,5 @@
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Client.Serialization;
+using SelroVel.Joob.Serialization;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Metadata;
 
@@ -33,15 +33,15 @@ namespace SelroVel.Joob.MetaSchema {
             set => Keys[0] = value;
         }
 
-        private static SelroVel.Joob.Metadata.ClassMetadata InitializeProperties(IJoobConnection connection) {
+        private static SelroVel.Joob.ClassMetadata InitializeProperties(IJoobConnection connection) {
             _name = MetadataCache<PropertyNDict_Metadata>.GetData(connection).nameMeta;
-            return new SelroVel.Joob.Metadata.ClassMetadata(connection, typeof(Property), "Property", "RootSchema");
+            return new SelroVel.Joob.ClassMetadata(connection, typeof(Property), "Property", "RootSchema");
         }
 
         /// <summary>
         /// Runs at type initialization with a null connection, which also fills _name from the
         /// shared PropertyNDict metadata.
         /// </summary>
-        protected static SelroVel.Joob.Metadata.ClassMetadata memberClass = InitializeProperties(null);
+        protected static SelroVel.Joob.ClassMetadata memberClass = InitializeProperties(null);
     }
 }

@@ -512,7 +512,7 @@ namespace SelroVel.Joob.MetaSchema
 				// delete.
 				var sessions = ex.ExtendedErrorText.Split(',');
 
-				ObjectId sid = null;
+				ObjectId sid = default;
 
 				List<ObjectId> restarts = new List<ObjectId>();
 

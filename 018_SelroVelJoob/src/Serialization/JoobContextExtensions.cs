@@ -40,7 +40,7 @@ namespace SelroVel.Joob.Serialization
                 throw new FormatException("Identity is in an incorrect format.");
 
             ObjectId actualOid = default(ObjectId);
-            bool oidParseOk = ObjectId.TryParse(splitIdentity[0], ref actualOid);
+            bool oidParseOk = ObjectId.TryParse(splitIdentity[0], out actualOid);
             if (!oidParseOk)
                 throw new FormatException("Identity is in an incorrect format.");
 

@@ -1,0 +1,7 @@
+using System.Runtime.CompilerServices;
+
+// Friend assemblies that use this part's internal members.
+[assembly: InternalsVisibleTo("SelroVel.Joob.Internals")]
+[assembly: InternalsVisibleTo("SelroVel.Joob")]
+[assembly: InternalsVisibleTo("SelroVel.Jade.DotNetInterop")]
+[assembly: InternalsVisibleTo("SelroVel.Joob.Management")]
