@@ -68,11 +68,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamAny(object value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamAny(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamAny(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamAny(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamAny(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamAny((SelroVel.Joob.Interop.Usage)usage);
         }
         /// <summary>
         /// Reads through the JadeParamAny interop type and returns the value uncast, so it may be
@@ -95,11 +95,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamBinary(byte[] value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeBinary(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeBinary(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamBinary(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeBinary(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeBinary((SelroVel.Joob.Interop.Usage)usage);
         }
         /// <summary>
         /// A reference cast, so a null value comes back as null instead of throwing.
@@ -120,11 +120,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamByte(byte value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamByte(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamByte(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamByte(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamByte(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamByte((SelroVel.Joob.Interop.Usage)usage);
         }
         /// <summary>
         /// The cast unboxes, so the stored value must be exactly a byte. A boxed int, for example,
@@ -147,11 +147,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamBoolean(bool value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamBoolean(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamBoolean(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamBoolean(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamBoolean(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamBoolean((SelroVel.Joob.Interop.Usage)usage);
         }
         public bool Value { get { return (bool)this.jParam.Value; } }
     }
@@ -169,11 +169,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamCharacter(char value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamCharacter(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamCharacter(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamCharacter(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamCharacter(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamCharacter((SelroVel.Joob.Interop.Usage)usage);
         }
         public char Value { get { return (char)this.jParam.Value; } }
     }
@@ -193,11 +193,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamDate(DateTime value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamDate(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamDate(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamDate(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamDate(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamDate((SelroVel.Joob.Interop.Usage)usage);
         }
         public DateTime Value { get { return (DateTime)this.jParam.Value; } }
     }
@@ -215,11 +215,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamDecimal(decimal value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamDecimal(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamDecimal(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamDecimal(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamDecimal(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamDecimal((SelroVel.Joob.Interop.Usage)usage);
         }
         public decimal Value { get { return (decimal)this.jParam.Value; } }
     }
@@ -237,11 +237,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamInteger(int value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamInteger(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger((SelroVel.Joob.Interop.Usage)usage);
         }
         public int Value { get { return (int)this.jParam.Value; } }
     }
@@ -259,11 +259,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamInteger64(long value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger64(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger64(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamInteger64(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger64(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamInteger64((SelroVel.Joob.Interop.Usage)usage);
         }
         public long Value { get { return (long)this.jParam.Value; } }
     }
@@ -283,11 +283,11 @@ namespace SelroVel.Jade.DotNetInterop
         [System.Security.SecuritySafeCritical]
         public JadeParamMemoryAddress(IntPtr value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamMemoryAddress(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamMemoryAddress(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamMemoryAddress(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamMemoryAddress(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamMemoryAddress((SelroVel.Joob.Interop.Usage)usage);
         }
         public IntPtr Value { get { return (IntPtr)this.jParam.Value; } }
     }
@@ -325,11 +325,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamObjectId(ObjectId value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamObjectId((SelroVel.Joob.Interop.DskObjectId)value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamObjectId((SelroVel.Joob.Interop.DskObjectId)value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamObjectId(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamObjectId(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamObjectId((SelroVel.Joob.Interop.Usage)usage);
         }
         /// <summary>
         /// Two steps are needed because Value is typed object. It is first unboxed to DskObjectId,
@@ -351,11 +351,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamPoint(SelroVel.Joob.Point value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamPoint(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamPoint(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamPoint(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamPoint(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamPoint((SelroVel.Joob.Interop.Usage)usage);
         }
         public SelroVel.Joob.Point Value { get { return (SelroVel.Joob.Point)this.jParam.Value; } }
     }
@@ -373,11 +373,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamReal(double value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamReal(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamReal(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamReal(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamReal(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamReal((SelroVel.Joob.Interop.Usage)usage);
         }
         public double Value { get { return (double)this.jParam.Value; } }
     }
@@ -398,11 +398,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamString(string value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeString(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeString(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamString(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeString(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamJadeString((SelroVel.Joob.Interop.Usage)usage);
         }
         public string Value { get { return (string)this.jParam.Value; } }
     }
@@ -420,11 +420,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamStringUtf8(string value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamStringUtf8(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamStringUtf8(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamStringUtf8(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamStringUtf8(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamStringUtf8((SelroVel.Joob.Interop.Usage)usage);
         }
         public string Value { get { return (string)this.jParam.Value; } }
     }
@@ -442,11 +442,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamTime(TimeSpan value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTime(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTime(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamTime(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTime(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTime((SelroVel.Joob.Interop.Usage)usage);
         }
         public TimeSpan Value { get { return (TimeSpan)this.jParam.Value; } }
     }
@@ -464,11 +464,11 @@ namespace SelroVel.Jade.DotNetInterop
         }
         public JadeParamTimeStamp(DateTime value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestamp(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestamp(value, (SelroVel.Joob.Interop.Usage)usage);
         }
         public JadeParamTimeStamp(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestamp(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestamp((SelroVel.Joob.Interop.Usage)usage);
         }
         public DateTime Value { get { return (DateTime)this.jParam.Value; } }
     }
@@ -505,7 +505,7 @@ namespace SelroVel.Jade.DotNetInterop
         /// <param name="usage">One of the <see cref="Usage">Usage</see> values.</param>
         public JadeParamTimeStampInterval(TimeSpan value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampInterval(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampInterval(value, (SelroVel.Joob.Interop.Usage)usage);
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace SelroVel.Jade.DotNetInterop
         /// <param name="usage">One of the <see cref="Usage">Usage</see> values.</param>
         public JadeParamTimeStampInterval(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampInterval(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampInterval((SelroVel.Joob.Interop.Usage)usage);
         }
 
         /// <summary>
@@ -555,7 +555,7 @@ namespace SelroVel.Jade.DotNetInterop
         /// <param name="usage">One of the <see cref="Usage">Usage</see> values.</param>
         public JadeParamTimeStampOffset(DateTimeOffset value, Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampOffset(value, usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampOffset(value, (SelroVel.Joob.Interop.Usage)usage);
         }
 
         /// <summary>
@@ -564,7 +564,7 @@ namespace SelroVel.Jade.DotNetInterop
         /// <param name="usage">One of the <see cref="Usage">Usage</see> values.</param>
         public JadeParamTimeStampOffset(Usage usage)
         {
-            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampOffset(usage);
+            this.jParam = new SelroVel.Joob.Interop.JadeParamTimestampOffset((SelroVel.Joob.Interop.Usage)usage);
         }
 
         /// <summary>
