@@ -87,12 +87,11 @@ namespace BrasaTec
     public bool WriteExitCodesToIni { get; set; } = false;
 
     /// <summary>
-    /// Looks up a field by name, not a property. The members above are auto-properties, so a lookup
-    /// by one of those names finds no public field and returns an empty string.
+    /// Looks up a property (or field) by name and returns its Description, or an empty string.
     /// </summary>
     public static string GetDescriptionAttribute(Type type, string fieldName)
     {
-      FieldInfo field = type.GetField(fieldName);
+      MemberInfo field = (MemberInfo)type.GetProperty(fieldName) ?? type.GetField(fieldName);
       if (field != null)
       {
         DescriptionAttribute[] attributes = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);

@@ -226,7 +226,7 @@ namespace BrasaTec
     {
       Log.Information("PaperSize values:");
 
-      string[] values = Enum.GetNames(typeof(PaperSize));
+      string[] values = Enum.GetNames(typeof(PaperKind));
       // Names containing Envelope, Postcard, Prc or German are left out to keep the listing short;
       // they are still valid values. The output wraps at 120 characters.
       Log.Information(StringExtensions.WordWrap(string.Join(", ", values.Where(s => !s.Contains("Envelope") && !s.Contains("Postcard") && !s.Contains("Prc") && !s.Contains("German")).ToArray()), 120));
