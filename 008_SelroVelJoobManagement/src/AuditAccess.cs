@@ -5,7 +5,6 @@ namespace SelroVel.Joob.Management
   using System.Runtime.Serialization;
   using System.ComponentModel.DataAnnotations;
   using SelroVel.Joob.Client;
-  using SelroVel.Joob.Common;
   using SelroVel.Joob.Metadata;
   using SelroVel.Joob.Interop;
 

@@ -9,15 +9,13 @@ namespace SelroVel.Joob.Management {
     using SelroVel.Joob.Metadata;
     using SelroVel.Joob.Interop;
     using SelroVel.Joob.Internals;
-    using JoobNotification=SelroVel.Joob.Client.JoobNotification;
-    using JoobNotificationCompletable=SelroVel.Joob.Client.JoobNotificationCompletable; 
     using JoobException=SelroVel.Joob.Client.JoobException;
 
     [JomlType( JomlTypeKind.Class, "JadeDatabaseAdmin", typeof(SelroVel.Joob.Management.DatabaseAdmin) )]
     [JoobClass( "JadeDatabaseAdmin", "RootSchema" )]
     [MetadataType( typeof(DatabaseAdmin_Metadata) )]
     [DataContract( IsReference = true )]
-    public partial class DatabaseAdmin : SelroVel.Joob.Client.JoobObject {
+    public partial class DatabaseAdmin : SelroVel.Joob.JoobObject {
 
         /// <summary>
         /// Metadata for the server class, loaded once by the static constructor and shared by every
@@ -152,7 +150,7 @@ namespace SelroVel.Joob.Management {
                                     // partition backup throws, EndPartitionedFileBackup is not
                                     // called, and the outer catch marks the backup cancelled.
                                     file.BeginPartitionedFileBackup( backupDir, verifyFiles, compressFiles, overwriteFiles);
-                                    foreach (MS.DatabaseFilePartition partition in filePartitions) {
+                                    foreach (DatabaseFilePartition partition in filePartitions) {
                                         // The inner flag test always passes here, since this block
                                         // only runs when the outer test was true; only the frozen
                                         // check filters.

@@ -34,7 +34,7 @@ namespace SelroVel.Joob.Management {
         }
         }
 
-        public void ChangeDbAccessMode(SelroVel.Joob.MetaSchema.DatabaseMode mode, SelroVel.Joob.MetaSchema.DatabaseUsage usage) {
+        public void ChangeDbAccessMode(DatabaseMode mode, DatabaseUsage usage) {
         using (JadeParam mode_ = new JadeParamInteger((int)mode), usage_ = new JadeParamInteger((int)usage)) {
                             base.SendMsg( _metaModel.changeDbAccessModeMeta, null, mode_, usage_);
         }
@@ -337,7 +337,7 @@ namespace SelroVel.Joob.Management {
                 base.SendMsg( _metaModel.sdsInitiateHostileTakeoverMeta, null);
         }
 
-        public void SdsInitiateTakeover(SelroVel.Joob.MetaSchema.SDSTakeoverState takeoverMode, string nextPrimaryName) {
+        public void SdsInitiateTakeover(SDSTakeoverState takeoverMode, string nextPrimaryName) {
         using (JadeParam takeoverMode_ = new JadeParamInteger((int)takeoverMode), nextPrimaryName_ = new JadeParamJadeString(nextPrimaryName)) {
                             base.SendMsg( _metaModel.sdsInitiateTakeoverMeta, null, takeoverMode_, nextPrimaryName_);
         }

@@ -1,4 +1,3 @@
-using MS = SelroVel.Joob.MetaSchema;
 using SelroVel.Joob.Client;
 
 using System;
@@ -13,7 +12,8 @@ using JoobException=SelroVel.Joob.Client.JoobException;
 
 
 namespace SelroVel.Joob.Management {
-    public partial class DatabaseAdmin: SelroVel.Joob.Client.JoobObject {
+    using MS = SelroVel.Joob.MetaSchema;
+    public partial class DatabaseAdmin: SelroVel.Joob.JoobObject {
 
         /// <summary>
         /// The numeric values are sent to the server to pick the timestamp, so they must not be
@@ -142,13 +142,13 @@ namespace SelroVel.Joob.Management {
                         case MS.DatabaseFileStatus.NotFound:
                             status = "*** Error: cannot backup file: " + file.Name + " -- file not found ***";
                             _backupLogWrite( true, status);
-                            var exInfo = new JomExceptionInfo( 0, 3036, "", 0, file.Path, ObjectId, "", JomExceptionKind.HostException);
+                            var exInfo = new JomExceptionInfo( 0, 3036, "", 0, file.Path, ObjectId, "", JomExceptionKind.HostException, 0, 0, default, default, default, default, default, default, null, null, null);
                             throw new Joob.Exceptions.JoobDatabaseFileNotFoundException( status, exInfo);           
 
                         case MS.DatabaseFileStatus.NotDefined:
                             status = "*** Error: cannot backup file: " + file.Name + " -- db control file record not assigned ***";
                             _backupLogWrite( true, status);
-                            var exInfo1 = new JomExceptionInfo( 0, 3120, "", 0, file.Path, ObjectId, "", JomExceptionKind.HostException);
+                            var exInfo1 = new JomExceptionInfo( 0, 3120, "", 0, file.Path, ObjectId, "", JomExceptionKind.HostException, 0, 0, default, default, default, default, default, default, null, null, null);
                             throw new Joob.Exceptions.JoobDatabaseFileNotDefinedException( status, exInfo1 );           
 
                         case MS.DatabaseFileStatus.Deleted:

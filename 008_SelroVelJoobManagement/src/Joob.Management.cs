@@ -1,7 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using SelroVel.Joob;
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Common;
 using SelroVel.Joob.Internals;
 
 namespace SelroVel.Joob.Management

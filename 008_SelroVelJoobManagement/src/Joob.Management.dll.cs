@@ -6,7 +6,6 @@ namespace SelroVel.Joob.Management
     using System.Threading;
     using SelroVel.Joob;
     using SelroVel.Joob.Client;
-    using SelroVel.Joob.Common;
     using SelroVel.Joob.Interop;
     using SelroVel.Joob.Internals;
     using SelroVel.Joob.Metadata;

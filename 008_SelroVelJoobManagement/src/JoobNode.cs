@@ -3,7 +3,6 @@ using System.Security;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
 using SelroVel.Joob.Internals;
-using SelroVel.Joob.Common;
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Metadata;
 using SelroVel.Joob.Interop;

@@ -6,7 +6,6 @@ namespace SelroVel.Joob.Management {
     using SelroVel.Joob;
     using SelroVel.Joob.Client;
     using SelroVel.Joob.Exceptions;
-    using SelroVel.Joob.Collections;
     using SelroVel.Joob.Metadata;
     using SelroVel.Joob.Internals;
     

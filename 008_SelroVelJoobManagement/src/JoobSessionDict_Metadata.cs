@@ -3,7 +3,6 @@ namespace SelroVel.Joob.Management {
     using SelroVel.Joob;
     using SelroVel.Joob.Client;
     using SelroVel.Joob.Exceptions;
-    using SelroVel.Joob.Collections;
     using SelroVel.Joob.Metadata;
     using SelroVel.Joob.Internals;
     

@@ -7,7 +7,6 @@ using SelroVel.Joob.Exceptions;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.MetaSchema;
 using SelroVel.Joob.Metadata;
-using SelroVel.Joob.SecurityAttributes;
 using System.Security;
 using SelroVel.Joob;
 

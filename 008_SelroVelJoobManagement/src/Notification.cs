@@ -4,13 +4,10 @@ using System.Diagnostics;
 using System.Runtime.Serialization;
 using System.Security;
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Common;
-using SelroVel.Joob.Encoder;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Internals;
 using SelroVel.Joob.Metadata;
 using SelroVel.Joob.MetaSchema;
-using SelroVel.Joob.Resources;
 
 namespace SelroVel.Joob.Management
 {
@@ -1275,6 +1272,7 @@ namespace SelroVel.Joob.Management
 	} // class
 	#endregion // JoobSession type
 
+#if JOOBSESSION_METADATA_COPY // left out of the build: the fuller copy is JoobSession_Metadata.cs
 	#region JoobSession meta data type
 
 	/// <summary>
@@ -1441,6 +1439,7 @@ namespace SelroVel.Joob.Management
 		} // InitializeProperties
 	} // class
 	#endregion // JoobSession meta data type
+#endif
 
 	// Manual static methods
 	partial class JoobSession

@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Common;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Metadata;
 using SelroVel.Joob.Internals;

@@ -54,6 +54,20 @@ namespace SelroVel.Joob.Management
 				return ((JadeParamAny)param0).Value;
 			}
 		}
+
+		internal override JadeParam GetParam(object value)
+		{
+			return new JadeParamAny(value);
+		}
+
+		public override void SetValue(long index, object value)
+		{
+			using (JadeParam param0 = new JadeParamInteger64(index+1))
+			using (JadeParam param1 = GetParam(value))
+			{
+				SendMsg(_metaModel.atPutMeta, null, param0, param1);
+			}
+		}
 	}
 	
 	public class UnknownJoobPrimitiveArray_Metadata : IDomainMetadata

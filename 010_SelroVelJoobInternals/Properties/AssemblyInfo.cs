@@ -6,3 +6,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("SelroVel.Jade.DotNetInterop")]
 [assembly: InternalsVisibleTo("SelroVel.Joob.Management")]
 [assembly: InternalsVisibleTo("SelroVel.Joob.Tests")]
+[assembly: InternalsVisibleTo("SelroVel.Joob.Engine.Tests")]

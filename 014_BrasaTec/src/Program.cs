@@ -7,16 +7,17 @@ using System.Runtime;
 using System.Threading;
 using System.Windows.Forms;
 using BrasaTec.Common;
-using BrasaTec.Common.Database;
 using BrasaTec.Common.DatabaseRestore;
 using BrasaTec.Common.Debugging;
 using BrasaTec.Common.Extension;
 using BrasaTec.Common.FileIO;
+using BrasaTec.Common.Machine;
 using BrasaTec.Common.MessageBox;
 using BrasaTec.Common.Processes;
 using BrasaTec.Common.Security;
 using BrasaTec.Common.Service;
 using BrasaTec.Common.Settings;
+using JADE = BrasaTec.Common.Settings.JADE;
 using BrasaTec.Common.UI;
 using BrasaTec.Common.Util;
 using BrasaTec.Forms;
@@ -318,7 +319,7 @@ namespace BrasaTec
                 // If a service with this name is installed but runs a different jadserv.exe, or
                 // its path cannot be read, the user is asked for another name. No prompt is shown
                 // when SetNodeNameFromExistingService succeeds.
-                if (ServiceUtil.ServiceIsInstalled(serviceName))
+                if (!Arch.IsRunningOnMono && ServiceUtil.ServiceIsInstalled(serviceName)) // Mono has no service list: no Windows services there
                 {
                     string svcPath = ServiceUtil.GetServiceBinaryPath(serviceName);
                     if (string.IsNullOrEmpty(svcPath))

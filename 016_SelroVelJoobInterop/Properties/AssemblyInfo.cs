@@ -5,3 +5,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("SelroVel.Joob")]
 [assembly: InternalsVisibleTo("SelroVel.Jade.DotNetInterop")]
 [assembly: InternalsVisibleTo("SelroVel.Joob.Management")]
+[assembly: InternalsVisibleTo("SelroVel.Joob.Engine.Tests")]

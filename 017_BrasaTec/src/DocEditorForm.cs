@@ -25,6 +25,17 @@ using BrasaTec.Data.Merge;
 
 namespace BrasaTec {
     public partial class DocEditorForm : RibbonForm {
+		string _filePath = "";
+		MimeAttachmentsForm _attachmentsForm;
+		BrasaTecMergeXml _brasatecMergeXml;
+		ImageStreamProvider _imageStreamProvider;
+
+		public DocEditorForm() {
+			InitializeComponent();
+			InitSkinGallery();
+			InitializeRichEditControl();
+		}
+
 		void InitSkinGallery() { SkinHelper.InitSkinGallery(rgbiSkins, true); }
 
 		void InitializeRichEditControl() {

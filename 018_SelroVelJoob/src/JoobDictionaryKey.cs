@@ -58,7 +58,7 @@ namespace SelroVel.Joob
             get { return _metadata; }
         }
 
-	    protected JoobDictionaryKey(KeyMetadata[] metadata)
+	    protected JoobDictionaryKey(params KeyMetadata[] metadata)
 		{
 			_keys = new Collection<Object>();
 			_metadata = new Collection<KeyMetadata>();

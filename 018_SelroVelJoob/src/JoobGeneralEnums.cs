@@ -16,12 +16,15 @@ namespace SelroVel.Joob
     {
         Descending,
         Ascending,
+        Ascend = Ascending,
     }
 
     public enum CaseSensitivityOption
     {
         Insensitive,
         Sensitive,
+        CaseInsensitive = Insensitive,
+        CaseSensitive = Sensitive,
     }
 
     public enum NotificationType

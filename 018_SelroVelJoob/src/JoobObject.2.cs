@@ -2327,7 +2327,7 @@ namespace SelroVel.Joob
         }
 
         [SecuritySafeCritical]
-        internal void SendMsg(MethodMetadata methodMeta, JadeParam returnParam, params JadeParam[] jadeParams)
+        internal void SendMsg(MethodMetadata methodMeta, JadeParam returnParam = null, params JadeParam[] jadeParams)
         {
             MethodDesc methodDesc = methodMeta.ClassMetadata.GetMethodDesc(ProcessAgent, methodMeta);
             ProcessAgent.SendMsg(methodDesc, DiskObjectId, returnParam, jadeParams);

@@ -34,6 +34,9 @@ namespace BrasaTec.Common.FileIO
 
 		public static string GetAssemblyDirectoryChildPath(string name) => GetChildPath(AssemblyDirectory, name);
 
+		public static string GetAssemblyDirectoryChildPath(string childDirectory, string name) =>
+			GetChildPath(GetAssemblyDirectoryChildPath(childDirectory), name);
+
 		/// <summary>
 		/// The directory basePath\name, created when missing; empty when either part is empty.
 		/// </summary>

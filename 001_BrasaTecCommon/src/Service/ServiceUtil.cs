@@ -16,6 +16,7 @@ using Microsoft.Win32;
 
 using BrasaTec.Common.Extension;
 using BrasaTec.Common.FileIO;
+using BrasaTec.Common.Machine;
 using BrasaTec.Common.Security;
 
 #endregion
@@ -404,6 +405,8 @@ namespace BrasaTec.Common.Service
 
 		public static bool ServiceIsInstalled(string serviceName)
 		{
+			if (Arch.IsRunningOnMono) // Mono has no service list (GetServices): nothing is installed
+				return false;
 			// The snapshot is considered stale after one second. The check is repeated inside the
 			// lock so that only one thread rebuilds it.
 			bool cacheExpired = (DateTime.Now - _servicesCachedUpdated).TotalSeconds > 1;

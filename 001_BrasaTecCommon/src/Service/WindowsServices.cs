@@ -95,7 +95,8 @@ namespace BrasaTec.Common.Service
 				serviceControllerx.Value?.ServiceController?.Dispose();
 			Services.Clear();
 
-			ServiceController[] serviceControllers = ServiceController.GetServices();
+			// Mono has no service list (GetServices): it lists none there.
+			ServiceController[] serviceControllers = Machine.Arch.IsRunningOnMono ? new ServiceController[0] : ServiceController.GetServices();
 			_serviceCount = serviceControllers.Length;
 
 			foreach (ServiceController svc in serviceControllers)

@@ -7,7 +7,7 @@ namespace SelroVel.Joob.Management.WmiProvider
 
     using SelroVel.Joob.Client;
 
-    using JoobSystem = SelroVel.Joob.Client.JoobSystem;
+    using JoobSystem = SelroVel.Joob.Management.JoobSystem;
 
     /// <summary>
     /// WMI class Joob_System wraps one JoobSystem, and its key is Id. When no system is bound,

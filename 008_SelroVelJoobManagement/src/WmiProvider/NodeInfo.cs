@@ -5,7 +5,6 @@ using System.Linq;
 using System.Management.Instrumentation;
 
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Common;
 using SelroVel.Joob.Interop;
 
 namespace SelroVel.Joob.Management.WmiProvider

@@ -2,7 +2,6 @@ using System.Management;
 using System.Management.Instrumentation;
 
 using SelroVel.Joob.Client;
-using SelroVel.Joob.Common;
 using SelroVel.Joob.Interop;
 
 namespace SelroVel.Joob.Management.WmiProvider

@@ -61,6 +61,11 @@ namespace BrasaTec.Common
         {
             try
             {
+                if (BrasaTec.Common.Machine.Arch.IsRunningOnMono) // no Windows shell under Mono: a plain copy merges the same way
+                {
+                    FileSystem.CopyDirectory(sourceDirectoryPath, destinationDirectoryPath, true);
+                    return true;
+                }
                 // ref: https://referencesource.microsoft.com/#Microsoft.VisualBasic/FileIO/FileSystem.vb
                 UICancelOption reflect_uicancel = UICancelOption.ThrowException;
                 object reflect_uioption = GetEnumEntry(typeof(FileSystem).Assembly.GetType("Microsoft.VisualBasic.FileIO.FileSystem+UIOptionInternal"), "AllDialogs"); // FileSystem.UIOptionInternal.AllDialogs;

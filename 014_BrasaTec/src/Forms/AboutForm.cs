@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Windows.Forms;
 using BrasaTec.Common.OpenSourceLicenses;
+using BrasaTec.Common.FileIO;
 using BrasaTec.Common.Settings;
+using JADE = BrasaTec.Common.Settings.JADE;
 using BrasaTec.Server.Common.UI;
 
 namespace BrasaTec.Forms

@@ -4,9 +4,9 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 
-using BrasaTec.Common.Components;
+using BrasaTec.Common;
 using BrasaTec.Common.Extension;
-using BrasaTec.Common.Resources;
+using BrasaTec.Common.MessageBox;
 using BrasaTec.Common.Settings;
 
 namespace BrasaTec.Forms
@@ -95,7 +95,7 @@ namespace BrasaTec.Forms
 
 		private void IniDefaultsForm_Shown(object sender, EventArgs e)
 		{
-			BrasaTec.Common.BrasaTecMessageBox.Show("There are setting updates pending.\nPlease review them before you continue." , "", BrasaTec.Common.MessageBox.BrasaTecMessageBoxButtons.OK, BrasaTec.Common.MessageBox.BrasaTecMessageBoxIcon.Asterisk, BrasaTec.Common.MessageBox.BrasaTecMessageBoxDefaultButton.Button1);
+			BrasaTecMessageBox.Show("There are setting updates pending.\nPlease review them before you continue." , "", BrasaTec.Common.MessageBox.BrasaTecMessageBoxButtons.OK, BrasaTec.Common.MessageBox.BrasaTecMessageBoxIcon.Asterisk, BrasaTec.Common.MessageBox.BrasaTecMessageBoxDefaultButton.Button1);
 		}
 
 		/// <summary>

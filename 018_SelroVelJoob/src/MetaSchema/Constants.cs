@@ -61,7 +61,13 @@ namespace SelroVel.Joob.MetaSchema
         NotCreated = 2,
         Offline = 8,
         Resident = 4,
-        Unmapped = 5
+        Unmapped = 5,
+        // The names SelroVel.Joob.Management's backup uses for the same states.
+        BogusPath = InvalidPath,
+        NotFound = Missing,
+        NotDefined = NotAssigned,
+        New = NotCreated,
+        Okay = Resident
     }
     
     public enum InverseUpdateMode

@@ -32,7 +32,8 @@ namespace SelroVel.Joob.MetaSchema
         System = 4,
         UserSchema = 8,
         Utility = 16,
-        UserData = 32
+        UserData = 32,
+        SystemFile = System
     }
 
     /// <summary>

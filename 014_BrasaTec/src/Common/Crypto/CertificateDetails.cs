@@ -289,7 +289,12 @@ namespace BrasaTec.Common.Crypto
 
         public void ShowX509Certificate2UI()
         {
-            if (_myCert != null)
+            if (_myCert == null)
+                return;
+            // Mono has no certificate dialog (cryptui): the certificate's own text in a message box instead.
+            if (Machine.Arch.IsRunningOnMono)
+                System.Windows.Forms.MessageBox.Show(_myCert.ToString(true), "Certificate");
+            else
                 X509Certificate2UI.DisplayCertificate(_myCert);
         }
 

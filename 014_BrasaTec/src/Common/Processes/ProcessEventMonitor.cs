@@ -14,7 +14,7 @@ namespace BrasaTec.Common.Processes
       {
          // Before Windows Vista (major version 6) no WMI watchers are made; a timer fires
          // TimerOnChange every 5 seconds instead, and intervalSeconds is ignored.
-         if (Environment.OSVersion.Version.Major < 6)
+         if (Environment.OSVersion.Version.Major < 6 || Machine.Arch.IsRunningOnMono) // no WMI events under Mono: the timer
          {
             _watchTimer = new Timer();
             _watchTimer.Interval = 5000;

@@ -172,6 +172,8 @@ namespace BrasaTec.Common.Crypto.Certificate
             RsaPrivateCrtKeyParameters RsaPrivateCrtKey = new RsaPrivateCrtKeyParameters(Key.Modulus, Key.PublicExponent, Key.PrivateExponent, Key.Prime1, Key.Prime2, Key.Exponent1, Key.Exponent2, Key.Coefficient);
             // Attaching the key means the returned certificate can be exported to PFX or used
             // directly for TLS without loading its key separately.
+            if (BrasaTec.Common.Machine.Arch.IsRunningOnMono) // Mono cannot set PrivateKey: the key comes in through a PFX
+                return new X509Certificate2(CertificateUtil.ExportCertificateAsPfx(Certificate, SubjectKeyPair.Private), "", X509KeyStorageFlags.Exportable);
             NativeCertificate.PrivateKey = DotNetUtilities.ToRSA(RsaPrivateCrtKey);
 
             return NativeCertificate;
@@ -266,6 +268,8 @@ namespace BrasaTec.Common.Crypto.Certificate
 
             var Key = RsaPrivateKeyStructure.GetInstance(Asn1Seq);
             RsaPrivateCrtKeyParameters RsaPrivateCrtKey = new RsaPrivateCrtKeyParameters(Key.Modulus, Key.PublicExponent, Key.PrivateExponent, Key.Prime1, Key.Prime2, Key.Exponent1, Key.Exponent2, Key.Coefficient);
+            if (BrasaTec.Common.Machine.Arch.IsRunningOnMono) // Mono cannot set PrivateKey: the key comes in through a PFX
+                return new X509Certificate2(CertificateUtil.ExportCertificateAsPfx(Certificate, SubjectKeyPair.Private), "", X509KeyStorageFlags.Exportable);
             NativeCertificate.PrivateKey = DotNetUtilities.ToRSA(RsaPrivateCrtKey);
 
             return NativeCertificate;

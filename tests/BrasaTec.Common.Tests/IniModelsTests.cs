@@ -1,0 +1,48 @@
+using System.IO;
+using BrasaTec.Common.FileIO;
+using BrasaTec.Common.Settings.JADE;
+using Xunit;
+
+namespace BrasaTecCommonTests
+{
+    public class IniModelsTests
+    {
+        static string JadeIniPath => Path.Combine(TestInstall.SystemPath, "jade.ini");
+
+        [Fact]
+        public void ServerModel_ReadsJadeBrasaTecAndSetupIni_AndWritesNodeNameBack()
+        {
+            TestInstall.ResetIni();
+
+            var server = new Server();
+
+            Assert.Equal("Farm", server.NodeName);
+            Assert.Equal("Payroll", server.Schema);
+            Assert.True(server.NoScheduledTasks);               // brasatec.ini [Payroll]
+            Assert.True(server.BackupIndexCrosscheckDisabled);  // [persistentdb]: any case
+            server.NodeName = "Barn";
+            server.NoScheduledTasks = false;
+
+            Assert.Equal("Barn", IniStatic.IniReadValue("JADESERVER", "nodename", "", JadeIniPath));
+            Assert.Equal("Barn", IniStatic.IniReadValue("JadeAppServer", "AppServerGroupName", "", JadeIniPath));
+            Assert.False(IniStatic.IniReadValue("Payroll", "NoScheduledTasks", true, Path.Combine(TestInstall.SystemPath, "brasatec.ini")));
+            Assert.Contains("NetworkSpecification1=TcpIp,Enabled,6005", File.ReadAllText(JadeIniPath));
+        }
+
+        [Fact]
+        public void JadeSslModel_ReadsConnections_AndWritesSectionChoiceBack()
+        {
+            TestInstall.ResetIni();
+            var sslIni = Path.Combine(TestInstall.SystemPath, "jadesslconfig.ini");
+
+            var jadeSsl = new JadeSsl();
+
+            Assert.Equal("SDSConfiguration", jadeSsl.SDSSection);
+            Assert.True(jadeSsl.SDSUseEncryption);
+            Assert.Contains("JadeHttpToClientConfiguration", jadeSsl.SectionList);   // added when missing
+            jadeSsl.SDSSection = "ClientToRapConfiguration";
+
+            Assert.Equal("ClientToRapConfiguration", IniStatic.IniReadValue("Connections", "SDS", "", sslIni));
+        }
+    }
+}

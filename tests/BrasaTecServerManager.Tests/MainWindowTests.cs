@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Windows.Forms;
+using BrasaTec.Forms;
+using Xunit;
+
+namespace BrasaTecServerManager.Tests
+{
+    /// <summary>J014.13: the main window, its tabs and the settings bound to the ini models.</summary>
+    public class MainWindowTests
+    {
+        [Fact]
+        public void Start_ShowsTheWindowWithItsTabs_AndOpensTheTabGivenWithTab()
+        {
+            using (var server = new ServerBase())
+            {
+                var seen = server.Run(new[] { "--tab=Memory" }, d =>
+                {
+                    var form = d.WaitForServerForm();
+                    return d.Ui(form, () =>
+                    {
+                        var tabs = ProgramDriver.Find<TabControl>(form, "tabControl");
+                        return new[]
+                        {
+                            form.Text,
+                            string.Join(",", tabs.TabPages.Cast<TabPage>().Select(p => p.Text)),
+                            tabs.SelectedTab.Text,
+                            ProgramDriver.Find<Label>(form, "lblJadeVersion").Text,
+                            ProgramDriver.Find<TextBox>(form, "tbPort").Text
+                        };
+                    });
+                });
+                Assert.Contains(server.BasePath, seen[0]);
+                Assert.Equal("General,Service,Network,Memory,Journal,SDS,TLS,Config", seen[1]);
+                Assert.Equal("Memory", seen[2]);
+                Assert.Equal("20.0.2.0", seen[3]);
+                Assert.Equal("6005", seen[4]);
+            }
+        }
+
+        [Fact]
+        public void ChangingASettingOnATab_WritesItToJadeIni()
+        {
+            using (var server = new ServerBase())
+            {
+                server.Run(new[] { "--tab=Memory" }, d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Ui(form, () => ProgramDriver.Find<TextBox>(form, "tbMethodCache").Text = "64M");
+                    return 0;
+                });
+                Assert.Equal("64M", server.Ini(server.JadeIni, "JadeInterpreter", "MethodCacheLimit"));
+            }
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System.IO;
+using System.Windows.Forms;
+using BrasaTec.Forms;
+using Xunit;
+
+namespace BrasaTecServerManager.Tests
+{
+    /// <summary>Restoring a database backup: at the first start, and from the window.</summary>
+    public class RestoreJobTests
+    {
+        // J014.1: without a database the first start offers a restore; Standard restores the chosen backup.
+        [Fact]
+        public void FirstStartWithoutDatabase_RestoresTheChosenBackup()
+        {
+            using (var server = new ServerBase())
+            {
+                var control = Path.Combine(server.DeployPath, "_control.dat");
+                File.Delete(control);
+                server.MakeBackup();
+                var check = server.Run(new string[0], d =>
+                {
+                    var choice = d.WaitFor<StartupRestoreChoiceForm>();
+                    d.Click(choice, "btStandard");
+                    d.ChooseFolder(ProgramDriver.BackupPath);
+                    var message = d.WaitForMessage("check through the ini and xml files");
+                    d.WaitForServerForm();
+                    return message;
+                });
+                Assert.Equal("backup control", File.ReadAllText(control));
+                Assert.Equal("database file", File.ReadAllText(Path.Combine(server.DeployPath, "brasatec.dat")));
+                Assert.True(File.Exists(Path.Combine(server.DeployPath, "journals", "db2.log")));
+                Assert.Equal("true", server.Ini(server.BrasaTecIni, "Brasatec_base", "NoScheduledTasks"), true);
+            }
+        }
+
+        // J014.1: Skip goes on to the window without restoring anything.
+        [Fact]
+        public void FirstStartWithoutDatabase_SkipOpensTheWindowWithoutRestoring()
+        {
+            using (var server = new ServerBase())
+            {
+                var control = Path.Combine(server.DeployPath, "_control.dat");
+                File.Delete(control);
+                server.Run(new string[0], d =>
+                {
+                    var choice = d.WaitFor<StartupRestoreChoiceForm>();
+                    d.Click(choice, "btSkip");
+                    return d.WaitForServerForm().Text;
+                });
+                Assert.False(File.Exists(control));
+            }
+        }
+
+        // J014.2: the advanced restore restores the chosen backup and brings the window back to General.
+        [Fact]
+        public void AdvancedRestore_RestoresTheBackup_AndShowsTheGeneralTab()
+        {
+            using (var server = new ServerBase())
+            {
+                server.MakeBackup();
+                var tab = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btRestore");
+                    d.ChooseFolder(ProgramDriver.BackupPath);
+                    var restore = d.WaitFor<RestoreDatabaseForm>();
+                    var tabs = ProgramDriver.Find<TabControl>(form, "tabControl");
+                    d.Ui(form, () => tabs.SelectedIndex = tabs.TabCount - 1);
+                    d.Click(restore, "btRestore");
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    while (d.Ui(form, () => tabs.SelectedTab.Text) != "General" && watch.ElapsedMilliseconds < 30000)
+                    {
+                        d.AnswerMessageBoxes();
+                        System.Threading.Thread.Sleep(200);
+                    }
+                    return d.Ui(form, () => tabs.SelectedTab.Text);
+                });
+                Assert.Equal("General", tab);
+                Assert.Equal("backup control", File.ReadAllText(Path.Combine(server.DeployPath, "_control.dat")));
+            }
+        }
+    }
+}

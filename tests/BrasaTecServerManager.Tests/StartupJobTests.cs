@@ -1,0 +1,96 @@
+using System.IO;
+using System.Windows.Forms;
+using BrasaTec.Forms;
+using BrasaTec.Server.Common.Forms;
+using Xunit;
+
+namespace BrasaTecServerManager.Tests
+{
+    /// <summary>Jobs that run on the way to the window: ini defaults, setup wizard, TLS setup and TLS errors.</summary>
+    public class StartupJobTests
+    {
+        private static void SetIni(ServerBase server, string from, string to) =>
+            File.WriteAllText(server.JadeIni, File.ReadAllText(server.JadeIni).Replace(from, to));
+
+        // J014.3: pending ini updates are listed and written after the user confirms them.
+        [Fact]
+        public void PendingIniDefaults_AreListed_AndWrittenOnUpdate()
+        {
+            using (var server = new ServerBase())
+            {
+                SetIni(server, "ServerNodeSpecifications=HPSM,JadeBrasaTecDemo", "ServerNodeSpecifications=TcpIp,127.0.0.1,6005");
+                var rows = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitFor<IniDefaultsForm>();
+                    d.WaitForMessage("setting updates pending");
+                    var count = d.Ui(form, () => ProgramDriver.Find<DataGridView>(form, "iniDefaultsDataGridView").Rows.Count);
+                    d.Click(form, "btUpdate");
+                    d.WaitForServerForm();
+                    return count;
+                });
+                Assert.Equal(1, rows);
+                Assert.Equal("HPSM,JadeBrasaTecDemo", server.Ini(server.JadeIni, "JadeClient", "ServerNodeSpecifications"));
+            }
+        }
+
+        // J014.3 and J014.6: --tlssetup applies the ini defaults without asking, then asks about TLS.
+        [Fact]
+        public void TlsSetup_AppliesIniDefaultsSilently_AndAsksWhetherToEnableTls()
+        {
+            using (var server = new ServerBase())
+            {
+                SetIni(server, "ServerNodeSpecifications=HPSM,JadeBrasaTecDemo", "ServerNodeSpecifications=TcpIp,127.0.0.1,6005");
+                var question = server.Run(new[] { "--tlssetup" }, d =>
+                {
+                    var asked = d.WaitForMessage("enable TLS", "No");
+                    d.WaitFor<SetupForm>();
+                    return asked;
+                });
+                Assert.Equal("Do you want to enable TLS?", question);
+                Assert.Equal("HPSM,JadeBrasaTecDemo", server.Ini(server.JadeIni, "JadeClient", "ServerNodeSpecifications"));
+                Assert.NotEqual("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled")?.ToLowerInvariant());
+            }
+        }
+
+        // J014.5: --setup opens the setup wizard; Continue stores its TLS choices.
+        [Fact]
+        public void Setup_OpensTheWizard_AndContinueStoresTheTlsChoice()
+        {
+            using (var server = new ServerBase())
+            {
+                server.Run(new[] { "--setup" }, d =>
+                {
+                    var setup = d.WaitFor<SetupForm>();
+                    d.Ui(setup, () =>
+                    {
+                        ProgramDriver.Find<CheckBox>(setup, "checkBoxTlsEnable").Checked = true;
+                        ProgramDriver.Find<CheckBox>(setup, "checkBoxTlsAuto").Checked = false;
+                    });
+                    d.Click(setup, "btContinue");
+                    d.WaitClosed<SetupForm>();
+                    return 0;
+                });
+                Assert.Equal("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled"), true);
+                Assert.Equal("true", server.Ini(server.JadeIni, "BrasaTec.Tls", "BrasaTecCustomTlsConfig"), true);
+            }
+        }
+
+        // J014.6: TLS switched on without certificates opens the TLS error form; Disable TLS turns it off.
+        [Fact]
+        public void TlsWithoutCertificates_OpensTheErrorForm_AndDisableTlsTurnsItOff()
+        {
+            using (var server = new ServerBase())
+            {
+                SetIni(server, "RunAsService=false", "RunAsService=false\r\nRPCEncryptionEnabled=true");
+                server.Run(new string[0], d =>
+                {
+                    var error = d.WaitFor<TlsErrorForm>();
+                    d.Click(error, "btDisableTls");
+                    d.WaitClosed<TlsErrorForm>();
+                    return 0;
+                });
+                Assert.Equal("false", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled"), true);
+            }
+        }
+    }
+}

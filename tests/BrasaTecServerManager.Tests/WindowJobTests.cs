@@ -1,0 +1,149 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using BrasaTec.Common.Registration;
+using BrasaTec.Forms;
+using BrasaTec.Server.Common.Forms;
+using Xunit;
+
+namespace BrasaTecServerManager.Tests
+{
+    /// <summary>Jobs started from the window's buttons.</summary>
+    public class WindowJobTests
+    {
+        // J014.7: editing a connection's TLS settings moves it off NoSslConfiguration into its own section.
+        [Fact]
+        public void EditingTheSdsConnectionTls_SavesItsOwnSection()
+        {
+            using (var server = new ServerBase())
+            {
+                server.Run(new[] { "--tab=TLS" }, d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btTLSEditSDS");
+                    d.WaitForMessage("NoSslConfiguration", "Yes");
+                    var tls = d.WaitFor<JadeTlsForm>();
+                    d.Ui(tls, () => ProgramDriver.Find<CheckBox>(tls, "cbUseEncryption").Checked = true);
+                    d.Click(tls, "btContinue");
+                    d.WaitClosed<JadeTlsForm>();
+                    return 0;
+                });
+                Assert.Equal("SDSConfiguration", server.Ini(server.JadeSslIni, "Connections", "SDS"));
+                Assert.Equal("true", server.Ini(server.JadeSslIni, "SDSConfiguration", "UseEncryption"), true);
+            }
+        }
+
+        // J014.8: a missing web config is generated when asked for, before it is opened for editing.
+        [Fact]
+        public void EditingAMissingWebConfig_GeneratesItFirst()
+        {
+            using (var server = new ServerBase())
+            {
+                var webXml = Path.Combine(server.DeployPath, "jadewebconfig.xml");
+                File.Delete(webXml);
+                server.Run(new[] { "--tab=Config" }, d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btEditJadeWebXml");
+                    d.WaitForMessage("No jadewebconfig.xml", "Yes");
+                    return 0;
+                });
+                Assert.Contains("<jade_config>", File.ReadAllText(webXml));
+            }
+        }
+
+        // J014.9: Run Single User starts bin\jade.exe on this install in single-user mode.
+        [Fact]
+        public void RunSingleUser_StartsJadeInSingleUserMode()
+        {
+            using (var server = new ServerBase())
+            {
+                var log = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btRunSingleUser");
+                    var path = Path.Combine(BrasaTec.Common.FileIO.JadeServerIO.GetJadeServerLogsPath, "jade.log");
+                    var watch = Stopwatch.StartNew();
+                    while (!File.Exists(path) && watch.ElapsedMilliseconds < 20000)
+                        Thread.Sleep(100);
+                    return path;
+                });
+                Assert.Contains("server=singleUser app=Brasatec_base schema=Brasatec_base", File.ReadAllText(log));
+            }
+        }
+
+        // J014.10: Continue needs a name and a full key; jadregb's refusal is shown.
+        [Fact]
+        public void Registration_NeedsAFullKey_AndShowsJadregbsAnswer()
+        {
+            using (var server = new ServerBase())
+            {
+                var seen = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btRegistration");
+                    var rego = d.WaitFor<JadeRegoForm>();
+                    Func<bool> continueEnabled = () => d.Ui(rego, () => ProgramDriver.Find<Button>(rego, "btContinue").Enabled);
+                    d.Ui(rego, () =>
+                    {
+                        ProgramDriver.Find<TextBox>(rego, "tbName").Text = "BRASATEC:ADMIN";
+                        ProgramDriver.Find<TextBox>(rego, "tbKey1").Text = "AAAAAAAA";
+                        ProgramDriver.Find<TextBox>(rego, "tbKey2").Text = "BBBBBBBB";
+                        ProgramDriver.Find<TextBox>(rego, "tbKey3").Text = "CCCCCCCC";
+                    });
+                    var withEmptyBox = continueEnabled();
+                    d.Ui(rego, () => ProgramDriver.Find<TextBox>(rego, "tbKey4").Text = "DDDDDDDD");
+                    var withFullKey = continueEnabled();
+                    d.Click(rego, "btContinue");
+                    var answer = d.WaitForMessage("registration");
+                    return new[] { withEmptyBox.ToString(), withFullKey.ToString(), answer };
+                });
+                Assert.Equal("False", seen[0]);
+                Assert.Equal("True", seen[1]);
+                Assert.Contains("jadregb", seen[2]);
+            }
+        }
+
+        // J014.11: the service state is shown, and only the actions that fit it are enabled.
+        [Fact]
+        public void ServiceControl_ShowsTheServiceState_AndOffersInstallWhenNotInstalled()
+        {
+            using (var server = new ServerBase())
+            {
+                var seen = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    Thread.Sleep(1500);
+                    return d.Ui(form, () => new[]
+                    {
+                        ProgramDriver.Find<Label>(form, "lblServiceStatus").Text,
+                        ProgramDriver.Find<Button>(form, "btInstallService").Enabled.ToString(),
+                        ProgramDriver.Find<Button>(form, "btStartService").Enabled.ToString(),
+                        ProgramDriver.Find<Button>(form, "btStopService").Enabled.ToString()
+                    });
+                });
+                Assert.Equal(new[] { "Not installed", "True", "False", "False" }, seen);
+            }
+        }
+
+        // J014.12: About lists the open-source libraries with their licences.
+        [Fact]
+        public void About_ListsTheOpenSourceLicences()
+        {
+            using (var server = new ServerBase())
+            {
+                var credits = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btAbout");
+                    var about = d.WaitFor<AboutForm>();
+                    return d.Ui(about, () => ProgramDriver.Find<RichTextBox>(about, "rtbCredits").Text);
+                });
+                Assert.Contains("Serilog", credits);
+                Assert.Contains("License: Apache-2.0", credits);
+            }
+        }
+    }
+}

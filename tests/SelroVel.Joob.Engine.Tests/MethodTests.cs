@@ -1,0 +1,20 @@
+using SelroVel.Joob.Client;
+using Xunit;
+
+namespace SelroVel.Joob.Engine.Tests
+{
+    public class MethodTests
+    {
+        [Fact]
+        public void ServerMethodsWorkOnTheObject()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var customer = new Customer(ClassPersistence.Transient) { Name = "Cy", City = "Oslo", Age = 20 };
+                Assert.Equal(23, customer.Birthday(3));
+                Assert.Equal(23, customer.Age);
+                Assert.Equal("Cy Oslo", customer.Describe());
+            }
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using SelroVel.Joob;
+using SelroVel.Joob.Client;
+using SelroVel.Joob.Interop;
+
+namespace SelroVel.Joob.Engine.Tests
+{
+    // Proxy classes of samples/JoobSchema/SampleSchema.jschema, written as an application writes them.
+
+    [JoobClass("Customer", "SampleSchema")]
+    [MetadataType(typeof(CustomerMetadata))]
+    public class Customer : JoobObject
+    {
+        static readonly CustomerMetadata _meta = MetadataCache<CustomerMetadata>.GetData();
+
+        public Customer(ClassPersistence lifetime) : base(lifetime, typeof(Customer), _meta.metaClass) { }
+        protected Customer(ClassPersistence lifetime, Type type, ClassMetadata metaClass) : base(lifetime, type, metaClass) { }
+
+        public string Name
+        {
+            get { return GetPropertyString(_meta.name); }
+            set { SetPropertyString(_meta.name, value); }
+        }
+
+        public int Age
+        {
+            get { return GetPropertyInt32(_meta.age); }
+            set { SetPropertyInt32(_meta.age, value); }
+        }
+
+        public string City
+        {
+            get { return GetPropertyString(_meta.city); }
+            set { SetPropertyString(_meta.city, value); }
+        }
+
+        /// <summary>Server method: adds the years to the age and returns the new age.</summary>
+        public int Birthday(int years)
+        {
+            using (var result = new JadeParamInteger(Usage.Out))
+            using (var p0 = new JadeParamInteger(years))
+            {
+                SendMsg(_meta.birthday, result, p0);
+                return result.Value;
+            }
+        }
+
+        /// <summary>Server method: name and city.</summary>
+        public string Describe()
+        {
+            using (var result = new JadeParamString(Usage.Out))
+            {
+                SendMsg(_meta.describe, result);
+                return result.Value;
+            }
+        }
+
+        public double Balance
+        {
+            get { return GetPropertyReal(_meta.balance); }
+            set { SetPropertyReal(_meta.balance, value); }
+        }
+    }
+
+    public class CustomerMetadata : IDomainMetadata
+    {
+        internal ClassMetadata metaClass;
+        internal PropertyMetadata name, city, age, balance;
+        internal MethodMetadata birthday, describe;
+
+        public CustomerMetadata(IJoobConnection connection)
+        {
+            metaClass = new ClassMetadata(connection, typeof(Customer), "Customer", "SampleSchema");
+            name = metaClass.CheckProperty("name", typeof(string), 60);
+            age = metaClass.CheckProperty("age", typeof(int));
+            balance = metaClass.CheckProperty("balance", typeof(double));
+            city = metaClass.CheckProperty("city", typeof(string));
+            birthday = metaClass.CheckMethod(metaClass, "birthday");
+            describe = metaClass.CheckMethod(metaClass, "describe");
+        }
+    }
+}
