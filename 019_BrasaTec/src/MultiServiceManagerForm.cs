@@ -744,7 +744,8 @@ namespace BrasaTec
         : exeRunning;
 
       // First get a list of tpc entries that are listening
-      var connections = TcpTable.GetAllTCPConnections(true);
+      // The TCP table (iphlpapi) is a Windows host: under Mono it is empty.
+      var connections = Common.Machine.Arch.IsRunningOnMono ? new List<TcpTableRow>() : TcpTable.GetAllTCPConnections(true);
 
       // Then check if the Database port is currently in use
       var cellDBPortColor = processColor;

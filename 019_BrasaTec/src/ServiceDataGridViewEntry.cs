@@ -176,6 +176,7 @@ namespace BrasaTec
             // bin folder from it rather than stripping directories.
             var entry = new ServiceControllerXValues
             {
+                GUID = Guid.NewGuid().ToString(),
                 Path = basePath,
             };
 

@@ -24,6 +24,13 @@ namespace DocEditor.Tests
         private readonly Thread _thread;
         private Exception _failure;
 
+        static EditorDriver()
+        {
+            // Each test runs the program on a new thread; Mono's X input method support then crashes
+            // (XFilterEvent) now and then, and a window needs none.
+            Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
+        }
+
         public EditorDriver(params string[] args)
         {
             _thread = new Thread(() =>
@@ -155,22 +162,17 @@ namespace DocEditor.Tests
 
         public void Dispose()
         {
-            var watch = Stopwatch.StartNew();
-            while (_thread.IsAlive && watch.ElapsedMilliseconds < 20000)
+            if (_thread.IsAlive && !Form.IsDisposed)
             {
-                foreach (var form in OpenForms().Where(f => !f.IsDisposed && f.IsHandleCreated).Reverse().Take(1))
+                try
                 {
-                    try
-                    {
-                        if (form.GetType().Name == "MessageBoxForm") form.BeginInvoke(new Action(() => form.Controls.OfType<Button>().Last().PerformClick()));
-                        else form.BeginInvoke(new Action(form.Close));
-                    }
-                    catch (InvalidOperationException)
-                    {
-                    }
+                    Form.BeginInvoke(new Action(Application.Exit));
                 }
-                Thread.Sleep(200);
+                catch (InvalidOperationException)
+                {
+                }
             }
+            _thread.Join(20000);
         }
     }
 }

@@ -100,6 +100,7 @@ namespace DocEditor.Tests
                 editor.ChooseFile(samples.Out("merged.doc"));
 
                 Assert.Contains("Writing the Doc format is not supported", editor.Answer("OK"));
+                editor.WaitDialogsClosed();
             }
         }
 

@@ -61,9 +61,6 @@ namespace DevExpress.XtraBars
 
         public event ItemClickEventHandler ItemClick;
 
-        /// <summary>Acts as a click on the item.</summary>
-        public void PerformClick() => OnClick(null);
-
         internal virtual void OnClick(BarItemLink link)
         {
             if (Enabled) ItemClick?.Invoke(this, new ItemClickEventArgs(this, link));
@@ -121,7 +118,6 @@ namespace DevExpress.XtraBars
         internal event Action Cleared;
 
         public int Count => _links.Count;
-        public BarItemLink this[int index] => _links[index];
 
         public BarItemLink Add(BarItem item)
         {

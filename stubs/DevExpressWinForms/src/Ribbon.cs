@@ -63,11 +63,6 @@ namespace DevExpress.XtraBars.Ribbon
             Controls.Add(_panel);
         }
 
-        public RibbonPage(string text) : this()
-        {
-            Text = text;
-        }
-
         public void AddGroups(params RibbonPageGroup[] groups) => _panel.Controls.AddRange(groups);
     }
 

@@ -28,8 +28,6 @@ namespace DevExpress.XtraRichEdit
 
         public string Name { get; }
         public string DisplayName { get; }
-
-        public override string ToString() => DisplayName;
     }
 
     public class RichEditControl : UserControl
