@@ -317,7 +317,8 @@ namespace BrasaTec.Common.Network
         /// <summary>
         /// An empty host name makes GetHostEntry resolve the local machine.
         /// </summary>
-        public static string GetFQDN() => System.Net.Dns.GetHostEntry(string.Empty).HostName;
+        // Mono resolves string.Empty to no name: the local host name is asked for there.
+        public static string GetFQDN() => System.Net.Dns.GetHostEntry(Machine.Arch.IsRunningOnMono ? System.Net.Dns.GetHostName() : string.Empty).HostName;
 
         /// <summary>
         /// True if any active TCP connection goes to remotePort at any address the name resolves

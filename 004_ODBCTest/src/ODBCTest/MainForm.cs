@@ -49,13 +49,14 @@ namespace ODBCTest
     }
 
     /// <summary>
-    /// Appends to the combo box without clearing it, so each refresh adds the names again. The last
-    /// matching source in sorted order wins the preselection.
+    /// Fills the combo box anew on each refresh. The last matching source in sorted order wins the
+    /// preselection.
     /// </summary>
     internal void RefreshDSNs()
     {
       var jadeDSNIndex = -1;
       var dataSources = GetAllDataSourceNames();
+      cbDSN.Items.Clear();
       for (var dataSourceIndex = 0; dataSourceIndex < dataSources.Count; dataSourceIndex++)
       {
         var dataSourceName = (string) dataSources.GetKey(dataSourceIndex);
@@ -386,8 +387,8 @@ namespace ODBCTest
         // The restriction array is catalog, schema, table; nulls leave catalog and schema open.
         var cols = _odbcConnection.GetSchema(OdbcMetaDataCollectionNames.Columns, new[] { null, null, table });
 
-        // The count is of schema columns in the result, not of table columns, which are its rows.
-        var title = string.Format("{0} - {1}", table, cols.Columns.Count);
+        // The table's columns are the rows of the result.
+        var title = string.Format("{0} - {1}", table, cols.Rows.Count);
 
         var tableForm = new TableForm(cols, title);
         tableForm.Show();

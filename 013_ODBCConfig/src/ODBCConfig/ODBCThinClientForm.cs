@@ -456,7 +456,8 @@ namespace ODBCConfig
 			// cbThinTLS
 			cbThinTLS.AutoSize = true;
 			cbThinTLS.CheckAlign = ContentAlignment.MiddleRight;
-			cbThinTLS.DataBindings.Add(new Binding("CheckState", thinClientODBCBindingSource, "OdbcServerThinClientTLS", true, DataSourceUpdateMode.OnPropertyChanged));
+			// Mono's Binding does not format a bool as a CheckState (the form would not open): it binds Checked.
+			cbThinTLS.DataBindings.Add(new Binding(BrasaTec.Common.Machine.Arch.IsRunningOnMono ? "Checked" : "CheckState", thinClientODBCBindingSource, "OdbcServerThinClientTLS", true, DataSourceUpdateMode.OnPropertyChanged));
 			cbThinTLS.Location = new Point(7, 297);
 			cbThinTLS.Name = "cbThinTLS";
 			cbThinTLS.Size = new Size(136, 17);
