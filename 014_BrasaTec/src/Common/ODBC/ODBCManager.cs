@@ -232,7 +232,7 @@ namespace BrasaTec.Common.ODBC
                 // not keep lowering it.
                 if (removed)
                 {
-                    RegistryKey driverKey = OpenComplexSubKey(key, ODBC_DRIVERS_LOC_IN_REGISTRY + driverName, true);
+                    RegistryKey driverKey = OpenComplexSubKey(key, ODBCINST_INI_LOC_IN_REGISTRY + driverName, true);
 
                     if (driverKey != null)
                     {
@@ -254,6 +254,10 @@ namespace BrasaTec.Common.ODBC
                                 driverKey.SetValue(useCount, newCount, RegistryValueKind.DWord);
                             }
                         }
+
+                        // Saved and closed: an open key stays in Mono's registry cache (and the driver looks installed).
+                        driverKey.Flush();
+                        driverKey.Close();
                     }
                 }
 
