@@ -163,7 +163,7 @@ int paramCreateJadeAny(DskParam *dp, uint8_t usage)
 {
     dp->format = DSKANY;
     dp->usage = usage;
-    memset(dp->body, 0, sizeof dp->body);
+    memset(dp->body, 0, 32);   /* an any parameter is a short (40-byte) block */
     return 0;
 }
 

@@ -81,3 +81,52 @@ namespace SelroVel.Joob.Engine.Tests
         }
     }
 }
+
+namespace SelroVel.Joob.Engine.Tests
+{
+    [JoobDictionaryKeyClass(typeof(CustomerByName))]
+    public class CustomerByNameKey : JoobDictionaryKey
+    {
+        static KeyMetadata _name;
+
+        public CustomerByNameKey() : base(new[] { _name }) { }
+        public CustomerByNameKey(string name) : this() { Name = name; }
+
+        [JoobDictionaryKey("name", 0, typeof(string), Length = 60, Ascending = true, CaseSensitive = true, SortOrder = 0)]
+        public string Name
+        {
+            get { return (string)Keys[0]; }
+            set { Keys[0] = value; }
+        }
+
+        static ClassMetadata InitializeProperties(IJoobConnection connection)
+        {
+            _name = MetadataCache<CustomerByNameMetadata>.GetData(connection).name;
+            return new ClassMetadata(connection, typeof(Customer), "Customer", "SampleSchema");
+        }
+
+        protected static ClassMetadata memberClass = InitializeProperties(null);
+    }
+
+    [JoobClass("CustomerByName", "SampleSchema")]
+    [MetadataType(typeof(CustomerByNameMetadata))]
+    public class CustomerByName : MemberKeyDictionary<CustomerByNameKey, Customer>
+    {
+        static readonly CustomerByNameMetadata _meta = MetadataCache<CustomerByNameMetadata>.GetData();
+
+        public CustomerByName(ClassPersistence lifetime) : base(lifetime, typeof(CustomerByName), _meta.metaClass) { }
+    }
+
+    public class CustomerByNameMetadata : IDomainMetadata
+    {
+        internal ClassMetadata metaClass;
+        internal KeyMetadata name;
+
+        public CustomerByNameMetadata(IJoobConnection connection)
+        {
+            metaClass = new ClassMetadata(connection, typeof(CustomerByName), "CustomerByName", "SampleSchema");
+            name = metaClass.CheckMemberKey(typeof(CustomerByName), typeof(Customer), "name", typeof(string), 60,
+                CaseSensitivityOption.Sensitive, KeyOrderOption.Ascending);
+        }
+    }
+}

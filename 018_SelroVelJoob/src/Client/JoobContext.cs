@@ -17,8 +17,10 @@ namespace SelroVel.Joob.Client
     /// </summary>
     public sealed class JoobContext : IDisposable, INotifiable
     {
-        [ThreadStatic]
-        static JoobContext _currentContext;
+        // Flows with the logical call context, so work started from the thread (parallel
+        // enumeration, tasks) sees the same current context.
+        static readonly System.Threading.AsyncLocal<JoobContext> _current = new System.Threading.AsyncLocal<JoobContext>();
+        static JoobContext _currentContext { get { return _current.Value; } set { _current.Value = value; } }
 
         static readonly List<JoobContext> _openContexts = new List<JoobContext>();
 

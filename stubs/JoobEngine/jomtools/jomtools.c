@@ -188,31 +188,27 @@ static int32_t line_error(Loader *l, const char *file, int line, int column, con
     return callback(l, d);
 }
 
-/* Checks one line of the file being loaded; the kind of the current class decides which members fit. */
-static const char *check_line(const char w[8][101], int n, const char *classKind, int *bad, const Lines *file, const Lines *db)
+/* Checks one line of the file being loaded against the schema file format of the engine stand-in. */
+static const char *check_line(const char w[8][101], int n, int inClass, int *bad, const Lines *file, const Lines *db)
 {
     *bad = 0;
-    if (strcmp(w[0], "schema") == 0) return n == 2 ? NULL : (*bad = 0, "schema takes one name");
+    if (strcmp(w[0], "schema") == 0) return n == 2 ? NULL : "schema takes one name";
     if (strcmp(w[0], "class") == 0) {
         if (n < 3) return "class takes a name and a number";
         if (!is_number(w[2])) return (*bad = 2, "The class number must be a whole number");
-        const char *kind = n >= 4 ? w[3] : "Object";
-        if (strcmp(kind, "PrimitiveArray") == 0) return n >= 5 && is_type(w[4]) ? NULL : (*bad = 4, "A primitive array needs an entry type");
-        if (strcmp(kind, "ObjectArray") == 0 || strcmp(kind, "ObjectSet") == 0 || strcmp(kind, "MemberKeyDictionary") == 0) {
-            if (n < 5) return (*bad = 3, "A collection needs a member class");
-            return class_declared(file, w[4]) || class_declared(db, w[4]) ? NULL : (*bad = 4, "Unknown member class");
-        }
-        if (strcmp(kind, "Object") == 0 || class_declared(file, kind) || class_declared(db, kind)) return NULL;
-        return (*bad = 3, "Unknown superclass");
+        if (n >= 4 && !class_declared(file, w[3]) && !class_declared(db, w[3])) return (*bad = 3, "Unknown superclass");
+        if (n >= 5 && strcmp(w[4], "duplicates") != 0 && !is_type(w[4]) && !class_declared(file, w[4]) && !class_declared(db, w[4]))
+            return (*bad = 4, "Unknown member class or type");
+        return NULL;
     }
-    if (classKind == NULL) return "A member line before any class";
-    if (strcmp(w[0], "property") == 0) {
-        if (n < 3) return "property takes a name and a type";
+    if (!inClass) return "A member line before any class";
+    if (strcmp(w[0], "property") == 0 || strcmp(w[0], "dynamic") == 0) {
+        if (n < 3) return "A property takes a name and a type";
         if (!is_type(w[2]) && !class_declared(file, w[2]) && !class_declared(db, w[2])) return (*bad = 2, "Unknown property type");
         return n >= 4 && !is_number(w[3]) ? (*bad = 3, "The length must be a whole number") : NULL;
     }
     if (strcmp(w[0], "method") == 0) return n >= 3 ? NULL : "method takes a name and an operation";
-    if (strcmp(w[0], "key") == 0) return strcmp(classKind, "MemberKeyDictionary") == 0 ? NULL : "Only a dictionary has keys";
+    if (strcmp(w[0], "key") == 0 || strcmp(w[0], "builtin") == 0) return n >= 2 ? NULL : "A name is missing";
     return "Unknown keyword";
 }
 
@@ -310,20 +306,19 @@ static int32_t load(Loader *l, int *classesLoaded, char *done, size_t doneCap)
     /* First pass: check every line; a line the handler accepts (answer 0) is left out. */
     char w[8][101]; int col[8];
     char *skip = calloc((size_t)in.n + 1, 1);
-    const char *kind = NULL;
-    char kindBuf[101];
+    int inClass = 0;
     for (int i = 0; i < in.n && rc == E_OK; i++) {
         if (l->stop) { rc = E_CANCELED; break; }
         int n = words(in.v[i], w, col), bad;
         if (n == 0) continue;
-        const char *error = check_line(w, n, kind, &bad, &in, &db);
+        const char *error = check_line(w, n, inClass, &bad, &in, &db);
         if (error) {
             int32_t answer = line_error(l, file, i + 1, col[bad], w[bad], error);
             if (answer) rc = answer; else skip[i] = 1;
             continue;
         }
-        if (strcmp(w[0], "class") == 0) { snprintf(kindBuf, sizeof kindBuf, "%s", n >= 4 ? w[3] : "Object"); kind = kindBuf; }
-        else if (strcmp(w[0], "schema") == 0) kind = NULL;
+        if (strcmp(w[0], "class") == 0) inClass = 1;
+        else if (strcmp(w[0], "schema") == 0) inClass = 0;
         progress(l, "Checking", file, i + 1, in.n);
     }
 

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using SelroVel.Joob.Client;
+using Xunit;
+
+namespace SelroVel.Joob.Engine.Tests
+{
+    public class DictionaryTests
+    {
+        static CustomerByName Dictionary(params string[] names)
+        {
+            var dict = new CustomerByName(ClassPersistence.Transient);
+            foreach (var name in names) dict.Add(new Customer(ClassPersistence.Transient) { Name = name });
+            return dict;
+        }
+
+        [Fact]
+        public void KeyLookupAndIterationFollowTheKeyOrder()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var dict = Dictionary("Cleo", "Ann", "Bob");
+
+                Assert.Equal("Bob", dict[new CustomerByNameKey("Bob")].Name);
+                Assert.True(dict.ContainsKey(new CustomerByNameKey("Ann")));
+                Assert.False(dict.TryGetValue(new CustomerByNameKey("Dan"), out _));
+                Assert.True(dict.TryGetValue(new CustomerByNameKey("B"), SearchStrategy.GEq, out var geq));
+                Assert.Equal("Bob", geq.Name);
+
+                Assert.Equal(new[] { "Ann", "Bob", "Cleo" }, dict.Select(c => c.Name).ToArray());
+
+                var back = new List<string>();
+                var e = dict.GetJoobEnumerator();
+                while (e.MoveBack()) back.Add(e.Current.Name);
+                Assert.Equal(new[] { "Cleo", "Bob", "Ann" }, back);
+
+                Assert.Equal(new[] { "Bob", "Cleo" }, dict.StartingAtKey(new CustomerByNameKey("Bob")).Select(c => c.Name).ToArray());
+
+                dict.Remove(new CustomerByNameKey("Bob"));
+                Assert.Equal(new[] { "Ann", "Cleo" }, dict.Select(c => c.Name).ToArray());
+            }
+        }
+
+        [Fact]
+        public void MergedIterationInterleavesTheDictionaries()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var first = Dictionary("Ann", "Dan");
+                var second = Dictionary("Bob", "Eve", "Cleo");
+                Assert.Equal(new[] { "Ann", "Bob", "Cleo", "Dan", "Eve" }, first.Merge(second).Select(c => c.Name).ToArray());
+            }
+        }
+    }
+}
