@@ -190,7 +190,7 @@ namespace TlsCertificateConfig.Forms
             // cbTLSReqClientCertJadClient
             // 
             this.cbTLSReqClientCertJadClient.AutoSize = true;
-            this.cbTLSReqClientCertJadClient.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.jadeSslBindingSource, "ClientToRapRequireClientAuthentication", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSReqClientCertJadClient.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.jadeSslBindingSource, "ClientToRapRequireClientAuthentication", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSReqClientCertJadClient.Location = new System.Drawing.Point(626, 103);
             this.cbTLSReqClientCertJadClient.Name = "cbTLSReqClientCertJadClient";
             this.cbTLSReqClientCertJadClient.Size = new System.Drawing.Size(142, 17);
@@ -202,7 +202,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.cbTLSEnabledThinClient.AutoSize = true;
             this.cbTLSEnabledThinClient.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbTLSEnabledThinClient.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "RpcEncryptionEnabled", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSEnabledThinClient.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "RpcEncryptionEnabled", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSEnabledThinClient.Location = new System.Drawing.Point(544, 34);
             this.cbTLSEnabledThinClient.Name = "cbTLSEnabledThinClient";
             this.cbTLSEnabledThinClient.Size = new System.Drawing.Size(76, 17);
@@ -218,7 +218,7 @@ namespace TlsCertificateConfig.Forms
             // cbTLSReqClientCertJadeHttp
             // 
             this.cbTLSReqClientCertJadeHttp.AutoSize = true;
-            this.cbTLSReqClientCertJadeHttp.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.jadeSslBindingSource, "JadeHttpToClientRequireClientAuthentication", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSReqClientCertJadeHttp.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.jadeSslBindingSource, "JadeHttpToClientRequireClientAuthentication", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSReqClientCertJadeHttp.Location = new System.Drawing.Point(626, 80);
             this.cbTLSReqClientCertJadeHttp.Name = "cbTLSReqClientCertJadeHttp";
             this.cbTLSReqClientCertJadeHttp.Size = new System.Drawing.Size(142, 17);
@@ -230,7 +230,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.cbTLSEnabledSDS.AutoSize = true;
             this.cbTLSEnabledSDS.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbTLSEnabledSDS.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.jadeSslBindingSource, "SDSUseEncryption", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSEnabledSDS.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.jadeSslBindingSource, "SDSUseEncryption", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSEnabledSDS.Location = new System.Drawing.Point(572, 57);
             this.cbTLSEnabledSDS.Name = "cbTLSEnabledSDS";
             this.cbTLSEnabledSDS.Size = new System.Drawing.Size(48, 17);
@@ -241,7 +241,7 @@ namespace TlsCertificateConfig.Forms
             // cbTLSReqClientCertSDS
             // 
             this.cbTLSReqClientCertSDS.AutoSize = true;
-            this.cbTLSReqClientCertSDS.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.jadeSslBindingSource, "SDSRequireClientAuthentication", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSReqClientCertSDS.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.jadeSslBindingSource, "SDSRequireClientAuthentication", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSReqClientCertSDS.Location = new System.Drawing.Point(626, 57);
             this.cbTLSReqClientCertSDS.Name = "cbTLSReqClientCertSDS";
             this.cbTLSReqClientCertSDS.Size = new System.Drawing.Size(142, 17);
@@ -253,7 +253,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.cbTLSEnabledJadClient.AutoSize = true;
             this.cbTLSEnabledJadClient.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbTLSEnabledJadClient.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.jadeSslBindingSource, "ClientToRapUseEncryption", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSEnabledJadClient.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.jadeSslBindingSource, "ClientToRapUseEncryption", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSEnabledJadClient.Location = new System.Drawing.Point(533, 103);
             this.cbTLSEnabledJadClient.Name = "cbTLSEnabledJadClient";
             this.cbTLSEnabledJadClient.Size = new System.Drawing.Size(87, 17);
@@ -264,7 +264,7 @@ namespace TlsCertificateConfig.Forms
             // cbTLSReqClientCertThinClient
             // 
             this.cbTLSReqClientCertThinClient.AutoSize = true;
-            this.cbTLSReqClientCertThinClient.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "SslRemoteVerify", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSReqClientCertThinClient.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "SslRemoteVerify", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSReqClientCertThinClient.Location = new System.Drawing.Point(626, 34);
             this.cbTLSReqClientCertThinClient.Name = "cbTLSReqClientCertThinClient";
             this.cbTLSReqClientCertThinClient.Size = new System.Drawing.Size(142, 17);
@@ -276,7 +276,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.cbTLSEnabledJadehttp.AutoSize = true;
             this.cbTLSEnabledJadehttp.CheckAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.cbTLSEnabledJadehttp.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.jadeSslBindingSource, "JadeHttpToClientUseEncryption", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.cbTLSEnabledJadehttp.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.jadeSslBindingSource, "JadeHttpToClientUseEncryption", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.cbTLSEnabledJadehttp.Location = new System.Drawing.Point(551, 80);
             this.cbTLSEnabledJadehttp.Name = "cbTLSEnabledJadehttp";
             this.cbTLSEnabledJadehttp.Size = new System.Drawing.Size(69, 17);
@@ -526,7 +526,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox3.AutoCheck = false;
             this.checkBox3.AutoSize = true;
-            this.checkBox3.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasServerPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox3.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasServerPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox3.Location = new System.Drawing.Point(112, 106);
             this.checkBox3.Name = "checkBox3";
             this.checkBox3.Size = new System.Drawing.Size(49, 17);
@@ -560,7 +560,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox15.AutoCheck = false;
             this.checkBox15.AutoSize = true;
-            this.checkBox15.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "ServerCertInMyStore", true));
+            this.checkBox15.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "ServerCertInMyStore", true));
             this.checkBox15.Location = new System.Drawing.Point(221, 105);
             this.checkBox15.Name = "checkBox15";
             this.checkBox15.Size = new System.Drawing.Size(63, 17);
@@ -572,7 +572,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox12.AutoCheck = false;
             this.checkBox12.AutoSize = true;
-            this.checkBox12.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasServerPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox12.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasServerPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox12.Location = new System.Drawing.Point(60, 106);
             this.checkBox12.Name = "checkBox12";
             this.checkBox12.Size = new System.Drawing.Size(46, 17);
@@ -595,7 +595,7 @@ namespace TlsCertificateConfig.Forms
             // cbManualTlsConfig
             // 
             this.cbManualTlsConfig.AutoSize = true;
-            this.cbManualTlsConfig.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tlsBrasaTecBindingSource, "BrasaTecCustomTlsConfig", true));
+            this.cbManualTlsConfig.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tlsBrasaTecBindingSource, "BrasaTecCustomTlsConfig", true));
             this.cbManualTlsConfig.Location = new System.Drawing.Point(16, 36);
             this.cbManualTlsConfig.Name = "cbManualTlsConfig";
             this.cbManualTlsConfig.Size = new System.Drawing.Size(148, 17);
@@ -688,7 +688,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox6.AutoCheck = false;
             this.checkBox6.AutoSize = true;
-            this.checkBox6.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasServerCrt", true));
+            this.checkBox6.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasServerCrt", true));
             this.checkBox6.Location = new System.Drawing.Point(167, 106);
             this.checkBox6.Name = "checkBox6";
             this.checkBox6.Size = new System.Drawing.Size(48, 17);
@@ -746,7 +746,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox4.AutoCheck = false;
             this.checkBox4.AutoSize = true;
-            this.checkBox4.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
+            this.checkBox4.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
             this.checkBox4.Location = new System.Drawing.Point(290, 105);
             this.checkBox4.Name = "checkBox4";
             this.checkBox4.Size = new System.Drawing.Size(49, 17);
@@ -839,7 +839,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox2.AutoCheck = false;
             this.checkBox2.AutoSize = true;
-            this.checkBox2.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
+            this.checkBox2.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
             this.checkBox2.Location = new System.Drawing.Point(289, 159);
             this.checkBox2.Name = "checkBox2";
             this.checkBox2.Size = new System.Drawing.Size(49, 17);
@@ -851,7 +851,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox1.AutoCheck = false;
             this.checkBox1.AutoSize = true;
-            this.checkBox1.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
+            this.checkBox1.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
             this.checkBox1.Location = new System.Drawing.Point(289, 133);
             this.checkBox1.Name = "checkBox1";
             this.checkBox1.Size = new System.Drawing.Size(49, 17);
@@ -885,7 +885,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox7.AutoCheck = false;
             this.checkBox7.AutoSize = true;
-            this.checkBox7.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasServerCrt", true));
+            this.checkBox7.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasServerCrt", true));
             this.checkBox7.Location = new System.Drawing.Point(167, 134);
             this.checkBox7.Name = "checkBox7";
             this.checkBox7.Size = new System.Drawing.Size(48, 17);
@@ -896,7 +896,7 @@ namespace TlsCertificateConfig.Forms
             // checkBox9
             // 
             this.checkBox9.AutoSize = true;
-            this.checkBox9.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tlsBrasaTecBindingSource, "BrasaTecCustomTlsConfig", true));
+            this.checkBox9.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tlsBrasaTecBindingSource, "BrasaTecCustomTlsConfig", true));
             this.checkBox9.Location = new System.Drawing.Point(16, 36);
             this.checkBox9.Name = "checkBox9";
             this.checkBox9.Size = new System.Drawing.Size(148, 17);
@@ -920,7 +920,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox10.AutoCheck = false;
             this.checkBox10.AutoSize = true;
-            this.checkBox10.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasCAPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox10.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasCAPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox10.Location = new System.Drawing.Point(60, 105);
             this.checkBox10.Name = "checkBox10";
             this.checkBox10.Size = new System.Drawing.Size(46, 17);
@@ -932,7 +932,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox18.AutoCheck = false;
             this.checkBox18.AutoSize = true;
-            this.checkBox18.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasServerPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox18.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasServerPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox18.Location = new System.Drawing.Point(60, 134);
             this.checkBox18.Name = "checkBox18";
             this.checkBox18.Size = new System.Drawing.Size(46, 17);
@@ -944,7 +944,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox19.AutoCheck = false;
             this.checkBox19.AutoSize = true;
-            this.checkBox19.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
+            this.checkBox19.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "CaCertInTrustedRootsStore", true));
             this.checkBox19.Location = new System.Drawing.Point(289, 105);
             this.checkBox19.Name = "checkBox19";
             this.checkBox19.Size = new System.Drawing.Size(62, 17);
@@ -956,7 +956,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox20.AutoCheck = false;
             this.checkBox20.AutoSize = true;
-            this.checkBox20.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasClientPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox20.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasClientPfx", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox20.Location = new System.Drawing.Point(60, 162);
             this.checkBox20.Name = "checkBox20";
             this.checkBox20.Size = new System.Drawing.Size(46, 17);
@@ -968,7 +968,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox21.AutoCheck = false;
             this.checkBox21.AutoSize = true;
-            this.checkBox21.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "CaCertInMyStore", true));
+            this.checkBox21.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "CaCertInMyStore", true));
             this.checkBox21.Location = new System.Drawing.Point(221, 105);
             this.checkBox21.Name = "checkBox21";
             this.checkBox21.Size = new System.Drawing.Size(63, 17);
@@ -980,7 +980,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox22.AutoCheck = false;
             this.checkBox22.AutoSize = true;
-            this.checkBox22.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "ServerCertInMyStore", true));
+            this.checkBox22.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "ServerCertInMyStore", true));
             this.checkBox22.Location = new System.Drawing.Point(221, 133);
             this.checkBox22.Name = "checkBox22";
             this.checkBox22.Size = new System.Drawing.Size(63, 17);
@@ -992,7 +992,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox23.AutoCheck = false;
             this.checkBox23.AutoSize = true;
-            this.checkBox23.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "ClientCertInMyStore", true));
+            this.checkBox23.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "ClientCertInMyStore", true));
             this.checkBox23.Location = new System.Drawing.Point(221, 159);
             this.checkBox23.Name = "checkBox23";
             this.checkBox23.Size = new System.Drawing.Size(63, 17);
@@ -1046,7 +1046,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox24.AutoCheck = false;
             this.checkBox24.AutoSize = true;
-            this.checkBox24.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasCAPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox24.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasCAPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox24.Location = new System.Drawing.Point(112, 105);
             this.checkBox24.Name = "checkBox24";
             this.checkBox24.Size = new System.Drawing.Size(49, 17);
@@ -1058,7 +1058,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox25.AutoCheck = false;
             this.checkBox25.AutoSize = true;
-            this.checkBox25.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasServerPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox25.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasServerPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox25.Location = new System.Drawing.Point(112, 134);
             this.checkBox25.Name = "checkBox25";
             this.checkBox25.Size = new System.Drawing.Size(49, 17);
@@ -1070,7 +1070,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox26.AutoCheck = false;
             this.checkBox26.AutoSize = true;
-            this.checkBox26.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasClientPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox26.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasClientPem", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox26.Location = new System.Drawing.Point(112, 162);
             this.checkBox26.Name = "checkBox26";
             this.checkBox26.Size = new System.Drawing.Size(49, 17);
@@ -1082,7 +1082,7 @@ namespace TlsCertificateConfig.Forms
             // 
             this.checkBox27.AutoCheck = false;
             this.checkBox27.AutoSize = true;
-            this.checkBox27.DataBindings.Add(new System.Windows.Forms.Binding("CheckState", this.tLSBindingSource, "HasCACrt", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
+            this.checkBox27.DataBindings.Add(new System.Windows.Forms.Binding("Checked", this.tLSBindingSource, "HasCACrt", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             this.checkBox27.Location = new System.Drawing.Point(167, 105);
             this.checkBox27.Name = "checkBox27";
             this.checkBox27.Size = new System.Drawing.Size(48, 17);

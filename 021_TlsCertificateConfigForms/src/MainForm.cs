@@ -22,6 +22,7 @@ using static BrasaTec.Common.Windows.Firewall.Extensions;
 using BrasaTec.Common.Extension;
 using BrasaTec.Common;
 using BrasaTec.Common.MessageBox;
+using BrasaTec.Common.Machine;
 
 namespace TlsCertificateConfig.Forms
 {
@@ -116,13 +117,20 @@ namespace TlsCertificateConfig.Forms
             Text = "TLS Configuration (" + JadeServerIO.GetJadeServerBasePath + ")" + wrappersVersion;
             UpdateIniValues();
             IconUtil.Instance.SetIcon(this, ApplicationX.ExecutablePath);
-            var k32FileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo("C:\\Windows\\System32\\kernel32.dll");
+            // Under Mono there is no kernel32.dll to read: the Windows hosts that the version gates
+            // below stand for (PowerShell's New-SelfSignedCertificate) are served by stubs/PowerShell,
+            // which has what Windows 10 has.
+            var k32FileVersionInfo = Arch.IsRunningOnMono ? null : System.Diagnostics.FileVersionInfo.GetVersionInfo("C:\\Windows\\System32\\kernel32.dll");
             decimal tmpWindowsVersion;
+            if (k32FileVersionInfo == null)
+            {
+                windowsVersion = WindowsVersionUtil.Windows10;
+            }
             // The Windows version is read as "major.minor" from the product version of
             // kernel32.dll, for example 10.0 becomes 10.0M and 6.3 becomes 6.3M.
             // Environment.OSVersion is the fallback. If both parses fail, windowsVersion keeps its
             // default of 0.
-            if (decimal.TryParse($"{k32FileVersionInfo.ProductMajorPart}.{k32FileVersionInfo.ProductMinorPart}", out tmpWindowsVersion))
+            else if (decimal.TryParse($"{k32FileVersionInfo.ProductMajorPart}.{k32FileVersionInfo.ProductMinorPart}", out tmpWindowsVersion))
             {
                 windowsVersion = tmpWindowsVersion;
             }
@@ -233,6 +241,17 @@ namespace TlsCertificateConfig.Forms
             // change so the bound controls re-read JadeSsl.
             ServerFormUtil.LoadJadeTlsComboBox(cbJadeTlsSDS, cbJadeTlsJadeHttp, cbJadeTlsJadClient);
             JadeSsl.Instance.RaisePropertyChanged();
+            // Mono re-reads no binding when its source raises another property's change, and its
+            // ComboBox raises no TextChanged when an item is chosen from the list: there the section
+            // lists are read again and written on each choice.
+            if (Arch.IsRunningOnMono)
+            {
+                foreach (var cb in new[] { cbJadeTlsSDS, cbJadeTlsJadeHttp, cbJadeTlsJadClient })
+                {
+                    cb.DataBindings["Text"].ReadValue();
+                    cb.SelectedIndexChanged += (s, a) => { if (((ComboBox)s).SelectedIndex >= 0) ((ComboBox)s).DataBindings["Text"].WriteValue(); };
+                }
+            }
         }
         #region Menu First Button
 

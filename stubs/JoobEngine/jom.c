@@ -1,6 +1,6 @@
 /*
  * Plain stand-in for the object-database engine (jom), the native host behind SelroVel.Joob,
- * which cannot be had. It keeps every object in memory (nothing is written to disk), takes its
+ * which cannot be had. It keeps every object in memory (only journals, logs and backups go to disk), takes its
  * schema from a plain file named by the initialization file ([JoobEngine] SchemaFile=, relative to
  * that file; see samples/JoobSchema/), fills the packed metadata records that
  * SelroVel.Joob.Internals reads (RuntimeTypes.cs), and answers what SelroVel.Joob calls: node
@@ -8,12 +8,14 @@
  * property get and set, a few server methods bound in the schema file to built-in operations,
  * collections (object arrays, sets, member-key dictionaries, primitive arrays, R-trees) with their
  * key and iterator calls, locks, notifications, the meta-schema objects (Schema, Class, Property)
- * and a few system-object messages (statistics, locks, nodes, processes). Error results use the
+ * and a few system-object messages (statistics, locks, nodes, processes, journals and their audit
+ * records, database file backups written as a plain dump of the objects). Error results use the
  * engine's numbers (joobengine.h) and go to the process's exception callback first. One mutex
  * serializes all calls; callbacks run outside it. Nothing here is the product's code: it is
  * written from what SelroVel.Joob calls.
  */
 #include <ctype.h>
+#include <dirent.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -248,6 +250,7 @@ typedef struct Object {
     Slot *entries; int nentries;        /* primitive arrays */
     struct Lock { int process, type, duration; } locks[8]; int nlocks;
     int ownerProcess;                   /* transients */
+    int edition;                        /* persistent objects: commits that created or changed it */
 } Object;
 
 static Object **objects;       /* by instance id */
@@ -321,6 +324,7 @@ typedef struct {
     NoteCallback noteCb;
     ExceptionCallback excCb;
     Object *process;           /* the process's own object (its oid identifies it) */
+    Object *app;               /* the application object of the process */
     /* undo log of the open transaction: copies of objects as they were, and objects created */
     struct Undo { uint64_t inst; Object *before; int created; } *undo; int nundo;
 } Process;
@@ -390,6 +394,7 @@ static int ensure_schema(const char *iniFile)
 }
 
 static Object *build_meta(void);
+static void journal_start(void);
 
 /* Running counters that System::getStatistics reports, in its parameter order. */
 enum { ST_COMMITS, ST_ABORTS, ST_GETS, ST_QUEUED_LOCKS, ST_CREATES, ST_DELETES, ST_UPDATES, ST_LOCKS, ST_UNLOCKS,
@@ -416,6 +421,7 @@ int joobInitialize(Handle *node, const char *pathDir, const char *serverMode, co
     if (rc == 0 && !nodeStarted) {
         nodeStarted = 1;
         rootSchemaObj = build_meta();
+        journal_start();
         if (rootSchemaObj == NULL) rootSchemaObj = new_object(class_no_named("Schema", 1), 1);
         globalObj = new_object(class_no_named("Global", 60), 1);
         systemObj = new_object(class_no_named("System", 61), 1);
@@ -524,6 +530,8 @@ int joobSignOn(Handle *node, Handle *proc, Handle *sec, const char *schema, cons
     Value ts = v_int((int64_t)(((uint64_t)ms << 32) | day)); ts.type = DSKTIMESTAMP;
     set_named(p->process, "signOnTime", ts);
     add_meta_member(named_oid(nodeObj, "processes"), p->process);
+    p->app = new_object(class_no_named("Application", 63), 1);
+    p->app->ownerProcess = p->number;
     UNLOCK();
     proc->number = (uint32_t)p->number;
     proc->pInternals = p;
@@ -581,15 +589,20 @@ int joobHibernateProcess(Handle *proc, int endNotifications, int purgeTransients
     return 0;
 }
 
+static Object *schema_object(const char *name);
+
+/* The process's system variables; the current schema is the one it signed on to, and there is
+   no web session. */
 int joobGetExecInstances(Handle *proc, Oid *global, Oid *app, Oid *rootschema, Oid *schema, Oid *system,
                          Oid *node, Oid *process, Oid *session)
 {
     Process *p = proc_of(proc);
     if (p == NULL) return 1000;
+    Object *current = schema_object(p->schema);
     *global = globalObj->oid;
-    memset(app, 0, sizeof *app);
+    *app = p->app->oid;
     *rootschema = rootSchemaObj->oid;
-    *schema = rootSchemaObj->oid;
+    *schema = current ? current->oid : rootSchemaObj->oid;
     *system = systemObj->oid;
     *node = nodeObj->oid;
     *process = p->process->oid;
@@ -721,7 +734,9 @@ int joobFreeMetaData(void *md)
 /* ---------------------------------------------------------------- transactions ---- */
 
 static void *take_pending_v(Process *p, int *n);
+static void *system_events_v(Process *p, int *n);
 static void deliver_v(void *list, int n, int send);
+static void journal_transaction(Process *p);
 
 static void undo_free(Process *p)
 {
@@ -883,9 +898,14 @@ int joobEndTransaction(Handle *proc, int type)
     LOCK();
     Process *p = proc_of(proc);
     int rc = p == NULL ? 1000 : !p->inTransaction ? 1026 : 0;
-    void *events = NULL; int nevents = 0;
-    if (rc == 0) { p->inTransaction = 0; undo_free(p); release_locks(p, 1); events = take_pending_v(p, &nevents); stats[ST_COMMITS]++; }
+    void *events = NULL, *sysEvents = NULL; int nevents = 0, nsysEvents = 0;
+    if (rc == 0) {
+        sysEvents = system_events_v(p, &nsysEvents);
+        journal_transaction(p);
+        p->inTransaction = 0; undo_free(p); release_locks(p, 1); events = take_pending_v(p, &nevents); stats[ST_COMMITS]++;
+    }
     UNLOCK();
+    deliver_v(sysEvents, nsysEvents, 1);
     deliver_v(events, nevents, 1);
     return fail(proc, rc);
 }
@@ -1288,6 +1308,12 @@ static void value_to_param(DskParam *dp, const Value *v)
     case DSKDATE: case DSKTIME: *(uint32_t *)b = (uint32_t)v->i; break;
     case DSKINTEGER64: case DSKTIMESTAMP: case DSKTIMESTAMPINTERVAL: case DSKPOINT: *(int64_t *)b = v->i; break;
     case DSKREAL: *(double *)b = v->type == DSKREAL ? v->r : (double)v->i; break;
+    case DSKDECIMAL: {
+        uint64_t m = v->i < 0 ? (uint64_t)-v->i : (uint64_t)v->i;
+        uint32_t d[4] = { v->i < 0 ? 0x80000000u : 0, 0, (uint32_t)m, (uint32_t)(m >> 32) };
+        memcpy(b, d, sizeof d);
+        break;
+    }
     case DSKOBJECTID: memcpy(b, &v->o, sizeof(Oid)); break;
     case DSKCSTRING: {
         char *t = malloc(v->len + 1);
@@ -1348,11 +1374,27 @@ static Object *next_instance(Class *c, uint64_t after, int backwards)
     return NULL;
 }
 
+static Value member_key(const Oid *member, const char *prop);
+static int compare_values(const Value *a, const Value *b, int caseInsensitive);
+
+/* Messages to a class (type messages): firstInstance, lastInstance, and the type methods bound
+   to "find <property>" (the first instance whose property equals the argument, else null). */
 static int send_class_message(Process *p, Class *c, const char *name, Value *args, int nargs, Value *result)
 {
-    (void)p; (void)args; (void)nargs;
+    (void)p;
     if (strcmp(name, "firstInstance") == 0 || strcmp(name, "lastInstance") == 0) {
         Object *ob = next_instance(c, 0, name[0] == 'l');
+        *result = v_oid(ob ? &ob->oid : NULL);
+        return 0;
+    }
+    Method *m = find_method(c, name);
+    if (m && strcmp(m->op, "find") == 0 && m->nargs == 1 && nargs >= 1) {
+        stats[ST_METHODS]++;
+        Object *ob = next_instance(c, 0, 0);
+        for (; ob; ob = next_instance(c, ob->oid.instId, 0)) {
+            Value v = member_key(&ob->oid, m->args[0]);
+            if (compare_values(&v, &args[0], 0) == 0) break;
+        }
         *result = v_oid(ob ? &ob->oid : NULL);
         return 0;
     }
@@ -1805,6 +1847,16 @@ static int send_collection_message(Process *p, Object *ob, Class *c, const char 
         Object *it = new_iterator(p, "Iterator", &ob->oid);
         if (it == NULL) return 1003;
         *result = v_oid(&it->oid);
+        return 0;
+    }
+    if (strcmp(name, "copy") == 0 && arg) {
+        /* adds the members to the collection given (members it refuses, such as duplicate keys, are left out) */
+        Object *to = get_object(arg);
+        if (to == NULL) return 4;
+        int rc = touch(p, to);
+        if (rc) return rc;
+        for (int i = 0; i < count; i++) add_member(to, class_by_no(to->oid.classNo), &ob->members[i]);
+        *result = v_int(count);
         return 0;
     }
     int rc = touch(p, ob);
@@ -2651,6 +2703,21 @@ static Object *build_meta(void)
             add_meta_member(named_oid(k, "properties"), po);
         }
     }
+    /* a database for each schema, with one file (named after the schema) in the database folder:
+       the root schema's a system file, the others user data files */
+    for (int i = 0; i < nschemas && class_by_name("RootSchema", "Database") && class_by_name("RootSchema", "DbFile"); i++) {
+        Object *db = new_meta("Database"), *file = new_meta("DbFile");
+        set_named(db, "name", v_text(schemas[i].name));
+        set_named(db, "path", v_text(logDirectory));
+        set_named(db, "schema", v_oid(&schemas[i].ob->oid));
+        set_named(db, "defaultFile", v_oid(&file->oid));
+        add_meta_member(new_meta_collection(db, "dbFiles", "DbFileNDict"), file);
+        set_named(file, "name", v_text(schemas[i].name));
+        set_named(file, "path", v_text(logDirectory));
+        set_named(file, "database", v_oid(&db->oid));
+        set_named(file, "kind", v_int(i == 0 ? 4 : 32));
+        add_meta_member(new_meta_collection(schemas[i].ob, "databases", "DatabaseNDict"), db);
+    }
     return schemas[0].ob;
 }
 
@@ -2658,6 +2725,15 @@ static Object *build_meta(void)
 static int schema_message(Object *ob, const char *name, Value *args, int nargs, Value *result)
 {
     if (nargs < 1) return 1010;
+    if (strcmp(name, "_allSubschemasVer") == 0) {
+        /* adds the schemas below this one to the collection given */
+        Object *to = get_object(&args[0].o);
+        if (to == NULL) return 4;
+        for (int i = 0; i < nschemas; i++)
+            for (Object *s = named_oid(schemas[i].ob, "superschema"); s; s = named_oid(s, "superschema"))
+                if (s == ob) { add_meta_member(to, schemas[i].ob); break; }
+        return 0;
+    }
     if (strcmp(name, "getSchema") == 0) {
         Object *s = schema_object(args[0].s ? args[0].s : "");
         *result = v_oid(s ? &s->oid : NULL);
@@ -2770,6 +2846,33 @@ static void deliver(Pending *list, int n)
 
 static void *take_pending_v(Process *p, int *n) { return take_pending(p, n); }
 
+/* The system events of a transaction that commits: an update (3) or a delete (6) of each
+   persistent object it changed, for the subscribers to that event of the object or to any
+   event (0). */
+static void *system_events_v(Process *p, int *n)
+{
+    Pending *list = NULL; *n = 0;
+    for (int i = 0; i < p->nundo; i++) {
+        Object *ob = objects[p->undo[i].inst];
+        if (p->undo[i].created) continue;
+        int32_t eventNo = ob->deleted ? 6 : 3;
+        for (int j = 0; j < nsubs; j++) {
+            if (!same_oid(&subs[j].target, &ob->oid) || (subs[j].eventNo != eventNo && subs[j].eventNo != 0)) continue;
+            list = realloc(list, sizeof(Pending) * (*n + 1));
+            Pending *e = &list[(*n)++];
+            memset(e, 0, sizeof *e);
+            e->process = subs[j].process;
+            e->cause = p->number;
+            e->info.eventNo = eventNo;
+            e->info.tag = (int32_t)subs[j].tag;
+            e->info.subscriber = subs[j].subscriber;
+            e->info.target = ob->oid;
+            e->info.isSystemNote = 1;
+        }
+    }
+    return list;
+}
+
 /* Delivers (send) or drops the events, and frees the list. */
 static void deliver_v(void *list, int n, int send)
 {
@@ -2827,6 +2930,245 @@ int joobCauseSDEEvent(Handle *proc, Oid *oid, uint32_t eventNo, uint16_t immedia
 int joobCauseSDSEvent(Handle *proc, Oid *oid, uint32_t eventNo, uint16_t immediate, DskParam *info, Oid *causedBy)
 { (void)causedBy; return cause_event(proc, oid, eventNo, immediate, info); }
 
+
+/* ---------------------------------------------------------------- decimals ---- */
+
+/* The stand-in keeps a decimal as the 16 bytes of the CLR decimal itself. */
+int joobDecimalFromCLRDecimal(const void *value, void *dskDecimal) { memcpy(dskDecimal, value, 16); return 0; }
+int joobDecimalToCLRDecimal(const void *dskDecimal, void *value) { memcpy(value, dskDecimal, 16); return 0; }
+
+/* ---------------------------------------------------------------- journals ---- */
+
+/* The database journal: each commit appends the transaction's audit records to the current
+   journal, the text file journals/journal<number>.log in the database folder (the folder of the
+   initialization file), one record a line: record type, object type, timestamp, serial number,
+   transaction id, oid, class number, edition. A transaction writes begin (51), a create (11),
+   update (17) or delete (12) record for each persistent object it changed, then commit (52).
+   closeCurrentJournal starts the next journal. */
+static int journalNumber = 1;
+static int64_t journalSerial, journalTransactions;
+
+static void journal_directory(char *path, size_t cap) { snprintf(path, cap, "%s/journals", logDirectory); }
+
+/* At node start the current journal follows the journals already in the folder. */
+static void journal_start(void)
+{
+    char dir[4096];
+    journal_directory(dir, sizeof dir);
+    DIR *d = opendir(dir);
+    struct dirent *e;
+    int number;
+    while (d && (e = readdir(d)) != NULL)
+        if (sscanf(e->d_name, "journal%d.log", &number) == 1 && number >= journalNumber) journalNumber = number + 1;
+    if (d) closedir(d);
+}
+
+static void journal_name(int number, char *name, size_t cap) { snprintf(name, cap, "journal%06d.log", number); }
+
+static void journal_path(const char *dir, int number, char *path, size_t cap)
+{
+    char name[64];
+    journal_name(number, name, sizeof name);
+    snprintf(path, cap, "%s/%s", dir, name);
+}
+
+static int64_t timestamp_now(void)
+{
+    time_t now = time(NULL);
+    struct tm tm; gmtime_r(&now, &tm);
+    uint32_t day = (uint32_t)(now / 86400 + 2440588), ms = (uint32_t)((tm.tm_hour * 3600 + tm.tm_min * 60 + tm.tm_sec) * 1000);
+    return (int64_t)(((uint64_t)ms << 32) | day);
+}
+
+static void journal_transaction(Process *p)
+{
+    if (p->nundo == 0) return;
+    char dir[4096], path[4200];
+    journal_directory(dir, sizeof dir);
+    mkdir(dir, 0777);
+    journal_path(dir, journalNumber, path, sizeof path);
+    FILE *f = fopen(path, "a");
+    if (f == NULL) return;
+    long long ts = (long long)timestamp_now(), tx = (long long)++journalTransactions;
+    fprintf(f, "51 0 %lld %lld %lld 0.0 0 0\n", ts, (long long)++journalSerial, tx);
+    for (int i = 0; i < p->nundo; i++) {
+        Object *ob = objects[p->undo[i].inst];
+        if (p->undo[i].created && ob->deleted) continue;
+        Class *c = class_by_no(ob->oid.classNo);
+        int type = p->undo[i].created ? 11 : ob->deleted ? 12 : 17;
+        fprintf(f, "%d %d %lld %lld %lld %u.%llu %u %d\n", type, c && c->kind != K_OBJECT ? 9 : 1, ts, (long long)++journalSerial,
+                tx, ob->oid.classNo, (unsigned long long)ob->oid.instId, ob->oid.classNo, ++ob->edition);
+    }
+    fprintf(f, "52 0 %lld %lld %lld 0.0 0 0\n", ts, (long long)++journalSerial, tx);
+    fclose(f);
+}
+
+static int copy_file(const char *from, const char *to, int overwrite)
+{
+    FILE *in = fopen(from, "rb");
+    if (in == NULL) return 3036;
+    if (!overwrite && access(to, F_OK) == 0) { fclose(in); return 3037; }
+    FILE *out = fopen(to, "wb");
+    if (out == NULL) { fclose(in); return 3036; }
+    char buf[8192]; size_t n;
+    while ((n = fread(buf, 1, sizeof buf, in)) > 0) fwrite(buf, 1, n, out);
+    fclose(in); fclose(out);
+    return 0;
+}
+
+/* JadeDatabaseAdmin's journal and SDS messages: the current journal's number, name and folder,
+   closing it (the next one gets the next number), backing up a journal (a copy); the database
+   is no SDS member (role 0, not running). */
+static int database_admin_message(const char *name, DskParam **args, int n, DskParam *ret)
+{
+    char dir[4096], text[4096];
+    journal_directory(dir, sizeof dir);
+    Value v;
+    if (strcmp(name, "beginBackup") == 0 || strcmp(name, "commitBackup") == 0 || strcmp(name, "_abortBackup") == 0) {
+        /* a backup: its files are written by DbFile::backupFile; nothing to hold or undo here */
+        return 0;
+    }
+    if (strcmp(name, "getCurrentJournalNumber") == 0) v = v_int(journalNumber);
+    else if (strcmp(name, "closeCurrentJournal") == 0) { journalNumber++; return 0; }
+    else if (strcmp(name, "getCurrentJournalName") == 0) { journal_name(journalNumber, text, sizeof text); v = v_text(text); }
+    else if (strcmp(name, "getCurrentJournalDirectory") == 0) v = v_text(dir);
+    else if (strcmp(name, "sdsGetDatabaseRole") == 0) v = v_int(0);
+    else if (strcmp(name, "sdsIsRunning") == 0) v = v_bool(0);
+    else if (strcmp(name, "backupJournal") == 0 && n >= 6) {
+        Value number = value_from_param(args[0]), from = value_from_param(args[1]), to = value_from_param(args[2]);
+        char src[4096], dst[4096], fromDir[2048], toDir[2048];
+        snprintf(fromDir, sizeof fromDir, "%.*s", (int)from.len, from.s ? from.s : "");
+        snprintf(toDir, sizeof toDir, "%.*s", (int)to.len, to.s ? to.s : "");
+        journal_path(fromDir[0] ? fromDir : dir, (int)number.i, src, sizeof src);
+        journal_path(toDir, (int)number.i, dst, sizeof dst);
+        return copy_file(src, dst, value_from_param(args[5]).i != 0);
+    }
+    else return 1010;
+    value_to_result(ret, &v);
+    return 0;
+}
+
+/* JadeAuditAccess reads a journal: getJournal(dir, number, io offset) opens it at the offset
+   (the path and the next offset are kept in the object), getNextRecord gives the next record
+   in its output parameters and true, or false at the end. */
+static int audit_access_message(Process *p, Object *ob, const char *name, DskParam **args, int n, DskParam *ret)
+{
+    if (strcmp(name, "getJournal") == 0 && n >= 3) {
+        Value dirArg = value_from_param(args[0]), number = value_from_param(args[1]), offset = value_from_param(args[2]);
+        char dir[2048], path[4096];
+        snprintf(dir, sizeof dir, "%.*s", (int)dirArg.len, dirArg.s ? dirArg.s : "");
+        journal_path(dir, (int)number.i, path, sizeof path);
+        if (access(path, R_OK) != 0) return 3036;
+        int rc = touch(p, ob);
+        if (rc) return rc;
+        Slot *ps = get_slot(ob, 0, 30, 1);
+        free(ps->s);
+        ps->s = strdup(path); ps->len = (uint32_t)strlen(path);
+        get_slot(ob, 0, 31, 1)->i = offset.i;
+        get_slot(ob, 0, 32, 1)->i = number.i;
+        Value zero = v_int(0);
+        value_to_result(ret, &zero);
+        return 0;
+    }
+    if (strcmp(name, "getNextRecord") == 0 && n >= 9) {
+        Slot *ps = get_slot(ob, 0, 30, 0), *os = get_slot(ob, 0, 31, 0);
+        if (ps == NULL || os == NULL) return 3036;
+        FILE *f = fopen(ps->s, "r");
+        if (f == NULL) return 3036;
+        fseek(f, (long)os->i, SEEK_SET);
+        long at = ftell(f);
+        char line[512], oid[64];
+        int type, objectType, classNo, edition;
+        long long ts, serial, tx;
+        int found = fgets(line, sizeof line, f) != NULL &&
+            sscanf(line, "%d %d %lld %lld %lld %63s %d %d", &type, &objectType, &ts, &serial, &tx, oid, &classNo, &edition) == 8;
+        if (found) os->i = ftell(f);
+        fclose(f);
+        Value rv = v_bool(found);
+        value_to_result(ret, &rv);
+        if (!found) return 0;
+        Value out[9] = { v_int(type), v_int(objectType), v_int(at), v_int(ts), v_int(serial), v_int(tx),
+                         v_text(strcmp(oid, "0.0") == 0 ? "" : oid), v_int(classNo), v_int(edition) };
+        for (int i = 0; i < 9; i++) value_to_param(args[i], &out[i]);
+        return 0;
+    }
+    return 1010;
+}
+
+/* A database file: it is resident (status 4), neither frozen nor partitioned; backupFile(dir,
+   verify, compress, overwrite) writes <dir>/<file name>.dat, a dump of the persistent objects of
+   the file's schema (one line an object: its oid, then class.feature=value for each property
+   value). A database or a file answers getName. */
+static int db_file_message(Object *ob, Class *c, const char *name, DskParam **args, int n, DskParam *ret)
+{
+    Class *owner;
+    Prop *np = find_prop_named(c, "name", &owner);
+    Slot *ns = np ? get_slot(ob, owner->number, np->number, 0) : NULL;
+    const char *fileName = ns && ns->s ? ns->s : "";
+    Value v;
+    if (strcmp(name, "getName") == 0) v = v_text(fileName);
+    else if (strcmp(c->name, "DbFile") != 0) return 1010;
+    else if (strcmp(name, "getFileStatus") == 0) v = v_int(4);
+    else if (strcmp(name, "isFrozen") == 0 || strcmp(name, "isPartitioned") == 0) v = v_bool(0);
+    else if (strcmp(name, "backupFile") == 0 && n >= 4) {
+        Value dirArg = value_from_param(args[0]);
+        char path[4200];
+        snprintf(path, sizeof path, "%.*s/%s.dat", (int)dirArg.len, dirArg.s ? dirArg.s : "", fileName);
+        if (value_from_param(args[3]).i == 0 && access(path, F_OK) == 0) return 3037;
+        FILE *f = fopen(path, "w");
+        if (f == NULL) return 3036;
+        for (uint64_t i = 1; i < nobjects; i++) {
+            Object *o = objects[i];
+            Class *oc = o && !o->deleted && o->persistence == 2 ? class_by_no(o->oid.classNo) : NULL;
+            if (oc == NULL || strcasecmp(oc->schema, fileName) != 0) continue;
+            fprintf(f, "%u.%llu", o->oid.classNo, (unsigned long long)o->oid.instId);
+            for (int j = 0; j < o->nslots; j++) {
+                Slot *sl = &o->slots[j];
+                fprintf(f, " %u.%u=", sl->cls, sl->feat);
+                if (sl->s) fprintf(f, "\"%s\"", sl->s);
+                else if (sl->type == DSKREAL) fprintf(f, "%g", sl->r);
+                else if (sl->type == DSKOBJECTID) fprintf(f, "%u.%llu", sl->o.classNo, (unsigned long long)sl->o.instId);
+                else fprintf(f, "%lld", (long long)sl->i);
+            }
+            fputc('\n', f);
+        }
+        fclose(f);
+        return 0;
+    }
+    else return 1010;
+    value_to_result(ret, &v);
+    return 0;
+}
+
+/* ---------------------------------------------------------------- message log ---- */
+
+/* Opens (appends to) the log file: the given name, else <selector>.log in the database folder
+   (the folder of the initialization file). */
+int joobOpenLogFile(FILE **handle, const char *selector, const char *fileName)
+{
+    char path[4096];
+    if (fileName && *fileName) snprintf(path, sizeof path, "%s", fileName);
+    else snprintf(path, sizeof path, "%s/%s.log", logDirectory, selector && *selector ? selector : "joob");
+    *handle = fopen(path, "a");
+    return *handle ? 0 : 1001;
+}
+
+int joobLogging(FILE *handle, int flush, const char *message)
+{
+    if (handle == NULL) return 1000;
+    time_t now = time(NULL);
+    char stamp[32];
+    strftime(stamp, sizeof stamp, "%Y/%m/%d %H:%M:%S", localtime(&now));
+    fprintf(handle, "%s %d %s\n", stamp, (int)getpid(), message ? message : "");
+    if (flush) fflush(handle);
+    return 0;
+}
+
+int joobCloseLogFile(FILE *handle)
+{
+    if (handle) fclose(handle);
+    return 0;
+}
 
 /* ---------------------------------------------------------------- database service ---- */
 
@@ -2983,6 +3325,9 @@ static int system_message(Process *p, const Oid *oid, const char *name, DskParam
         set_named(ob, "expiryDate", v_int(2451545));   /* 1 January 2000 (Julian day) */
         return 0;
     }
+    if (strcmp(c->name, "JadeDatabaseAdmin") == 0) return database_admin_message(name, args, n, ret);
+    if (strcmp(c->name, "DbFile") == 0 || strcmp(c->name, "Database") == 0) return db_file_message(ob, c, name, args, n, ret);
+    if (strcmp(c->name, "JadeAuditAccess") == 0) return audit_access_message(p, ob, name, args, n, ret);
     if (strcmp(c->name, "Lock") == 0 && strcmp(name, "target") == 0) {
         Slot *t = get_slot(ob, 0, 20, 0);
         Value v = v_oid(t ? &t->o : NULL);

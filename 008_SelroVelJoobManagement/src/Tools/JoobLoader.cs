@@ -18,7 +18,7 @@ namespace SelroVel.Joob.Management.Tools
 
         /// <remarks />
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        readonly AutoResetEvent _loaderExitEvent = new AutoResetEvent(false);
+        readonly ManualResetEvent _loaderExitEvent = new ManualResetEvent(false);
 
         /// <remarks />
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -584,8 +584,8 @@ namespace SelroVel.Joob.Management.Tools
         public bool Start(TimeSpan timeout)
         {
             // Reset first so a signal left over from an earlier run cannot make this run's Wait
-            // return at once. The event is auto-reset, so each successful Wait consumes one
-            // signal, and a second Wait on the same run may block until another Set.
+            // return at once. The event stays set once the run ends, so Start's own poll does not
+            // take the signal from a later Wait.
             _loaderExitEvent.Reset();
 
             _loaderExitHasErrors = false;

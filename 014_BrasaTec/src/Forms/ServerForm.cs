@@ -92,6 +92,35 @@ namespace BrasaTec.Forms
         }
 
         /// <summary>
+        /// Mono's Binding does not turn a bool into a check box's CheckState (nor back), as .NET's
+        /// does; there the CheckState bindings of a form opened from here get that conversion.
+        /// </summary>
+        private static void ConvertCheckStateBindings(Control parent)
+        {
+            if (!Arch.IsRunningOnMono)
+                return;
+            foreach (Control control in parent.Controls)
+            {
+                foreach (Binding binding in control.DataBindings)
+                {
+                    if (binding.PropertyName != "CheckState")
+                        continue;
+                    binding.Format += (sender, e) =>
+                    {
+                        if (e.DesiredType == typeof(CheckState) && e.Value is bool value)
+                            e.Value = value ? CheckState.Checked : CheckState.Unchecked;
+                    };
+                    binding.Parse += (sender, e) =>
+                    {
+                        if (e.DesiredType == typeof(bool) && e.Value is CheckState state)
+                            e.Value = state == CheckState.Checked;
+                    };
+                }
+                ConvertCheckStateBindings(control);
+            }
+        }
+
+        /// <summary>
         /// Reads the version of bin\jade.exe and the registration report again, e.g. after a
         /// restore replaced the server's files. Safe to call from any thread.
         /// </summary>
@@ -232,7 +261,7 @@ namespace BrasaTec.Forms
 
         private void btCreateCerts_Click(object sender, EventArgs e)
         {
-            using (var form = new TlsCertificateSetupForm(_windowsVersion, StatusServerForm.Instance.JadeVersionMajor, false, true, false))
+            using (var form = new TlsCertificateSetupForm(_windowsVersion, StatusServerForm.Instance.JadeVersionMajor))
             {
                 var result = form.ShowDialog(this);
                 if (result == DialogResult.Abort)
@@ -263,7 +292,10 @@ namespace BrasaTec.Forms
             var form = new RestoreDatabaseForm();
             // The form closes itself when no backup was chosen.
             if (!form.IsDisposed)
+            {
+                ConvertCheckStateBindings(form);
                 form.ShowDialog(this);
+            }
             form.Dispose();
         }
 

@@ -35,7 +35,8 @@ namespace BrasaTec.Common.Crypto.Certificate
 
 			// FriendlyName is set on the caller's object, before the store is opened, so it stays
 			// changed even if Add fails.
-			if (!string.IsNullOrEmpty(friendlyName))
+			// Mono's stores keep no friendly name; its setter throws on Unix.
+			if (!string.IsNullOrEmpty(friendlyName) && !Machine.Arch.IsRunningOnMono)
 				cert.FriendlyName = friendlyName;
 
 			try
