@@ -55,7 +55,7 @@ namespace BrasaTecServerManager.Tests
 
         /// <summary>
         /// A database backup in backups/b1 of this base: control file, backup info, journals 1 and 2,
-        /// the settings (ini folder) and one database file.
+        /// the settings (ini folder), one database file, bin and the thin-client folders.
         /// </summary>
         public string MakeBackup()
         {
@@ -69,6 +69,12 @@ namespace BrasaTecServerManager.Tests
             File.WriteAllText(Path.Combine(backup, "journals", "db2.log"), "journal 2");
             File.Copy(JadeIni, Path.Combine(backup, "ini", "jade.ini"));
             File.Copy(Path.Combine(DeployPath, "jadewebconfig.xml"), Path.Combine(backup, "ini", "jadewebconfig.xml"));
+            // bin and both thin-client folders: a backup the restore has no warning about.
+            foreach (var folder in new[] { "bin", "i686-msoft-win32-Ansi", "x64-msoft-win64-Ansi" })
+            {
+                Directory.CreateDirectory(Path.Combine(backup, folder));
+                File.WriteAllText(Path.Combine(backup, folder, "readme.txt"), folder);
+            }
             return backup;
         }
 
@@ -135,7 +141,11 @@ namespace BrasaTecServerManager.Tests
             var driver = new ProgramDriver(exePath, args);
             try
             {
-                return scenario(driver);
+                var result = scenario(driver);
+                // A click's exception would be an error box for a user.
+                if (driver.Exceptions.Count > 0)
+                    throw driver.Exceptions[0];
+                return result;
             }
             catch (Exception e)
             {
@@ -213,7 +223,7 @@ namespace BrasaTecServerManager.Tests
                 var answer = Answers.Where(rule => text.Contains(rule.Key)).Select(rule => rule.Value).FirstOrDefault();
                 try
                 {
-                    box.Invoke(new Action(() =>
+                    Ui(box, () =>
                     {
                         Messages.Add(text);
                         var buttons = box.Controls.OfType<Button>().ToList();
@@ -224,7 +234,8 @@ namespace BrasaTecServerManager.Tests
                             button.PerformClick();
                         else
                             box.Close();
-                    }));
+                        return 0;
+                    });
                 }
                 catch (ObjectDisposedException)
                 {
@@ -300,13 +311,33 @@ namespace BrasaTecServerManager.Tests
             }
         }
 
-        /// <summary>Runs on the form's thread and waits for the result.</summary>
-        public R Ui<R>(Control control, Func<R> func) => (R)control.Invoke(func);
+        /// <summary>Runs on the form's thread and waits (at most 30 s) for the result.</summary>
+        public R Ui<R>(Control control, Func<R> func)
+        {
+            var call = control.BeginInvoke(func);
+            if (!call.AsyncWaitHandle.WaitOne(30000))
+                throw new TimeoutException("The form's thread did not answer.");
+            return (R)control.EndInvoke(call);
+        }
 
-        public void Ui(Control control, Action action) => control.Invoke(action);
+        public void Ui(Control control, Action action) => Ui(control, () => { action(); return 0; });
+
+        /// <summary>Exceptions thrown by posted actions (Mono keeps them from ThreadException).</summary>
+        public List<Exception> Exceptions { get; } = new List<Exception>();
 
         /// <summary>Queues on the form's thread without waiting, for actions that open a modal dialog.</summary>
-        public void Post(Control control, Action action) => control.BeginInvoke(action);
+        public void Post(Control control, Action action) => control.BeginInvoke(new Action(() =>
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Exceptions.Add(e);
+                Messages.Add("Exception: " + e);
+            }
+        }));
 
         /// <summary>A control of the form by name, searched through its children.</summary>
         public static T Find<T>(Control parent, string name) where T : Control =>
@@ -321,13 +352,12 @@ namespace BrasaTecServerManager.Tests
             var dialogForm = WaitFor<Form>(30000, f => f.GetType().Name == "DialogForm");
             var owner = dialogForm.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialogForm);
             var fields = owner.GetType();
-            var ok = (Button)fields.GetField("okButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
             Post(dialogForm, () =>
             {
                 // Mono's tree can't be pointed at a folder from outside (its SetSelectedPath
                 // fails), so the dialog's selected path is set as a choice in the tree sets it.
                 fields.GetField("selectedPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(owner, path);
-                ok.PerformClick();
+                dialogForm.DialogResult = DialogResult.OK;
             });
         }
 

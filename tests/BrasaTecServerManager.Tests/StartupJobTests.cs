@@ -12,6 +12,33 @@ namespace BrasaTecServerManager.Tests
         private static void SetIni(ServerBase server, string from, string to) =>
             File.WriteAllText(server.JadeIni, File.ReadAllText(server.JadeIni).Replace(from, to));
 
+        // J014.4: without a node name the user names the service; the name is stored, letters and digits only.
+        [Fact]
+        public void WithoutANodeName_TheChosenServiceNameIsStored()
+        {
+            using (var server = new ServerBase())
+            {
+                SetIni(server, "NodeName=BrasaTecDemo", "");
+                var proposed = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitFor<ServiceNameForm>();
+                    var name = ProgramDriver.Find<TextBox>(form, "tbServiceName");
+                    var first = d.Ui(form, () => name.Text);
+                    d.Ui(form, () => name.Text = "Demo Node 2");
+                    d.Click(form, "btContinue");
+                    // The new name changes the client's node specification: an ini update to confirm.
+                    var update = d.WaitFor<IniDefaultsForm>();
+                    d.WaitForMessage("setting updates pending");
+                    d.Click(update, "btUpdate");
+                    d.WaitForServerForm();
+                    return first;
+                });
+                Assert.Equal("JadeService", proposed);
+                Assert.Equal("DemoNode2", server.Ini(server.JadeIni, "JadeServer", "NodeName"));
+                Assert.Equal("HPSM,JadeDemoNode2", server.Ini(server.JadeIni, "JadeClient", "ServerNodeSpecifications"));
+            }
+        }
+
         // J014.3: pending ini updates are listed and written after the user confirms them.
         [Fact]
         public void PendingIniDefaults_AreListed_AndWrittenOnUpdate()
