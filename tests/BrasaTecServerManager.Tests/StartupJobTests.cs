@@ -79,12 +79,14 @@ namespace BrasaTecServerManager.Tests
             }
         }
 
-        // J014.5: --setup opens the setup wizard; Continue stores its TLS choices.
+        // J014.3 and J014.5: --setup brings the ini up to date without asking, opens the setup wizard,
+        // and Continue stores its TLS choices.
         [Fact]
-        public void Setup_OpensTheWizard_AndContinueStoresTheTlsChoice()
+        public void Setup_UpdatesTheIniSilently_OpensTheWizard_AndContinueStoresTheTlsChoice()
         {
             using (var server = new ServerBase())
             {
+                SetIni(server, "ServerNodeSpecifications=HPSM,JadeBrasaTecDemo", "ServerNodeSpecifications=TcpIp,127.0.0.1,6005");
                 server.Run(new[] { "--setup" }, d =>
                 {
                     var setup = d.WaitFor<SetupForm>();
@@ -97,6 +99,7 @@ namespace BrasaTecServerManager.Tests
                     d.WaitClosed<SetupForm>();
                     return 0;
                 });
+                Assert.Equal("HPSM,JadeBrasaTecDemo", server.Ini(server.JadeIni, "JadeClient", "ServerNodeSpecifications"));
                 Assert.Equal("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled"), true);
                 Assert.Equal("true", server.Ini(server.JadeIni, "BrasaTec.Tls", "BrasaTecCustomTlsConfig"), true);
             }

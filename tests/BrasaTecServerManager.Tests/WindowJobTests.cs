@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using BrasaTec.Common.Registration;
@@ -13,6 +14,44 @@ namespace BrasaTecServerManager.Tests
     /// <summary>Jobs started from the window's buttons.</summary>
     public class WindowJobTests
     {
+        // J014.6: Create Certificates makes the server certificate (pfx and pem) and switches TLS on.
+        [Fact]
+        public void CreatingTheTlsCertificates_WritesThemAndEnablesTls()
+        {
+            using (var server = new ServerBase())
+            {
+                var files = server.Run(new[] { "--tab=TLS" }, d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btCreateCerts");
+                    var setup = d.WaitFor<TlsCertificateSetupForm>(60000);
+                    d.Ui(setup, () => ProgramDriver.Find<TextBox>(setup, "textBoxServerDnsAddress").Text = "server.example");
+                    d.Click(setup, "btGenerateCertificates");
+                    // A 4096-bit key with managed arithmetic: seconds to minutes.
+                    d.WaitClosed<TlsCertificateSetupForm>(240000);
+                    var tls = BrasaTec.Common.Settings.JADE.Tls.Instance;
+                    return new[] { tls.ServerCertPfxFilePath, tls.ServerCertPemFilePath };
+                });
+                RemoveCertificates("CN=server.example");
+                Assert.All(files, file => Assert.True(File.Exists(file), file));
+                Assert.Equal("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled"), true);
+            }
+        }
+
+        /// <summary>Takes the test's certificates out of the machine's My and Root stores again.</summary>
+        private static void RemoveCertificates(string subject)
+        {
+            foreach (var name in new[] { StoreName.My, StoreName.Root })
+            {
+                using (var store = new X509Store(name, StoreLocation.LocalMachine))
+                {
+                    store.Open(OpenFlags.ReadWrite);
+                    foreach (var certificate in store.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, subject, false))
+                        store.Remove(certificate);
+                }
+            }
+        }
+
         // J014.7: editing a connection's TLS settings moves it off NoSslConfiguration into its own section.
         [Fact]
         public void EditingTheSdsConnectionTls_SavesItsOwnSection()
