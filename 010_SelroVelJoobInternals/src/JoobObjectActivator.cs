@@ -1,5 +1,6 @@
 using SelroVel.Joob.Exceptions;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -12,7 +13,7 @@ namespace SelroVel.Joob.Internals
     /// </summary>
     internal static class JoobObjectActivator
     {
-        private static readonly Dictionary<Type, Factory> _cachedFactories = new Dictionary<Type, Factory>();
+        private static readonly ConcurrentDictionary<Type, Factory> _cachedFactories = new ConcurrentDictionary<Type, Factory>();
         private static readonly object _locker = new object();
 
         /// <summary>
@@ -26,7 +27,7 @@ namespace SelroVel.Joob.Internals
                 lock (_locker)
                     if (!_cachedFactories.ContainsKey(t))
                     {
-                        _cachedFactories.Add(t, new Factory(t));
+                        _cachedFactories.TryAdd(t, new Factory(t));
                     }
             }
         }

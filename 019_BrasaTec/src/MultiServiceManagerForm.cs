@@ -259,7 +259,7 @@ namespace BrasaTec
       processStatusList.Clear();
 
       // Process ids of 100 or less are skipped.
-      var processes = new List<Process>(ProcessUtil.GetProcessesByNames(jadeProcessNames));
+      var processes = new List<Process>(jadeProcessNames.SelectMany(Process.GetProcessesByName));
       foreach (var process in processes)
       {
         if (process.Id <= 100)

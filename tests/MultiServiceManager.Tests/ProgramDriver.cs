@@ -125,16 +125,21 @@ namespace BrasaTec.Tests
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.IsBackground = true;
             _thread.Start();
-            for (int i = 0; i < 400 && Form == null; i++)
+            // Mono shows the window and makes its handle before its Load runs, and until the Load is
+            // done InvokeRequired is false, so an Invoke would run on this thread: wait for it
+            for (int i = 0; i < 1200 && Form == null; i++)
             {
                 Thread.Sleep(50);
-                Form = Forms().FirstOrDefault(f => f.GetType().Name == "MultiServiceManagerForm" && f.Visible && f.IsHandleCreated);
+                Form = Forms().FirstOrDefault(f => f.GetType().Name == "MultiServiceManagerForm" && Ready(f));
             }
             Assert.NotNull(Form);
-            // returns once the window's message loop runs (its Load is done)
+            // returns once the window's message loop runs
             Form.Invoke(new Action(() => { }));
             Thread.Sleep(300);
         }
+
+        /// <summary>Shown, loaded and taking Invoke on its own thread.</summary>
+        private static bool Ready(Form form) => form.Visible && form.IsHandleCreated && form.InvokeRequired;
 
         private static Form[] Forms()
         {
@@ -184,7 +189,7 @@ namespace BrasaTec.Tests
             var until = DateTime.UtcNow.AddMilliseconds(waitMilliseconds);
             while (!done.IsCompleted && DateTime.UtcNow < until)
             {
-                foreach (var box in Forms().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.IsHandleCreated))
+                foreach (var box in Forms().Where(f => f.GetType().Name == "MessageBoxForm" && Ready(f)))
                 {
                     try
                     {
