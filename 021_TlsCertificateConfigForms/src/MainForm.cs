@@ -60,6 +60,13 @@ namespace TlsCertificateConfig.Forms
             statusBindingSource.Add(StatusServerForm.Instance);
             uIUpdateBindingSource.Add(UIUpdate.Instance);
             statusServerFormUpdateBindingSource.Add(StatusServerFormUpdate.Instance);
+            // Mono's bindings do not re-read their controls when the bound object raises
+            // PropertyChanged: there each bound source is reset on its object's change.
+            if (Arch.IsRunningOnMono)
+            {
+                foreach (var source in new[] { tLSBindingSource, jadeSslBindingSource, tlsBrasaTecBindingSource })
+                    ((System.ComponentModel.INotifyPropertyChanged)source[0]).PropertyChanged += (s, e) => source.ResetBindings(false);
+            }
             // The combo boxes are filled before the JADE version is known, and they are filled
             // again on Load.
             ServerFormUtil.LoadJadeTlsComboBox(cbJadeTlsSDS, cbJadeTlsJadeHttp, cbJadeTlsJadClient);
@@ -241,16 +248,12 @@ namespace TlsCertificateConfig.Forms
             // change so the bound controls re-read JadeSsl.
             ServerFormUtil.LoadJadeTlsComboBox(cbJadeTlsSDS, cbJadeTlsJadeHttp, cbJadeTlsJadClient);
             JadeSsl.Instance.RaisePropertyChanged();
-            // Mono re-reads no binding when its source raises another property's change, and its
-            // ComboBox raises no TextChanged when an item is chosen from the list: there the section
-            // lists are read again and written on each choice.
+            // Mono's ComboBox raises no TextChanged when an item is chosen from the list: there the
+            // section lists are written on each choice.
             if (Arch.IsRunningOnMono)
             {
                 foreach (var cb in new[] { cbJadeTlsSDS, cbJadeTlsJadeHttp, cbJadeTlsJadClient })
-                {
-                    cb.DataBindings["Text"].ReadValue();
                     cb.SelectedIndexChanged += (s, a) => { if (((ComboBox)s).SelectedIndex >= 0) ((ComboBox)s).DataBindings["Text"].WriteValue(); };
-                }
             }
         }
         #region Menu First Button

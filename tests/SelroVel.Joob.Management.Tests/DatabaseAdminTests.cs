@@ -25,11 +25,30 @@ namespace SelroVel.Joob.Management.Tests
 
                 Assert.Equal(number + 1, admin.GetCurrentJournalNumber());
                 Assert.NotEqual(name, admin.GetCurrentJournalName());
-                string backup = Path.Combine(Path.GetTempPath(), "joobbackup-" + number + "-" + System.Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(backup);
+                string backup = Sample.TempDirectory();
                 admin.BackupJournal(number, journals, backup, false, false, true);
                 Assert.Equal(File.ReadAllText(Path.Combine(journals, name)), File.ReadAllText(Path.Combine(backup, name)));
                 Assert.Equal(SDSDatabaseRole.RoleUndefined, admin.SdsGetDatabaseRole());
+            }
+        }
+
+        [Fact]
+        public void BackupWritesEveryDatabaseFile()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            using (var admin = new DatabaseAdmin(ClassPersistence.Transient))
+            {
+                using (var tx = context.BeginTransaction())
+                {
+                    new Customer(ClassPersistence.Persistent) { Name = "Backed up" };
+                    tx.Commit();
+                }
+                string backup = Sample.TempDirectory();
+
+                using (var dropped = admin.BackupAllDatabaseFiles(backup, true, false, false, true, false))
+                    Assert.Equal(0, dropped.Count);
+
+                Assert.Contains(Directory.GetFiles(backup), f => File.ReadAllText(f).Contains("\"Backed up\""));
             }
         }
     }

@@ -13,7 +13,7 @@ namespace SelroVel.Joob.Management.Tests
         }
 
         [Fact]
-        public void StatisticsCountACommitAndTheLocksListTheUpdatedObject()
+        public void StatisticsCountACommitAndTheLocksListTheCreatedObject()
         {
             var connection = Sample.Connection();
             using (var context = new JoobContext(connection))

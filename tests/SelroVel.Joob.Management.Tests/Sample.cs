@@ -14,11 +14,23 @@ namespace SelroVel.Joob.Management.Tests
             return new JoobConnection($"DataSource={Directory};ConfigFile={Path.Combine(Directory, "jade.ini")};Schema=SampleSchema");
         }
 
+        /// <summary>Folders the tests write; the folders of the previous run are removed at the first use.</summary>
+        static readonly string _temp = Path.Combine(Path.GetTempPath(), "SelroVel.Joob.Management.Tests");
+
+        static Sample()
+        {
+            if (System.IO.Directory.Exists(_temp)) System.IO.Directory.Delete(_temp, true);
+        }
+
+        internal static string TempDirectory()
+        {
+            return System.IO.Directory.CreateDirectory(Path.Combine(_temp, Guid.NewGuid().ToString("N"))).FullName;
+        }
+
         /// <summary>A copy of the sample database directory that a test may change.</summary>
         internal static string CopyDatabase()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "joobmgmt-" + Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(dir);
+            string dir = TempDirectory();
             foreach (string file in System.IO.Directory.GetFiles(Directory))
                 File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
             return dir;
