@@ -11,7 +11,6 @@ using BrasaTec.Common.DatabaseRestore;
 using BrasaTec.Common.Debugging;
 using BrasaTec.Common.Extension;
 using BrasaTec.Common.FileIO;
-using BrasaTec.Common.Machine;
 using BrasaTec.Common.MessageBox;
 using BrasaTec.Common.Processes;
 using BrasaTec.Common.Security;
@@ -319,7 +318,7 @@ namespace BrasaTec
                 // If a service with this name is installed but runs a different jadserv.exe, or
                 // its path cannot be read, the user is asked for another name. No prompt is shown
                 // when SetNodeNameFromExistingService succeeds.
-                if (!Arch.IsRunningOnMono && ServiceUtil.ServiceIsInstalled(serviceName)) // Mono has no service list: no Windows services there
+                if (ServiceUtil.ServiceIsInstalled(serviceName))
                 {
                     string svcPath = ServiceUtil.GetServiceBinaryPath(serviceName);
                     if (string.IsNullOrEmpty(svcPath))

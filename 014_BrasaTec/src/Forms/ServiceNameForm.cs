@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using BrasaTec.Common.Service;
 using BrasaTec.Common.Icons;
-using BrasaTec.Common.Machine;
 using BrasaTec.Common.Extension;
 
 namespace BrasaTec.Forms
@@ -43,7 +42,7 @@ namespace BrasaTec.Forms
             }
             // This is re-checked on every edit. Continue is allowed only for a non-empty name that
             // is not an installed service.
-            btContinue.Enabled = Arch.IsRunningOnMono || !ServiceUtil.ServiceIsInstalled(tbServiceName.Text); // Mono has no service list: no Windows services there
+            btContinue.Enabled = !ServiceUtil.ServiceIsInstalled(tbServiceName.Text);
         }
     }
 }
