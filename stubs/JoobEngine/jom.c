@@ -1035,12 +1035,20 @@ static int prop_access(const Handle *proc, const Oid *oid, uint32_t classNo, uin
     if (rc) { UNLOCK(); return fail(proc, rc); } \
     (void)p; (void)ob;
 
+/* An integral TimeStamp goes to the library with the day in the high half and the milliseconds in the
+   low half (010's Helpers.Long2DateTime); it is stored as a DskTimestamp {date, time}. */
+static int64_t integral_out(int type, int64_t v)
+{
+    uint64_t u = (uint64_t)v;
+    return type == DSKTIMESTAMP ? (int64_t)((u << 32) | (u >> 32)) : v;
+}
+
 int joobGetPropertyIntegral(Handle *proc, Oid *oid, uint32_t classNo, uint32_t feature, uint8_t level, void **fh,
                             int type, int64_t *value)
 {
-    (void)level; (void)fh; (void)type;
+    (void)level; (void)fh;
     GET_PROLOGUE
-    *value = sl ? sl->i : 0;
+    *value = integral_out(type, sl ? sl->i : 0);
     UNLOCK();
     return 0;
 }
@@ -1559,7 +1567,7 @@ int joobSendMsgObject2ByFeatureName(Handle *proc, Oid *oid, const char *name, vo
 int joobSendMsgObject3ByFeatureName(Handle *proc, Oid *oid, const char *name, void **fh, int64_t l, Oid *out)
 { Value args[1] = { v_int(l) }; SEND_BEGIN(1) *out = result.o; return 0; }
 int joobSendMsgIntegral1ByFeatureName(Handle *proc, Oid *oid, const char *name, void **fh, int type, int64_t l, int64_t *out)
-{ (void)type; Value args[1] = { v_int(l) }; SEND_BEGIN(1) *out = result.i; return 0; }
+{ Value args[1] = { v_int(l) }; SEND_BEGIN(1) *out = integral_out(type, result.i); return 0; }
 int joobSendMsgReal1ByFeatureName(Handle *proc, Oid *oid, const char *name, void **fh, int64_t l, double *out)
 { Value args[1] = { v_int(l) }; SEND_BEGIN(1) *out = result.type == DSKREAL ? result.r : (double)result.i; return 0; }
 

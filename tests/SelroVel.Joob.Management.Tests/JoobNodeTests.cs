@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -20,6 +21,7 @@ namespace SelroVel.Joob.Management.Tests
                 Assert.Equal(Process.GetCurrentProcess().Id, node.OsID);
                 JoobSession mine = node.GetJoobSession(context);
                 Assert.Equal(node.ObjectId, mine.JoobNode.ObjectId);
+                Assert.InRange(mine.SignOnTime, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow.AddMinutes(1));
 
                 // Another user's session, signed on to another schema so that no other test gets its process from the pool.
                 var dir = Sample.Directory;
