@@ -61,11 +61,20 @@ namespace TlsCertificateConfig.Forms
             uIUpdateBindingSource.Add(UIUpdate.Instance);
             statusServerFormUpdateBindingSource.Add(StatusServerFormUpdate.Instance);
             // Mono's bindings do not re-read their controls when the bound object raises
-            // PropertyChanged: there each bound source is reset on its object's change.
+            // PropertyChanged: there each bound source is reset once after its object's changes.
             if (Arch.IsRunningOnMono)
             {
                 foreach (var source in new[] { tLSBindingSource, jadeSslBindingSource, tlsBrasaTecBindingSource })
-                    ((System.ComponentModel.INotifyPropertyChanged)source[0]).PropertyChanged += (s, e) => source.ResetBindings(false);
+                {
+                    var resetPending = false;
+                    ((System.ComponentModel.INotifyPropertyChanged)source[0]).PropertyChanged += (s, e) =>
+                    {
+                        if (resetPending || !IsHandleCreated)
+                            return;
+                        resetPending = true;
+                        BeginInvoke(new Action(() => { resetPending = false; source.ResetBindings(false); }));
+                    };
+                }
             }
             // The combo boxes are filled before the JADE version is known, and they are filled
             // again on Load.
