@@ -142,32 +142,21 @@ namespace SelroVel.Joob.Client
         }
 
         /// <summary>
-        /// The object with the given id, or null for the null id, as its callers expect; the id is
-        /// not looked up on the server (an object that is gone fails on first use).
+        /// FindInstance under the name its other callers use: the object with the given id, or null
+        /// for the null id; the id is not looked up on the server (an object that is gone fails on
+        /// first use).
         /// </summary>
         [SecuritySafeCritical]
-        public T GetObject<T>(ObjectId oid) where T : JoobObject
-        {
-            return GetObject<T>((DskObjectId)oid);
-        }
+        public T GetObject<T>(ObjectId oid) where T : JoobObject => FindInstance<T>(oid);
 
         [SecuritySafeCritical]
-        internal T GetObject<T>(DskObjectId oid) where T : JoobObject
-        {
-            return ProcessAgent.GetJoobObject<T>(oid);
-        }
+        internal T GetObject<T>(DskObjectId oid) where T : JoobObject => FindInstance<T>(oid);
 
         [SecuritySafeCritical]
-        public JoobObject GetObject(ObjectId oid)
-        {
-            return GetObject<JoobObject>(oid);
-        }
+        public JoobObject GetObject(ObjectId oid) => FindInstance(oid);
 
         [SecuritySafeCritical]
-        internal JoobObject GetObject(DskObjectId oid)
-        {
-            return GetObject<JoobObject>(oid);
-        }
+        internal JoobObject GetObject(DskObjectId oid) => FindInstance(oid);
 
         /// <summary>The first instance of the class of T, or null when it has none.</summary>
         [SecuritySafeCritical]
