@@ -259,7 +259,7 @@ namespace BrasaTec
       processStatusList.Clear();
 
       // Process ids of 100 or less are skipped.
-      var processes = new List<Process>(jadeProcessNames.SelectMany(Process.GetProcessesByName));
+      var processes = new List<Process>(ProcessUtil.GetProcessesByNames(jadeProcessNames));
       foreach (var process in processes)
       {
         if (process.Id <= 100)
@@ -744,8 +744,7 @@ namespace BrasaTec
         : exeRunning;
 
       // First get a list of tpc entries that are listening
-      // The TCP table (iphlpapi) is a Windows host: under Mono it is empty.
-      var connections = Common.Machine.Arch.IsRunningOnMono ? new List<TcpTableRow>() : TcpTable.GetAllTCPConnections(true);
+      var connections = TcpTable.GetAllTCPConnections(true);
 
       // Then check if the Database port is currently in use
       var cellDBPortColor = processColor;

@@ -390,16 +390,15 @@ namespace BrasaTec.Common.Processes
 
 		public static List<Process> GetProcessesByNames(List<string> processNames)
 			{
-			Process[]
-			processes = Process.GetProcesses();
-
 			List<Process>
 			processInstances = new List<Process>();
 
 			// Names are compared case-insensitively against ProcessName, which has no ".exe"
-			// extension. Blank names are skipped.
+			// extension. Blank names are skipped. GetProcessesByName reads each name as it lists the
+			// processes, so one that exits meanwhile is left out (reading ProcessName of an exited
+			// process afterwards throws under Mono).
 			foreach (string processName in processNames.Where(processName => !string.IsNullOrWhiteSpace(processName)))
-				processInstances.AddRange(processes.Where(process => string.Equals(processName, process.ProcessName, StringComparison.InvariantCultureIgnoreCase)));
+				processInstances.AddRange(Process.GetProcessesByName(processName));
 
 			return processInstances;
 			}
