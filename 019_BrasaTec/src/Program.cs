@@ -149,9 +149,6 @@ namespace BrasaTec
 
         public void RefreshTcpTable()
         {
-            // The TCP table (iphlpapi) is a Windows host: under Mono the table stays empty.
-            if (BrasaTec.Common.Machine.Arch.IsRunningOnMono) return;
-
             // The table is swapped for a new list, and only listening and established connections
             // are kept.
             tcpTable = TcpTable.GetAllTCPConnections(true, true, new System.Collections.Generic.List<PInvokeNetwork.MibTcpState>()

@@ -16,6 +16,9 @@ namespace BrasaTec.Common.Network
         public static List<TcpTableRow> GetAllTCPConnections(bool ipv4 = true, bool ipv6 = true, List<PInvokeNetwork.MibTcpState> states = null)
         {
             var results = new List<TcpTableRow>();
+            // The TCP table (iphlpapi) is a Windows host: under Mono it is empty.
+            if (Machine.Arch.IsRunningOnMono)
+                return results;
             if (ipv4)
             {
                 var connections = GetAllTCPv4Connections();
