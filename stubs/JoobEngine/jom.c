@@ -2018,7 +2018,8 @@ static Value slot_value(const Prop *pr, const Slot *sl)
     Value v; memset(&v, 0, sizeof v);
     v.type = pr->type;
     if (sl == NULL) { if (pr->type == DSKJADESTRING || pr->type == DSKJADESTRINGUTF8) v.s = ""; return v; }
-    v.i = sl->i; v.r = sl->r; v.s = sl->s ? sl->s : ""; v.len = sl->len; v.o = sl->o;
+    v.i = sl->i; v.r = sl->r; v.len = sl->len; v.o = sl->o;
+    if (pr->type == DSKJADESTRING || pr->type == DSKJADESTRINGUTF8 || pr->type == DSKJADEBINARY) v.s = sl->s ? sl->s : "";
     return v;
 }
 

@@ -42,6 +42,20 @@ namespace SelroVel.Joob.Engine.Tests
         }
 
         [Fact]
+        public void IntegerKeysOrderFindAndContainByTheirValue()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var dict = new CustomerByAge(ClassPersistence.Transient);
+                foreach (var age in new[] { 47, 19, 33, 58, 33, 25 }) dict.Add(new Customer(ClassPersistence.Transient) { Age = age });
+
+                Assert.Equal(new[] { 58, 47, 33, 33, 25, 19 }, dict.Select(c => c.Age).ToArray());
+                Assert.Equal(25, dict[new CustomerByAgeKey(25)].Age);
+                Assert.False(dict.ContainsKey(new CustomerByAgeKey(99)));
+            }
+        }
+
+        [Fact]
         public void MergedIterationInterleavesTheDictionaries()
         {
             using (var context = new JoobContext(Sample.Connection()))

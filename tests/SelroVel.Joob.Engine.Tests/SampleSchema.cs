@@ -129,4 +129,50 @@ namespace SelroVel.Joob.Engine.Tests
                 CaseSensitivityOption.Sensitive, KeyOrderOption.Ascending);
         }
     }
+
+    [JoobDictionaryKeyClass(typeof(CustomerByAge))]
+    public class CustomerByAgeKey : JoobDictionaryKey
+    {
+        static KeyMetadata _age;
+
+        public CustomerByAgeKey() : base(new[] { _age }) { }
+        public CustomerByAgeKey(int age) : this() { Age = age; }
+
+        [JoobDictionaryKey("age", 0, typeof(int), Ascending = false, SortOrder = 0)]
+        public int Age
+        {
+            get { return (int)Keys[0]; }
+            set { Keys[0] = value; }
+        }
+
+        static ClassMetadata InitializeProperties(IJoobConnection connection)
+        {
+            _age = MetadataCache<CustomerByAgeMetadata>.GetData(connection).age;
+            return new ClassMetadata(connection, typeof(Customer), "Customer", "SampleSchema");
+        }
+
+        protected static ClassMetadata memberClass = InitializeProperties(null);
+    }
+
+    [JoobClass("CustomerByAge", "SampleSchema")]
+    [MetadataType(typeof(CustomerByAgeMetadata))]
+    public class CustomerByAge : MemberKeyDictionary<CustomerByAgeKey, Customer>
+    {
+        static readonly CustomerByAgeMetadata _meta = MetadataCache<CustomerByAgeMetadata>.GetData();
+
+        public CustomerByAge(ClassPersistence lifetime) : base(lifetime, typeof(CustomerByAge), _meta.metaClass) { }
+    }
+
+    public class CustomerByAgeMetadata : IDomainMetadata
+    {
+        internal ClassMetadata metaClass;
+        internal KeyMetadata age;
+
+        public CustomerByAgeMetadata(IJoobConnection connection)
+        {
+            metaClass = new ClassMetadata(connection, typeof(CustomerByAge), "CustomerByAge", "SampleSchema");
+            age = metaClass.CheckMemberKey(typeof(CustomerByAge), typeof(Customer), "age", typeof(int),
+                CaseSensitivityOption.Sensitive, KeyOrderOption.Descending);
+        }
+    }
 }
