@@ -1108,6 +1108,7 @@ namespace TlsCertificateConfig.Forms
             this.button4.TabIndex = 248;
             this.button4.Text = "Certificate Manager";
             this.button4.UseVisualStyleBackColor = true;
+            this.button4.Click += new System.EventHandler(this.btCertificateManager_Click);
             // 
             // btAdvInstallServer
             // 
@@ -1148,6 +1149,7 @@ namespace TlsCertificateConfig.Forms
             this.button8.TabIndex = 270;
             this.button8.Text = "Create PEM/CRT from PFX";
             this.button8.UseVisualStyleBackColor = true;
+            this.button8.Click += new System.EventHandler(this.btCreatePemCrtFromPfx_Click);
             // 
             // label3
             // 

@@ -68,6 +68,10 @@ namespace TlsCertificateConfig.Tests
                 {
                     d.Click(form, "btCreatePEMCRTfromPFX");
                     d.WaitUntil(form, () => Tls.Instance.HasServerPem && Tls.Instance.HasCaCrt);
+                    // The Advanced tab's button of the same name does the same.
+                    d.Ui(form, () => { File.Delete(Tls.Instance.ServerCertPemFilePath); Tls.Instance.ReloadAll(); });
+                    d.Click(form, "button8");
+                    d.WaitUntil(form, () => Tls.Instance.HasServerPem);
                     return 0;
                 });
                 Assert.Equal("CN=TestCA", new X509Certificate2(server.Bin("BrasaTecCertificateCA.crt")).Subject);
