@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Security;
+using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
@@ -152,6 +153,7 @@ namespace Novell.Directory.Ldap
 
         private readonly Mono.LdapConnection _connection = new Mono.LdapConnection();
         private readonly LdapConnectionOptions _options;
+        private bool _bound;
 
         public LdapConnection(LdapConnectionOptions options)
         {
@@ -169,7 +171,8 @@ namespace Novell.Directory.Ldap
         }
 
         public bool Connected => _connection.Connected;
-        public bool Bound => _connection.Bound;
+        /// <summary>The outcome of the last bind (Mono's client keeps the earlier bind's account after a failed one).</summary>
+        public bool Bound => _bound;
         public bool Tls => _connection.TLS;
 
         public Task ConnectAsync(string host, int port, CancellationToken cancellationToken) =>
@@ -185,12 +188,21 @@ namespace Novell.Directory.Ldap
         public Task StopTlsAsync(CancellationToken cancellationToken) => Run(cancellationToken, () => { _connection.stopTLS(); return true; });
 
         public Task BindAsync(int version, string dn, string password, CancellationToken cancellationToken) =>
-            Run(cancellationToken, () => { _connection.Bind(version, dn, password, MonoConstraints()); return true; });
+            Run(cancellationToken, () =>
+            {
+                _bound = false;
+                var queue = _connection.Bind(version, dn, password == null ? null : (sbyte[])(Array)System.Text.Encoding.UTF8.GetBytes(password), null, MonoConstraints(), null);
+                WaitUntilBindRecorded();
+                var response = (Mono.LdapResponse)queue.getResponse();
+                if (response.ResultCode != Mono.LdapException.SUCCESS)
+                    throw new Mono.LdapException(response.ErrorMessage, response.ResultCode, response.ErrorMessage);
+                return _bound = _connection.Bound;
+            });
 
         public Task<ILdapSearchResults> SearchAsync(string searchBase, int scope, string filter, string[] attributes, bool typesOnly, CancellationToken cancellationToken) =>
             Run(cancellationToken, () =>
             {
-                var constraints = new Mono.LdapSearchConstraints { TimeLimit = Constraints?.TimeLimit ?? 0 };
+                var constraints = new Mono.LdapSearchConstraints { TimeLimit = TimeLimit };
                 var results = _connection.Search(searchBase, scope, filter, attributes, typesOnly, constraints);
                 var entries = new List<LdapEntry>();
                 while (results.hasMore())
@@ -210,22 +222,52 @@ namespace Novell.Directory.Ldap
         public Task<RootDseInfo> GetRootDseInfoAsync(CancellationToken cancellationToken) =>
             Run(cancellationToken, () =>
             {
-                var constraints = new Mono.LdapSearchConstraints { TimeLimit = Constraints?.TimeLimit ?? 0 };
+                var constraints = new Mono.LdapSearchConstraints { TimeLimit = TimeLimit };
                 var entry = _connection.Read("", new[] { "*", "+" }, constraints);
                 return new RootDseInfo(new LdapEntry(entry));
             });
 
-        public void Disconnect() => _connection.Disconnect();
+        // Mono's client unbinds and closes the socket before it aborts its reader thread, and the
+        // reader, woken by the close, can end the process as it is aborted: the bind is dropped
+        // first, so that the reader is aborted while it waits.
+        public void Disconnect()
+        {
+            var connection = MonoConnection;
+            connection.GetType().GetField("bindProperties", Flags).SetValue(connection, null);
+            _connection.Disconnect();
+        }
 
         public void Dispose()
         {
             if (_connection.Connected)
             {
-                try { _connection.Disconnect(); } catch { }
+                try { Disconnect(); } catch { }
             }
         }
 
-        private Mono.LdapConstraints MonoConstraints() => new Mono.LdapConstraints { TimeLimit = Constraints?.TimeLimit ?? 0 };
+        private Mono.LdapConstraints MonoConstraints() => new Mono.LdapConstraints { TimeLimit = TimeLimit };
+
+        // Mono's client timer takes the limit as ticks in an int (limit x 10000): above 214748 ms it
+        // overflows and the timer thread ends the process, so a longer limit is cut to that.
+        private int TimeLimit => Math.Min(Constraints?.TimeLimit ?? 0, int.MaxValue / 10000);
+
+        private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        // The connection inside Mono's client, whose state its public members do not show.
+        private object MonoConnection => typeof(Mono.LdapConnection).GetField("conn", Flags).GetValue(_connection);
+
+        // Mono's reader thread hands a bind's reply over before it has recorded the bind and freed
+        // the connection's write semaphore; the reply taken earlier can leave the bind half done and
+        // end the process. Its client shows no such state, so this waits on its semaphore.
+        private void WaitUntilBindRecorded()
+        {
+            var connection = MonoConnection;
+            var semaphore = connection.GetType().GetField("writeSemaphore", Flags).GetValue(connection);
+            var owner = connection.GetType().GetField("writeSemaphoreOwner", Flags);
+            lock (semaphore)
+                while ((int)owner.GetValue(connection) != 0)
+                    Monitor.Wait(semaphore);
+        }
 
         private bool ValidateServerCertificate(X509Certificate certificate, SslPolicyErrors sslPolicyErrors)
         {

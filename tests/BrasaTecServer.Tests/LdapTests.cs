@@ -41,6 +41,21 @@ namespace BrasaTecServer.Tests
         }
 
         [Fact]
+        public void ChecksAUsersPasswordThroughABindAccount()
+        {
+            // the bind account searches, then the entry found is bound with the given password
+            var directory = Directory();
+            directory.BindUsername = TestServers.LdapAdminDn;
+            directory.BindPassword = TestServers.LdapAdminPassword;
+            for (var i = 0; i < 50; i++)
+            {
+                Assert.Null(directory.GetUserDetails("jdoe", "wrong", TestServers.LdapBase, DNEnumActiveDirectoryScope.Sub, "(uid=jdoe)", true));
+                Assert.Equal(TestServers.LdapUserDn, directory.GetUserDetails("jdoe", TestServers.LdapUserPassword, TestServers.LdapBase,
+                    DNEnumActiveDirectoryScope.Sub, "(uid=jdoe)", true)?.DistinguishedName);
+            }
+        }
+
+        [Fact]
         public void ReadsTheRootDse()
         {
             var directory = Directory();

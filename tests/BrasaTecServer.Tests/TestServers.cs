@@ -19,6 +19,8 @@ namespace BrasaTecServer.Tests
         public const string LdapBase = "dc=example,dc=test";
         public const string LdapUserDn = "uid=jdoe,ou=people,dc=example,dc=test";
         public const string LdapUserPassword = "Jdoe-Pass-1";
+        public const string LdapAdminDn = "cn=admin,dc=example,dc=test";
+        public const string LdapAdminPassword = "adminpw";
 
         public static string TempFile(string content)
         {

@@ -49,6 +49,9 @@ namespace BrasaTecServer.Tests
                 {
                     Assert.True(util.PortEstablishedIP("127.0.0.1", port));
                     Assert.Contains("\t127.0.0.1\t" + port + "\tEstablished", util.GetActiveTcpConnectionsTable4());
+                    var clientPort = ((IPEndPoint)client.Client.LocalEndPoint).Port;
+                    Assert.DoesNotContain("127.0.0.1\t" + clientPort + Environment.NewLine, util.GetActiveTcpListenersTable4());
+                    Assert.False(util.PortListening(clientPort));
                 }
                 Assert.Equal("IPv4", util.GetAddressType("127.0.0.1"));
             }

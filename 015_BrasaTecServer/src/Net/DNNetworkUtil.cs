@@ -39,7 +39,7 @@ namespace BrasaTec.Server.Net
         {
             var sb = new StringBuilder();
             var properties = IPGlobalProperties.GetIPGlobalProperties();
-            var ipEndPoints = properties.GetActiveTcpListeners();
+            var ipEndPoints = GetActiveTcpListeners(properties);
             // Each line is address TAB port, terminated by the environment newline; an empty
             // string means no listeners in that family.
             foreach (var e in ipEndPoints.Where(e => e.AddressFamily == networkAddressFamily))
@@ -47,6 +47,14 @@ namespace BrasaTec.Server.Net
             var result = sb.ToString();
             return result;
         }
+
+        /// <summary>
+        /// The local ends of the TCP listeners. Mono answers GetActiveTcpListeners with the local end
+        /// of every socket, so under Mono the connections in the Listen state are taken instead.
+        /// </summary>
+        static IPEndPoint[] GetActiveTcpListeners(IPGlobalProperties properties) => BrasaTec.Common.Machine.Arch.IsRunningOnMono
+            ? properties.GetActiveTcpConnections().Where(c => c.State == TcpState.Listen).Select(c => c.LocalEndPoint).ToArray()
+            : properties.GetActiveTcpListeners();
 
         /// <summary>
         /// Get a list of active IPv4 TCP connections
@@ -101,7 +109,7 @@ namespace BrasaTec.Server.Net
         public bool PortListening(int port)
         {
             var properties = IPGlobalProperties.GetIPGlobalProperties();
-            var ipEndPoints = properties.GetActiveTcpListeners();
+            var ipEndPoints = GetActiveTcpListeners(properties);
             // Matches the port on any address and either IPv4 or IPv6. A listener found here may
             // still refuse connections, and a later bind can still fail.
             var result = ipEndPoints.Any(e => e.Port == port);
