@@ -141,6 +141,38 @@ namespace BrasaTec.Tests
         }
 
         [Fact]
+        public void UpdatesTheWrappersOfflineWithTheInstallsUpdaterAndItsVerifiedUpdate()
+        {
+            using (var m = new ManagerFolder())
+            {
+                var bin = Path.Combine(m.AddInstall("demo"), "bin");
+                Ed448Util.GenerateKey(out var privateKey, out var publicKey);
+                // the install's updater (with what it needs) and a verified update beside it
+                foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory).Concat(Directory.GetFiles(TestUpdate.Make(120, privateKey))))
+                    if (!File.Exists(Path.Combine(bin, Path.GetFileName(file))))
+                        File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
+                // the update server is down
+                Environment.SetEnvironmentVariable(BrasaTecWrappersConstants.UpdateUrlSetting, "http://127.0.0.1:" + UpdateServer.FreePort() + "/");
+                Environment.SetEnvironmentVariable(BrasaTecWrappersConstants.Ed448KeySetting, publicKey);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestUpdate.NewFolder("appdata"));
+
+                var messages = m.Run(null, d =>
+                {
+                    d.SelectRow(0);
+                    d.Click("Update Wrappers - Offline");
+                    return d.Messages;
+                });
+
+                var dll = Path.Combine(bin, "BrasaTecWrapper.dll");
+                string Read() { try { return File.ReadAllText(dll); } catch (IOException) { return null; } }
+                for (int i = 0; i < 600 && Read() != "build 120"; i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Empty(messages);
+                Assert.Equal("build 120", Read());
+            }
+        }
+
+        [Fact]
         public void SignaturesVerifyEd448ThenRsaSha256ThenRsaSha1WithTheSetKeysOnly()
         {
             var folder = TestUpdate.NewFolder("verify");

@@ -132,11 +132,11 @@ namespace BrasaTec.Common.FileIO
 			return GetAbsolutePath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 		}
 
-		/// <summary>The parent directory; null for a root or an empty path.</summary>
+		/// <summary>The parent directory; null for a root, and an empty path stays empty.</summary>
 		public static string GetParentDirectory(string path)
 		{
 			if (string.IsNullOrEmpty(path))
-				return null;
+				return path;
 			try
 			{
 				var trimmed = path.TrimEnd('\\', '/');
