@@ -94,9 +94,10 @@ namespace BrasaTec.Common.FileIO
 
 		/// <summary>
 		/// Merges the file name into the directory; an existing result comes back as a full path.
+		/// Empty when the directory is empty.
 		/// </summary>
 		public static string GetChildPath(string directoryPath, string filename) =>
-			CleanPath(Path.Combine(directoryPath, filename));
+			string.IsNullOrEmpty(directoryPath) ? "" : CleanPath(Path.Combine(directoryPath, filename));
 
 		/// <summary>True if a file or a directory exists at the path.</summary>
 		public static bool Exists(string path) => CheckExistsFile(path) || CheckExistsDirectory(path);
