@@ -99,10 +99,11 @@ namespace DocEditor.Tests
             }
         }
 
-        /// <summary>Clicks the ribbon button with this caption (on its page), without waiting: it may open a dialog.</summary>
-        public void Click(string caption)
+        /// <summary>Clicks the ribbon button with this caption (on its page), without waiting: it may open a dialog.
+        /// EndInvoke of the result hands on what the click threw (a real click's exception ends the program).</summary>
+        public IAsyncResult Click(string caption)
         {
-            Form.BeginInvoke(new Action(() =>
+            return Form.BeginInvoke(new Action(() =>
             {
                 var button = All(Form).OfType<Button>().Single(b => b.Text == caption);
                 var page = button.Parent;

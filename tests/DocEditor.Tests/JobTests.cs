@@ -41,6 +41,19 @@ namespace DocEditor.Tests
         }
 
         [Fact]
+        public void LoadingMergeDataThatIsNotXmlKeepsTheEditorOpen()
+        {
+            using (var samples = new Samples())
+            using (var editor = new EditorDriver(samples.Template))
+            {
+                var click = editor.Click("Load Merge Data");
+                editor.ChooseFile(samples.Template);
+                editor.Until(() => click.IsCompleted, "the click to end");
+                Assert.Null(Record.Exception(() => editor.Form.EndInvoke(click)));
+            }
+        }
+
+        [Fact]
         public void InsertsAMergeFieldAndAPictureFieldAtTheCaret()
         {
             using (var samples = new Samples())

@@ -76,6 +76,9 @@ namespace SyteDor.Tests
                 Assert.Equal(612, image.Width);
                 Assert.Equal(792, image.Height);
             }
+            Assert.Equal(0, Run("--Input=" + WriteSampleHtml(), "--Output=" + P("page.jpg"), "--Dpi=72", "--PaperKind=Letter", "--StripMargins"));
+            using (var image = System.Drawing.Image.FromFile(P("page1.jpg")))
+                Assert.Equal(new System.Drawing.Size(612 - 144, 792 - 144), image.Size);
             Assert.Equal(1, Run("--Input=" + WriteSampleHtml(), "--Output=" + P("bad.png"), "--PaperKind=Huge"));
         }
 
@@ -101,6 +104,10 @@ namespace SyteDor.Tests
             Assert.Equal(0, Run("--Input=" + WriteSampleHtml(), "--PrintFile", "--PrinterName=SyteDorPDF"));
             for (int i = 0; i < 60 && !Printed(); i++) System.Threading.Thread.Sleep(500);
             Assert.True(Printed());
+            // The words are drawn where the layout measured them, not on top of each other.
+            var printed = new DirectoryInfo(spool).GetFiles("*.pdf").OrderBy(f => f.LastWriteTimeUtc).Last().FullName;
+            Assert.Equal(0, Run("--Input=" + printed, "--Output=" + P("printed.txt")));
+            Assert.Contains("Hello bold and italic link", File.ReadAllText(P("printed.txt")));
         }
     }
 }

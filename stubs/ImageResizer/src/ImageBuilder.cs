@@ -72,7 +72,8 @@ namespace ImageResizer
                 }
                 using (var result = new Bitmap(Math.Max(1, (int)Math.Round(width)), Math.Max(1, (int)Math.Round(height))))
                 {
-                    result.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                    if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+                        result.SetResolution(image.HorizontalResolution, image.VerticalResolution);
                     using (var g = Graphics.FromImage(result))
                     {
                         g.InterpolationMode = InterpolationMode.HighQualityBicubic;

@@ -39,7 +39,14 @@ namespace BrasaTec.Data.Formats.Merge
                     return false;
                 }
                 var xml = new XmlDocument();
-                xml.Load(dialog.FileName);
+                try
+                {
+                    xml.Load(dialog.FileName);
+                }
+                catch (XmlException)
+                {
+                    return false;
+                }
                 return LoadXml(xml);
             }
         }

@@ -347,7 +347,6 @@ namespace DevExpress.XtraPrinting.Internal
             if (scale <= 0)
             {
                 g.PageUnit = GraphicsUnit.Point;
-                fontUnit = GraphicsUnit.Point;
                 scale = 1;
             }
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
