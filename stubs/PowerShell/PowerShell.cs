@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using Org.BouncyCastle.Asn1;
@@ -18,10 +19,12 @@ using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.Utilities;
+using Org.BouncyCastle.Utilities.Encoders;
 using Org.BouncyCastle.X509;
 using Org.BouncyCastle.X509.Extension;
 using SysX509 = System.Security.Cryptography.X509Certificates;
@@ -363,6 +366,14 @@ namespace PowerShellStandIn
                 store.Open(SysX509.OpenFlags.ReadWrite);
                 store.Add(new SysX509.X509Certificate2(pfx, "", flags));
                 store.Close();
+                // Mono's store keeps the certificate only: it reads a store certificate's key from the key
+                // container named after the certificate's hash (its signature's digest of the signed part).
+                var digest = Regex.Replace(certificate.Cert.SigAlgName, "with.*", "", RegexOptions.IgnoreCase);
+                var container = new CspParameters { KeyContainerName = Hex.ToHexString(DigestUtilities.CalculateDigest(digest, certificate.Cert.GetTbsCertificate())).ToUpperInvariant() };
+                if (storeLocation == SysX509.StoreLocation.LocalMachine)
+                    container.Flags = CspProviderFlags.UseMachineKeyStore;
+                using (var key = new RSACryptoServiceProvider(container) { PersistKeyInCsp = true })
+                    key.ImportParameters(DotNetUtilities.ToRSAParameters((RsaPrivateCrtKeyParameters)certificate.PrivateKey));
             }
             finally
             {

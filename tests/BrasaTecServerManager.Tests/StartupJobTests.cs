@@ -79,16 +79,19 @@ namespace BrasaTecServerManager.Tests
             }
         }
 
-        // J014.3 and J014.5: --setup brings the ini up to date without asking, opens the setup wizard,
-        // and Continue stores its TLS choices.
+        // J014.3 and J014.5: --setup brings the ini up to date without asking, opens the setup wizard
+        // (after the certificate tool when asked to correct TLS), and Continue stores its TLS choices
+        // and goes on to the window.
         [Fact]
         public void Setup_UpdatesTheIniSilently_OpensTheWizard_AndContinueStoresTheTlsChoice()
         {
             using (var server = new ServerBase())
             {
                 SetIni(server, "ServerNodeSpecifications=HPSM,JadeBrasaTecDemo", "ServerNodeSpecifications=TcpIp,127.0.0.1,6005");
+                SetIni(server, "RunAsService=false", "RunAsService=false\r\nRPCEncryptionEnabled=true");
                 server.Run(new[] { "--setup" }, d =>
                 {
+                    d.WaitForMessage("correct it", "Yes");
                     var setup = d.WaitFor<SetupForm>();
                     d.Ui(setup, () =>
                     {
@@ -97,6 +100,7 @@ namespace BrasaTecServerManager.Tests
                     });
                     d.Click(setup, "btContinue");
                     d.WaitClosed<SetupForm>();
+                    d.WaitForServerForm();
                     return 0;
                 });
                 Assert.Equal("HPSM,JadeBrasaTecDemo", server.Ini(server.JadeIni, "JadeClient", "ServerNodeSpecifications"));

@@ -1,12 +1,17 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using BrasaTec.Common.Registration;
 using BrasaTec.Forms;
 using BrasaTec.Server.Common.Forms;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.Utilities.Encoders;
 using Xunit;
 
 namespace BrasaTecServerManager.Tests
@@ -14,13 +19,14 @@ namespace BrasaTecServerManager.Tests
     /// <summary>Jobs started from the window's buttons.</summary>
     public class WindowJobTests
     {
-        // J014.6: Create Certificates makes the server certificate (pfx and pem) and switches TLS on.
+        // J014.6 and J014.7: Create Certificates makes the server certificate (pfx and pem, and in the
+        // machine's store with its key, so that a connection's TLS editing offers it) and switches TLS on.
         [Fact]
         public void CreatingTheTlsCertificates_WritesThemAndEnablesTls()
         {
             using (var server = new ServerBase())
             {
-                var files = server.Run(new[] { "--tab=TLS" }, d =>
+                var result = server.Run(new[] { "--tab=TLS" }, d =>
                 {
                     var form = d.WaitForServerForm();
                     d.Click(form, "btCreateCerts");
@@ -30,15 +36,29 @@ namespace BrasaTecServerManager.Tests
                     // A 4096-bit key with managed arithmetic: seconds to minutes.
                     d.WaitClosed<TlsCertificateSetupForm>(240000);
                     var tls = BrasaTec.Common.Settings.JADE.Tls.Instance;
-                    return new[] { tls.ServerCertPfxFilePath, tls.ServerCertPemFilePath };
+                    // Auto TLS then asks for each connection whether to leave NoSslConfiguration (answered
+                    // No); a click on the window is lost until the last question has gone.
+                    d.WaitForMessage("ClientToRapConfiguration");
+                    d.WaitFor<ServerForm>(30000, f => f.Enabled);
+                    d.Answers["NoSslConfiguration"] = "Yes";
+                    d.Click(form, "btTLSEditSDS");
+                    var edit = d.WaitFor<JadeTlsForm>();
+                    d.Click(edit, "btChooseServerCertificate");
+                    var selection = d.WaitFor<CertificateSelectionForm>();
+                    var listed = d.Ui(selection, () => string.Join("|", ProgramDriver.Find<ComboBox>(selection, "cbSelectCertificate").Items.Cast<object>()));
+                    return new[] { tls.ServerCertPfxFilePath, tls.ServerCertPemFilePath, listed };
                 });
                 RemoveCertificates("CN=server.example");
-                Assert.All(files, file => Assert.True(File.Exists(file), file));
+                Assert.All(result.Take(2), file => Assert.True(File.Exists(file), file));
+                Assert.Contains("CN=server.example", result[2]);
                 Assert.Equal("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled"), true);
             }
         }
 
-        /// <summary>Takes the test's certificates out of the machine's My and Root stores again.</summary>
+        /// <summary>
+        /// Takes the test's certificates out of the machine's My and Root stores again, and their keys
+        /// out of Mono's key containers named after the certificate's hash (where stubs/PowerShell puts them).
+        /// </summary>
         private static void RemoveCertificates(string subject)
         {
             foreach (var name in new[] { StoreName.My, StoreName.Root })
@@ -47,7 +67,13 @@ namespace BrasaTecServerManager.Tests
                 {
                     store.Open(OpenFlags.ReadWrite);
                     foreach (var certificate in store.Certificates.Find(X509FindType.FindBySubjectDistinguishedName, subject, false))
+                    {
                         store.Remove(certificate);
+                        var signed = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(certificate.RawData);
+                        var hash = DigestUtilities.CalculateDigest(Regex.Replace(signed.SigAlgName, "with.*", "", RegexOptions.IgnoreCase), signed.GetTbsCertificate());
+                        using (var key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = Hex.ToHexString(hash).ToUpperInvariant(), Flags = CspProviderFlags.UseMachineKeyStore }))
+                            key.PersistKeyInCsp = false;
+                    }
                 }
             }
         }

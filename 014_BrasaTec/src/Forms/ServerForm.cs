@@ -201,6 +201,10 @@ namespace BrasaTec.Forms
         {
             using (var form = new SetupForm(setup, tlsSetup, StatusServerForm.Instance.JadeVersionMajor, _windowsVersion))
             {
+                // Running the certificate tool from its constructor leaves it shown, not as a dialog: hide it
+                // first. Mono's ShowDialog disables every form already shown, this one too: enable it as it shows.
+                form.Hide();
+                form.VisibleChanged += (s, e) => form.Enabled = true;
                 form.ShowDialog(this);
             }
             Tls.Instance.ReloadAll();
