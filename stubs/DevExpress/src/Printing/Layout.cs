@@ -343,7 +343,6 @@ namespace DevExpress.XtraPrinting.Internal
         /// without one the graphics is switched to points (printing).</summary>
         public static void Draw(LayoutPage page, Graphics g, float scale = 0)
         {
-            var fontUnit = GraphicsUnit.Pixel;
             if (scale <= 0)
             {
                 g.PageUnit = GraphicsUnit.Point;
@@ -360,7 +359,7 @@ namespace DevExpress.XtraPrinting.Internal
                         if (item.Bold) style |= FontStyle.Bold;
                         if (item.Italic) style |= FontStyle.Italic;
                         if (item.Underline) style |= FontStyle.Underline;
-                        using (var font = new Font(DrawingFamily, item.FontSize * scale, style, fontUnit))
+                        using (var font = new Font(DrawingFamily, item.FontSize * scale, style, GraphicsUnit.Pixel))
                             g.DrawString(item.Text, font, Brushes.Black, x, y, StringFormat.GenericTypographic);
                         break;
                     case LayoutItemKind.Rectangle:
