@@ -94,7 +94,7 @@ namespace BrasaTec.Common.FileIO
 
 		/// <summary>
 		/// Merges the file name into the directory; an existing result comes back as a full path.
-		/// Empty when the directory is empty.
+		/// Empty when the directory is null or empty.
 		/// </summary>
 		public static string GetChildPath(string directoryPath, string filename) =>
 			string.IsNullOrEmpty(directoryPath) ? "" : CleanPath(Path.Combine(directoryPath, filename));
@@ -133,11 +133,11 @@ namespace BrasaTec.Common.FileIO
 			return GetAbsolutePath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 		}
 
-		/// <summary>The parent directory; null for a root, and an empty path stays empty.</summary>
+		/// <summary>The parent directory; null for a root or an empty path.</summary>
 		public static string GetParentDirectory(string path)
 		{
 			if (string.IsNullOrEmpty(path))
-				return path;
+				return null;
 			try
 			{
 				var trimmed = path.TrimEnd('\\', '/');
