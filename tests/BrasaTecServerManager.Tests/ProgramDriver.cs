@@ -110,16 +110,10 @@ namespace BrasaTecServerManager.Tests
         public T Run<T>(string[] args, Func<ProgramDriver, T> scenario)
         {
             var setup = new AppDomainSetup { ApplicationBase = BinPath, ConfigurationFile = ExePath + ".config" };
+            // The domain stays loaded: after Mono unloads a domain, assemblies it shared can fail to load again.
             var domain = AppDomain.CreateDomain("ServerManager", null, setup);
-            try
-            {
-                var runner = (DomainRunner)domain.CreateInstanceAndUnwrap(typeof(DomainRunner).Assembly.FullName, typeof(DomainRunner).FullName);
-                return (T)runner.Run(ExePath, args, scenario);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var runner = (DomainRunner)domain.CreateInstanceAndUnwrap(typeof(DomainRunner).Assembly.FullName, typeof(DomainRunner).FullName);
+            return (T)runner.Run(ExePath, args, scenario);
         }
 
         public void Dispose()

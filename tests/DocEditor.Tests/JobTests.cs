@@ -84,9 +84,9 @@ namespace DocEditor.Tests
             using (var editor = new EditorDriver(samples.Template))
             {
                 editor.LoadMergeData(samples.MergeData);
-                editor.Click("Save Merged Document");
+                var click = editor.Click("Save Merged Document");
                 editor.ChooseFile(samples.Out(name));
-                editor.WaitDialogsClosed();
+                editor.Until(() => click.IsCompleted, "the save to end");
 
                 using (var merged = new RichEditDocumentServer())
                 {
@@ -124,9 +124,9 @@ namespace DocEditor.Tests
             using (var editor = new EditorDriver(samples.Template))
             {
                 editor.LoadMergeData(samples.MergeData);
-                editor.Click("Export Merged to PDF");
+                var click = editor.Click("Export Merged to PDF");
                 editor.ChooseFile(samples.Out("merged.pdf"));
-                editor.WaitDialogsClosed();
+                editor.Until(() => click.IsCompleted, "the export to end");
 
                 using (var pdf = new PdfDocumentProcessor())
                 {

@@ -68,16 +68,10 @@ namespace BrasaTec.Tests
         public T Run<T>(string state, Func<ProgramDriver, T> scenario, params string[] args)
         {
             var setup = new AppDomainSetup { ApplicationBase = Folder, ConfigurationFile = ExePath + ".config" };
+            // The domain stays loaded: after Mono unloads a domain, assemblies it shared can fail to load again.
             var domain = AppDomain.CreateDomain("MultiServiceManager", null, setup);
-            try
-            {
-                var runner = (DomainRunner)domain.CreateInstanceAndUnwrap(typeof(DomainRunner).Assembly.FullName, typeof(DomainRunner).FullName);
-                return (T)runner.Run(ExePath, args, state, scenario);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var runner = (DomainRunner)domain.CreateInstanceAndUnwrap(typeof(DomainRunner).Assembly.FullName, typeof(DomainRunner).FullName);
+            return (T)runner.Run(ExePath, args, state, scenario);
         }
 
         public void Dispose()

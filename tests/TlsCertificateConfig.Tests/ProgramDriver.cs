@@ -93,16 +93,10 @@ Export-PfxCertificate -Cert $c -Password $p -FilePath ""{Bin("BrasaTecCertificat
         public T Run<T>(Func<ProgramDriver, MainForm, T> scenario)
         {
             var setup = new AppDomainSetup { ApplicationBase = BinPath, ConfigurationFile = ExePath + ".config" };
+            // The domain stays loaded: after Mono unloads a domain, assemblies it shared can fail to load again.
             var domain = AppDomain.CreateDomain("TlsCertificateConfig", null, setup);
-            try
-            {
-                var runner = (DomainRunner)domain.CreateInstanceAndUnwrap(typeof(DomainRunner).Assembly.FullName, typeof(DomainRunner).FullName);
-                return (T)runner.Run(ExePath, scenario);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            var runner = (DomainRunner)domain.CreateInstanceAndUnwrap(typeof(DomainRunner).Assembly.FullName, typeof(DomainRunner).FullName);
+            return (T)runner.Run(ExePath, scenario);
         }
 
         public void Dispose()
