@@ -282,7 +282,7 @@ namespace BrasaTec.Common.FileIO {
     /// <summary>
     /// An empty fallback lets callers tell "no base found" apart from a real folder.
     /// </summary>
-    public static string GetJadeServerBasePathFromPath(string path) => JadeServerIO.GetJadeServerBasePathIntSelect(path, @"");
+    public static string GetJadeServerBasePathFromPath(string path) => JadeServerIO.GetJadeServerBasePathIntSelect(path, @"", true);
 
     internal static string _cachedBasePath = @"";
 
