@@ -139,6 +139,6 @@ namespace BrasaTec.Common.FileIO {
     /// <summary>
     /// Evaluates false when the executable or its version can't be read.
     /// </summary>
-    public static bool IsJade7Thin(bool bit64) { return (IoUtil.GetExeVersion(JadeThinIO.GetJadeThinJadeChildPath(bit64, @"jade.exe"))?.FileMajorPart >= 7); }
+    public static bool IsJade7Thin(bool bit64) { return (IoUtil.GetExeVersion(JadeThinIO.GetJadeThinJadeExePath(bit64))?.FileMajorPart >= 7); }
   }
 }
