@@ -127,6 +127,10 @@ namespace BrasaTec.Common.Processes
 				if (p == null)
 				    return -1;
 
+				// Drain redirected output so the child never blocks on a full pipe.
+				if (hideOutput)
+					p.BeginOutputReadLine();
+
                 // A non-modal call returns 0 once started. The finally block still closes the
                 // handle, and the child process keeps running.
                 if (!modal)
