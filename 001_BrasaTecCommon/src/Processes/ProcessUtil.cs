@@ -256,7 +256,21 @@ namespace BrasaTec.Common.Processes
 			{
 			try
 				{
-				return process.StartInfo.Arguments;
+				string args = process.StartInfo.Arguments;
+
+				if (!string.IsNullOrEmpty(args))
+					return args;
+				}
+			catch (Win32Exception)
+				{
+				}
+			catch (InvalidOperationException)
+				{
+				}
+
+			try
+				{
+				return GetArgsFromCommandLine(GetProcessCommandLine(process));
 				}
 			catch (Win32Exception)
 				{
@@ -266,6 +280,20 @@ namespace BrasaTec.Common.Processes
 				}
 
 			return "";
+			}
+
+		private static string GetArgsFromCommandLine(string cmdLine)
+			{
+			cmdLine = (cmdLine ?? "").TrimStart();
+
+			if (cmdLine.StartsWith("\""))
+				{
+				int end = cmdLine.IndexOf('"', 1);
+				return end < 0 ? "" : cmdLine.Substring(end + 1).TrimStart();
+				}
+
+			int space = cmdLine.IndexOfAny(new[] { ' ', '\t' });
+			return space < 0 ? "" : cmdLine.Substring(space + 1).TrimStart();
 			}
 
 		public static string GetProcessCommandLine(Process process)
