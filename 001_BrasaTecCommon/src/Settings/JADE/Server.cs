@@ -69,10 +69,9 @@ namespace BrasaTec.Common.Settings.JADE
 			Title = schemaDetails.GetTitle;
 
 			BackupIndexCrosscheckDisabled = IniStatic.IniReadValue<bool>("PersistentDb", "BackupIndexCrosscheckDisabled", false, JadeServerIO.GetJadeServerIniPath);
-			// NoScheduledTasks is read from the section named by the setup ini's schema, but its
-			// setter writes to the section named by Schema, which can come from the executable
-			// name instead.
-			NoScheduledTasks = IniStatic.IniReadValue<bool>(schema, "NoScheduledTasks", false, JadeServerIO.GetJadeServerBrasaTecIniPath);
+			// NoScheduledTasks is read from the section named by Schema, the same section its
+			// setter writes to; Schema can come from the executable name instead of the setup ini.
+			NoScheduledTasks = IniStatic.IniReadValue<bool>(Schema, "NoScheduledTasks", false, JadeServerIO.GetJadeServerBrasaTecIniPath);
 
 			NodeName = IniStatic.IniReadValue("JadeServer", "NodeName", "JadeService", JadeServerIO.GetJadeServerIniPath);
 
