@@ -28,6 +28,7 @@ namespace BrasaTec.Common.Settings.JADE
 		internal string _startmodecurrent = string.Empty;
 		internal RunAsEnum _runasuser;
 		internal RunAsEnum _runasusercurrent;
+		private bool _startmoderesetting;
 
 		/// <summary>
 		/// LoadSettings can already call SaveSettings before _defaultlogonname is set, so LogonName
@@ -244,8 +245,18 @@ namespace BrasaTec.Common.Settings.JADE
 			LogonNameCurrent = LogonName;
 			_runasusercurrent = RunAsUser;
 			
-			if (startModeReset)
-				SaveSettings();
+			if (startModeReset && !_startmoderesetting)
+			{
+				_startmoderesetting = true;
+				try
+				{
+					SaveSettings();
+				}
+				finally
+				{
+					_startmoderesetting = false;
+				}
+			}
 		}
 
 		public bool RunAsAUser
