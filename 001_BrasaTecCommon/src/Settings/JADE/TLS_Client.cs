@@ -198,6 +198,9 @@ namespace BrasaTec.Common.Settings.JADE
         public void LoadClientCertificateDetails()
         {
             ClientCertificate = new CertificateDetails();
+            ClientCertIsValidDateTime = false;
+            ClientCertIsVerified = false;
+            ClientCertIsValidAndVerified = false;
 
             // Load PFX if exists first
 
