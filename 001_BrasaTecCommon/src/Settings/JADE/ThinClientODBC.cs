@@ -63,10 +63,11 @@ namespace BrasaTec.Common.Settings.JADE
             {
                 // The field and the ini are updated before the change check. The ini is written on
                 // every assignment, even when the value is unchanged.
+                var previous = _odbcSchema;
                 _odbcSchema = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "schema", _odbcSchema, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(OdbcSchema), ref _odbcSchema, ref value)) return;
+                if (!CheckPropertyChanged(nameof(OdbcSchema), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
@@ -77,10 +78,11 @@ namespace BrasaTec.Common.Settings.JADE
             get => _odbcViewName;
             set
             {
+                var previous = _odbcViewName;
                 _odbcViewName = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "viewname", _odbcViewName, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(OdbcViewName), ref _odbcViewName, ref value)) return;
+                if (!CheckPropertyChanged(nameof(OdbcViewName), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
@@ -91,10 +93,11 @@ namespace BrasaTec.Common.Settings.JADE
             get => _driverName;
             set
             {
+                var previous = _driverName;
                 _driverName = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "DriverName", _driverName, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(DriverName), ref _driverName, ref value)) return;
+                if (!CheckPropertyChanged(nameof(DriverName), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
                 RaiseEventPropertyChanged(nameof(DriverNameDisplay));
@@ -108,10 +111,11 @@ namespace BrasaTec.Common.Settings.JADE
             get => _dsnName;
             set
             {
+                var previous = _dsnName;
                 _dsnName = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "DsnName", _dsnName, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(DsnName), ref _dsnName, ref value)) return;
+                if (!CheckPropertyChanged(nameof(DsnName), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
@@ -122,12 +126,13 @@ namespace BrasaTec.Common.Settings.JADE
             get => _odbcServerHostname;
             set
             {
+                var previous = _odbcServerHostname;
                 _odbcServerHostname = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "OdbcServerHostname", _odbcServerHostname, _iniPath);
                 // Every hostname assignment also records this machine's name under ServerHostname.
                 IniStatic.IniWriteValue("BrasaTecODBC", "ServerHostname", Environment.MachineName, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(OdbcServerHostname), ref _odbcServerHostname, ref value)) return;
+                if (!CheckPropertyChanged(nameof(OdbcServerHostname), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
@@ -143,10 +148,11 @@ namespace BrasaTec.Common.Settings.JADE
             get => _odbcServerPort;
             set
             {
+                var previous = _odbcServerPort;
                 _odbcServerPort = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "OdbcServerPort", _odbcServerPort, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(OdbcServerPort), ref _odbcServerPort, ref value)) return;
+                if (!CheckPropertyChanged(nameof(OdbcServerPort), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
@@ -157,10 +163,11 @@ namespace BrasaTec.Common.Settings.JADE
             get => _odbcServerThinClientPort;
             set
             {
+                var previous = _odbcServerThinClientPort;
                 _odbcServerThinClientPort = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "odbcServerThinClientPort", _odbcServerThinClientPort, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(OdbcServerThinClientPort), ref _odbcServerThinClientPort, ref value)) return;
+                if (!CheckPropertyChanged(nameof(OdbcServerThinClientPort), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
@@ -171,10 +178,11 @@ namespace BrasaTec.Common.Settings.JADE
             get => _odbcServerThinClientTLS;
             set
             {
+                var previous = _odbcServerThinClientTLS;
                 _odbcServerThinClientTLS = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "odbcServerThinClientTLS", _odbcServerThinClientTLS, _iniPath);
 
-                if (!CheckPropertyChanged(nameof(OdbcServerThinClientTLS), ref _odbcServerThinClientTLS, ref value)) return;
+                if (!CheckPropertyChanged(nameof(OdbcServerThinClientTLS), ref previous, ref value)) return;
 
                 RaiseEventPropertyChanged();
             }
