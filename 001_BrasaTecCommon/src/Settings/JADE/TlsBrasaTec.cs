@@ -41,8 +41,7 @@ namespace BrasaTec.Common.Settings.JADE
         internal string _serverThumbprint = "";
 
         /// <summary>
-        /// Setters write to this path. LoadBrasaTecTls reads from JadeServerIO.GetJadeServerIniPath
-        /// instead.
+        /// Setters write to this path, and LoadBrasaTecTls reads from it.
         /// </summary>
         internal readonly string _jadeIniPath;
         internal readonly string _basePath;
@@ -79,28 +78,28 @@ namespace BrasaTec.Common.Settings.JADE
             // Initialize BrasaTecTlsIniVersion
             BrasaTecTlsIniVersion = FileIO.IniStatic.IniReadValue(
                 JADEIniNames.SectionBrasaTecTls, "BrasaTecTlsIniVersion", 0,
-                FileIO.JadeServerIO.GetJadeServerIniPath);
+                _jadeIniPath);
 
             // check the BrasaTec Custom TLS flag
             BrasaTecCustomTlsConfig = FileIO.IniStatic.IniReadValue(
                 JADEIniNames.SectionBrasaTecTls, "BrasaTecCustomTlsConfig", false,
-                FileIO.JadeServerIO.GetJadeServerIniPath);
+                _jadeIniPath);
 
             //------------------------------------------------------------------
             ServerCertificateOnly = FileIO.IniStatic.IniReadValue(
                 JADEIniNames.SectionBrasaTecTls, "ServerCertificateOnly", false,
-                    FileIO.JadeServerIO.GetJadeServerIniPath);
+                    _jadeIniPath);
 
             // The default is the local machine name, so a blank install starts with this host's
             // name.
             ServerHostname = FileIO.IniStatic.IniReadValue(
                 JADEIniNames.SectionBrasaTecTls, "ServerHostname",
                 Environment.MachineName,
-                FileIO.JadeServerIO.GetJadeServerIniPath);
+                _jadeIniPath);
 
             ServerDnsAddress = FileIO.IniStatic.IniReadValue(
                 JADEIniNames.SectionBrasaTecTls, "ServerDnsAddress", "",
-                    FileIO.JadeServerIO.GetJadeServerIniPath);
+                    _jadeIniPath);
 
             //------------------------------------------------------------------
             CaPfxPassword = LoadBrasaTecTlsValue("CaPfxPassword", "password");
@@ -131,7 +130,7 @@ namespace BrasaTec.Common.Settings.JADE
         internal string LoadBrasaTecTlsValue(string key, string defaultValue)
         {
             return FileIO.IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls,
-                key, defaultValue, FileIO.JadeServerIO.GetJadeServerIniPath);
+                key, defaultValue, _jadeIniPath);
         }
 
         public string CaFriendlyName
