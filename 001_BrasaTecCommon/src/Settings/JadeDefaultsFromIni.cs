@@ -25,7 +25,7 @@ namespace BrasaTec.Common.Settings
         #endregion
 
         #region Jade defaults
-        internal static readonly DefaultBooleanIniEntry[] DefaultBooleans = new[]
+        internal override DefaultBooleanIniEntry[] DefaultBooleans { get; } = new[]
                 {
                     new DefaultBooleanIniEntry(1, "PersistentDb", "EnableArchivalRecovery", true),
                     new DefaultBooleanIniEntry(1, "PersistentDb", "UseJournalDescriptions", true),
@@ -37,14 +37,14 @@ namespace BrasaTec.Common.Settings
         /// <summary>
         /// Arguments are version, section, key, maximum, then default.
         /// </summary>
-        internal static readonly DefaultNumberMaximumIniEntry[] DefaultMaximums = new[]
+        internal override DefaultNumberMaximumIniEntry[] DefaultMaximums { get; } = new[]
                 {
                     new DefaultNumberMaximumIniEntry(6, "JadeAppServer", "KeepAliveTime", 1, 1)
                 };
         /// <summary>
         /// Arguments are version, section, key, minimum size, then default size.
         /// </summary>
-        internal static readonly DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums = new[]
+        internal override DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums { get; } = new[]
                 {
                     new DefaultMemoryMinimumIniEntry(1, "PersistentDb", "JournalMaxSize", "16M", "64M"),
                     new DefaultMemoryMinimumIniEntry(1, "PersistentDb", "DefInitialFileSize", "1M", "10M"),
@@ -73,7 +73,7 @@ namespace BrasaTec.Common.Settings
         /// <summary>
         /// Arguments are version, section, key, minimum, then default. 4*60 is 240.
         /// </summary>
-        internal static readonly DefaultNumberMinimumIniEntry[] DefaultMinimums = new[]
+        internal override DefaultNumberMinimumIniEntry[] DefaultMinimums { get; } = new[]
                 {
                     new DefaultNumberMinimumIniEntry(1, "PersistentDb", "JournalSwitchInterval", 0, 4*60),
                     new DefaultNumberMinimumIniEntry(1, "PersistentDb", "MaxWaitForQuietPoint", 1, 60),
@@ -82,12 +82,12 @@ namespace BrasaTec.Common.Settings
                     new DefaultNumberMinimumIniEntry(4, "PersistentDb", "BackupBuffers", 5, 10),
                     new DefaultNumberMinimumIniEntry(6, "JadeAppServer", "ReconnectWaitTime", 30, 30),
                 };
-        internal static readonly DefaultStringIniEntry[] DefaultStringValues = new[]
+        internal override DefaultStringIniEntry[] DefaultStringValues { get; } = new[]
                 {
                     new DefaultStringIniEntry(1, "JadeInterpreter", "MethodCache", "Multiple"),
                     new DefaultStringIniEntry(8, "JadeAppServer", "SSLMethod", "TLSv1.2"),
                 };
-        internal static readonly DeleteIniEntry[] DeleteKeys = new[]
+        internal override DeleteIniEntry[] DeleteKeys { get; } = new[]
                 {
                     new DeleteIniEntry(-1, "JadeLog", "LogDirectory"),
 
@@ -171,22 +171,22 @@ namespace BrasaTec.Common.Settings
     public abstract class JadeDefaultsAbstract
     {
         #region Jade defaults
-        internal static readonly DefaultBooleanIniEntry[] DefaultBooleans = new DefaultBooleanIniEntry[]
+        internal virtual DefaultBooleanIniEntry[] DefaultBooleans { get; } = new DefaultBooleanIniEntry[]
                 {
                 };
-        internal static readonly DefaultNumberMaximumIniEntry[] DefaultMaximums = new DefaultNumberMaximumIniEntry[]
+        internal virtual DefaultNumberMaximumIniEntry[] DefaultMaximums { get; } = new DefaultNumberMaximumIniEntry[]
                 {
                 };
-        internal static readonly DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums = new DefaultMemoryMinimumIniEntry[]
+        internal virtual DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums { get; } = new DefaultMemoryMinimumIniEntry[]
                 {
                 };
-        internal static readonly DefaultNumberMinimumIniEntry[] DefaultMinimums = new DefaultNumberMinimumIniEntry[]
+        internal virtual DefaultNumberMinimumIniEntry[] DefaultMinimums { get; } = new DefaultNumberMinimumIniEntry[]
                 {
                 };
-        internal static readonly DefaultStringIniEntry[] DefaultStringValues = new DefaultStringIniEntry[]
+        internal virtual DefaultStringIniEntry[] DefaultStringValues { get; } = new DefaultStringIniEntry[]
                 {
                 };
-        internal static readonly DeleteIniEntry[] DeleteKeys = new DeleteIniEntry[]
+        internal virtual DeleteIniEntry[] DeleteKeys { get; } = new DeleteIniEntry[]
                 {
                 };
         #endregion
