@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using JadeDotNetTypes;
 using Microsoft.IdentityModel.Tokens;
@@ -39,7 +41,9 @@ namespace JadeJWTLibrary {
         public string GetKeyFromX5c(string x5c) {
             try {
                 var cert = new X509Certificate2(Convert.FromBase64String(x5c));
-                byte[] publickeybyte = cert.GetPublicKey();
+                // SubjectPublicKeyInfo: the key's algorithm and parameters, then the key bits.
+                byte[] publickeybyte = Der(0x30, Der(0x30, CryptoConfig.EncodeOID(cert.PublicKey.Oid.Value),
+                    cert.PublicKey.EncodedParameters.RawData), Der(0x03, new byte[] { 0 }, cert.PublicKey.EncodedKeyValue.RawData));
                 string pem = "-----BEGIN PUBLIC KEY-----\r\n" + Convert.ToBase64String(publickeybyte,
                     Base64FormattingOptions.InsertLineBreaks) + "\r\n-----END PUBLIC KEY-----";
                 return pem;
@@ -50,6 +54,14 @@ namespace JadeJWTLibrary {
             catch (System.Security.Cryptography.CryptographicException) {
                 return "Provided Certificate was itself invalid or did not contain valid public key.";
             }
+        }
+
+        static byte[] Der(byte tag, params byte[][] parts) {
+            byte[] content = parts.SelectMany(part => part).ToArray();
+            byte[] length = content.Length < 0x80 ? new[] { (byte)content.Length }
+                : content.Length < 0x100 ? new byte[] { 0x81, (byte)content.Length }
+                : new byte[] { 0x82, (byte)(content.Length >> 8), (byte)content.Length };
+            return new[] { tag }.Concat(length).Concat(content).ToArray();
         }
 
         internal JsonWebKey GetJWKFromJWKS(string jwks, string kid) {
