@@ -125,10 +125,10 @@ namespace BrasaTec.Common.Security
                             .OfType<FileSystemAccessRule>()
                         );
 
-                // Only account SIDs among the user's groups are kept, so rules for built-in groups
-                // are not counted toward allow or deny.
+                // All SIDs among the user's groups are kept, so rules for built-in groups are
+                // counted toward allow or deny.
                 IList<IdentityReference> identityReferences = wid.Groups?
-                    .Where(g => ((SecurityIdentifier)g).IsAccountSid())
+                    .Where(g => g is SecurityIdentifier)
                     .ToArray()
                     ?? ArrayExtensions.Empty<IdentityReference>();
 
@@ -198,7 +198,7 @@ namespace BrasaTec.Common.Security
                         );
 
                 IList<IdentityReference> identityReferences = wid.Groups?
-                     .Where(g => ((SecurityIdentifier)g).IsAccountSid())
+                     .Where(g => g is SecurityIdentifier)
                      .ToArray()
                      ?? ArrayExtensions.Empty<IdentityReference>();
 
