@@ -210,7 +210,7 @@ namespace SelroVel.Joob.Extensions
         /// </summary>
         private void Compose()
         {
-            var executingFolder = Directory.GetParent(Assembly.GetEntryAssembly().Location)?.ToString();
+            var executingFolder = Directory.GetParent((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location)?.ToString();
             var extensionsFolder = executingFolder + @"\Extensions";
 
             if (!Directory.Exists(extensionsFolder))
