@@ -8,11 +8,11 @@ using SelroVel.Joob.Metadata;
 namespace SelroVel.Joob.Management
 {
 	/// <summary>
-	/// The JomlTypeKind says MemberKeyDictionary, but the class is an ObjectArray of dynamic
+	/// The JomlTypeKind says ObjectArray, as the class is an ObjectArray of dynamic
 	/// objects. The attributes map it to JadeDynamicObjectArray.
 	/// </summary>
 	[KnownType(typeof(JoobDynamicObject))]
-	[JomlType(JomlTypeKind.MemberKeyDictionary, "JadeDynamicObjectArray", typeof(ObjectArray<JoobDynamicObject>), MembershipType = typeof(JoobDynamicObject))]
+	[JomlType(JomlTypeKind.ObjectArray, "JadeDynamicObjectArray", typeof(ObjectArray<JoobDynamicObject>), MembershipType = typeof(JoobDynamicObject))]
 	[JoobClass("JadeDynamicObjectArray", "RootSchema")]
 	[MetadataType(typeof(JoobDynamicObjectArray_Metadata))]
 	[CollectionDataContractAttribute(IsReference = true)]
