@@ -764,9 +764,9 @@ namespace SelroVel.Joob.Management
 			using (JadeParam j2 = new JadeParamInteger((int)localOrRemote))
 			using (JadeParam j3 = new JadeParamAny(any))
 			{
-				// Arguments are positional. The sequence null, returnValue, j1, j2, j3 fixes which
+				// Arguments are positional. The sequence returnValue, j1, j2, j3 fixes which
 				// slot each value occupies.
-				SendMsg(_metaModel.extractRequestStatisticsMeta, null, returnValue, j1, j2, j3);
+				SendMsg(_metaModel.extractRequestStatisticsMeta, returnValue, j1, j2, j3);
 
 				// The object id that comes back is resolved as a JoobSession in this object's
 				// Context.
