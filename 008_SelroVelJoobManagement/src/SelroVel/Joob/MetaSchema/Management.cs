@@ -390,7 +390,7 @@ namespace SelroVel.Joob.MetaSchema
 	/// time of its generation. Any changes to the LockPolicy schema (for instance, changes to the 
 	/// size of the keys, or addition of new keys) will not be reflected in the generated class.</para>
 	/// </summary>
-	[JoobDictionaryKeyClass(typeof(LockPolicy))]
+	[JoobDictionaryKeyClass(typeof(LockPolicyNDict))]
 	public class LockPolicyKey : JoobDictionaryKey
 	{
 		private static KeyMetadata _name;
