@@ -54,9 +54,9 @@ namespace SelroVel.Joob.Management.WmiProvider
         [ManagementProbe]
         public uint ElapsedTime
         {
-            // Milliseconds is only the millisecond component of the span, 0 to 999, not the total;
-            // 1.5 seconds reads as 500.
-            get { return _embedded != null ? (uint)_embedded.ElapsedTime.Milliseconds : 0; }
+            // TotalMilliseconds is the whole span in milliseconds;
+            // 1.5 seconds reads as 1500.
+            get { return _embedded != null ? (uint)_embedded.ElapsedTime.TotalMilliseconds : 0; }
         }
 
         [ManagementProbe]
@@ -98,8 +98,8 @@ namespace SelroVel.Joob.Management.WmiProvider
         [ManagementProbe]
         public uint WaitTime
         {
-            // Same millisecond component as ElapsedTime, not the total wait.
-            get { return _embedded != null ? (uint)_embedded.WaitTime.Milliseconds : 0; }
+            // Total milliseconds as in ElapsedTime, the whole wait.
+            get { return _embedded != null ? (uint)_embedded.WaitTime.TotalMilliseconds : 0; }
         }
         [ManagementProbe]
         public string TargetObjectId
