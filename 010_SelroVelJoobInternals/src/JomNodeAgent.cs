@@ -585,7 +585,8 @@ namespace SelroVel.Joob.Internals
         /// </summary>
         private void RequestProcessSignOffTask(string processOidList)
         {
-            Thread.CurrentThread.Name = "RequestProcessSignOff";
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = "RequestProcessSignOff";
             var objId = default(ObjectId);
             string[] processOids = processOidList.Split(',');
 
