@@ -18,17 +18,22 @@ public class MetadataDesc<T> where T : class
     internal void ClearData(IJoobConnection connection)
     {
         var guid = connection.ServerGuid;
-        _ = _cache.Remove(guid);
+        lock (_locker)
+        {
+            _ = _cache.Remove(guid);
+        }
     }
 
     internal T SetupData(IJoobConnection connection, bool returnData = true)
     {
         var guid = connection.ServerGuid;
-        // Unlocked fast path; entries are only added inside the lock, and ClearData removes
-        // without it.
-        if (_cache.ContainsKey(guid))
+        // Fast path; entries are only added and removed inside the lock.
+        lock (_locker)
         {
-            return _cache[guid];
+            if (_cache.TryGetValue(guid, out var cached))
+            {
+                return cached;
+            }
         }
 
         lock (_locker)
