@@ -42,16 +42,21 @@ internal class ProcessAgentPool : IDisposable
         var result = NativeMethods.joobClearThreadContext(out currentThreadContext);
         ExceptionHelper.CheckJomResult(result);
 
-        // Create our JOM Sessions with no JOM Thread Context.
-        while (poolSize-- > 0)
+        try
         {
-            CreateAgent(userParameters);
-            _initialPoolSize++;
+            // Create our JOM Sessions with no JOM Thread Context.
+            while (poolSize-- > 0)
+            {
+                CreateAgent(userParameters);
+                _initialPoolSize++;
+            }
         }
-
-        // Restore the thread context.
-        result = NativeMethods.joobSetThreadContext(ref currentThreadContext);
-        ExceptionHelper.CheckJomResult(result);
+        finally
+        {
+            // Restore the thread context.
+            result = NativeMethods.joobSetThreadContext(ref currentThreadContext);
+            ExceptionHelper.CheckJomResult(result);
+        }
     }
 
     public void CreateAgent(IJoobConnectionStringBuilder userParams)
