@@ -87,11 +87,11 @@ internal class RegisteredEnvironment : IDisposable
     {
         if (string.IsNullOrEmpty(systemDirectory))
         {
-            _environmentKey.DeleteValue(RegistryKeyNameSystemDir, false);
+            _environmentKey.DeleteValue(InstanceQualifiedName(RegistryKeyNameSystemDir), false);
         }
         else
         {
-            _environmentKey.SetValue(RegistryKeyNameSystemDir, systemDirectory, RegistryValueKind.String);
+            _environmentKey.SetValue(InstanceQualifiedName(RegistryKeyNameSystemDir), systemDirectory, RegistryValueKind.String);
         }
     }
 
