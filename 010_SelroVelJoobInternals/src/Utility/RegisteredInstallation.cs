@@ -83,7 +83,8 @@ internal class RegisteredInstallation : IDisposable
 
     public int EnvironmentCount()
     {
-        return _installationKey.SubKeyCount;
+        using (var environmentsKey = _installationKey.OpenSubKey(@"Environment"))
+            return environmentsKey?.SubKeyCount ?? 0;
     }
 
     public Collection<RegisteredEnvironment> AllEnvironments()
