@@ -99,6 +99,9 @@ internal class RegisteredSoftware : IDisposable
     {
         using (var jadeKey = Registry.LocalMachine.OpenSubKey(@"Software\SelroVel\JADE"))
         {
+            if (jadeKey == null)
+                return null;
+
             var jadeInstallationNames = jadeKey.GetSubKeyNames();
             
             foreach (var jadeInstallationName in jadeInstallationNames)
