@@ -36,10 +36,10 @@ namespace BrasaTec.Converters
             _leadingZerosAsNumbers = leadingZerosAsNumbers;
             _disableBracketsAsNegative = disableBracketsAsNegative;
 
-            // The regex patterns and format strings use fixed "," and "." separators, independent
-            // of the culture used for parsing.
-            _numberGroupSeparator = ",";
-            _numberDecimalSeparator = ".";
+            // The regex patterns use the separators of the culture used for parsing; format
+            // strings map them back to "," and ".".
+            _numberGroupSeparator = _cultureInfo.NumberFormat.NumberGroupSeparator;
+            _numberDecimalSeparator = _cultureInfo.NumberFormat.NumberDecimalSeparator;
 
             string numberDecimalSeparatorEscaped = Regex.Escape(_numberDecimalSeparator);
 
@@ -246,8 +246,9 @@ namespace BrasaTec.Converters
 
 
         /// <summary>
-        /// Every digit becomes 0 and only "." is kept, plus "," when thousands is set, so the sign
-        /// is dropped. "-12.50" gives "00.00"; "1,234.5" with thousands gives "0,000.0".
+        /// Every digit becomes 0 and only the culture's decimal separator is kept, written as ".",
+        /// plus its group separator, written as ",", when thousands is set, so the sign is dropped.
+        /// "-12.50" gives "00.00"; "1,234.5" with thousands gives "0,000.0".
         /// </summary>
         private string GetFormatString(string value, bool thousands = false)
         {
@@ -264,11 +265,13 @@ namespace BrasaTec.Converters
             string val;
             if (thousands)
             {
-                val = valueTemp.Where(c => c == ',' || c == '.' || c == '0').Aggregate("", (current, c) => current + c);
+                val = valueTemp.Where(c => c.ToString() == _numberGroupSeparator || c.ToString() == _numberDecimalSeparator || c == '0')
+                    .Aggregate("", (current, c) => current + (c.ToString() == _numberDecimalSeparator ? '.' : c.ToString() == _numberGroupSeparator ? ',' : c));
             }
             else
             {
-                val = valueTemp.Where(c => c == '.' || c == '0').Aggregate("", (current, c) => current + c);
+                val = valueTemp.Where(c => c.ToString() == _numberDecimalSeparator || c == '0')
+                    .Aggregate("", (current, c) => current + (c.ToString() == _numberDecimalSeparator ? '.' : c));
             }
 
             return val;
