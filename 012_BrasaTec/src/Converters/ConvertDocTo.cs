@@ -123,7 +123,17 @@ namespace BrasaTec.Converters
             Log.Debug($"ConvertDocTo.ConvertToFile");
             // FileShare.ReadWrite lets the input open even while another program has it open for
             // writing.
-            using (FileStream inputStream = new FileStream(operation.Input, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            FileStream inputStream;
+            try
+            {
+                inputStream = new FileStream(operation.Input, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+            }
+            catch (Exception e1)
+            {
+                Log.Information($"{DateTime.Now:T} Error:{e1.Message} -> {operation.Input}");
+                return ReturnCodes.GetExitCode(ReturnCodeEnum.Error);
+            }
+            using (inputStream)
             {
                 return ConvertStreamToFile(operation, inputStream, outputFormat);
             }
