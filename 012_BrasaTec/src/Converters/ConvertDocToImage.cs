@@ -145,13 +145,12 @@ namespace BrasaTec.Converters
                         var pageCount = link.PrintingSystem.PageCount;
                         // The margins are read back from PageSettings, so the printing system's
                         // own defaults are used when no custom margins were given. They are then
-                        // converted from 1/300 inch to pixels at dpi. This uses the raw dpi, not
-                        // the export resolution with its 300 fallback, so a dpi of 0 gives
-                        // zero-pixel margins.
-                        var topMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.TopMarginF, 300, (float)dpi);
-                        var bottomMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.BottomMarginF, 300, (float)dpi);
-                        var leftMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.LeftMarginF, 300, dpi);
-                        var rightMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.RightMarginF, 300, dpi);
+                        // converted from 1/300 inch to pixels at the export resolution, with its
+                        // 300 fallback, so they match the exported images.
+                        var topMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.TopMarginF, 300, (float)op.Resolution);
+                        var bottomMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.BottomMarginF, 300, (float)op.Resolution);
+                        var leftMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.LeftMarginF, 300, op.Resolution);
+                        var rightMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.RightMarginF, 300, op.Resolution);
 
                         if (stripMargins && !StripImagesMargins(outputFile, pageCount, topMarginInPixels, bottomMarginInPixels, leftMarginInPixels, rightMarginInPixels))
                         {
@@ -170,12 +169,12 @@ namespace BrasaTec.Converters
             }
         }
         /// <summary>
-        /// Converts pixels to document units (1/300 inch), then rescales by 300/dpi. Example: 300
+        /// Converts pixels measured at dpi to document units (1/300 inch). Example: 300
         /// pixels at 600 dpi.
         /// </summary>
         private static int PixelToDpiValue(float val, float dpi)
         {
-            return Convert.ToInt32(GraphicsUnitConverter.Convert(GraphicsUnitConverter.PixelToDoc(val), 300f, dpi));
+            return Convert.ToInt32(GraphicsUnitConverter.Convert(val, dpi, 300f));
         }
 
         /// <summary>
