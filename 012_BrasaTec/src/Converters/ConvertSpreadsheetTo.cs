@@ -115,8 +115,8 @@ public class ConvertSpreadsheetTo
 
                     try
                     {
-                        // Setting the active sheet selects which sheet ExportToPdf exports, while
-                        // HTML selects it through SheetIndex instead.
+                        // PDF selects the sheet by name when exporting, while HTML selects it
+                        // through SheetIndex instead.
                         workbook.Worksheets.ActiveWorksheet = worksheet;
                     }
                     catch (Exception ex)
@@ -155,7 +155,7 @@ public class ConvertSpreadsheetTo
 
                     if (outputType == FileType.PDF)
                     {
-                        workbook.ExportToPdf(fs2);
+                        workbook.ExportToPdf(fs2, new PdfExportOptions(), worksheetName);
                         continue;
                     }
 
@@ -204,7 +204,10 @@ public class ConvertSpreadsheetTo
 
                 if (outputType == FileType.PDF)
                 {
-                    workbook.ExportToPdf(fs2);
+                    if (string.IsNullOrEmpty(sheetName))
+                        workbook.ExportToPdf(fs2);
+                    else
+                        workbook.ExportToPdf(fs2, new PdfExportOptions(), workbook.Worksheets.ActiveWorksheet.Name);
                     return ReturnCodes.GetExitCode(ReturnCodeEnum.Success);
                 }
             }

@@ -443,10 +443,9 @@ namespace DevExpress.Spreadsheet
             stream.Write(bytes, 0, bytes.Length);
         }
 
-        /// <summary>The active sheet's used cells as a document table, for PDF and printing.</summary>
-        private Document SheetDocument()
+        /// <summary>The sheet's used cells as a document table, for PDF and printing.</summary>
+        private Document SheetDocument(Worksheet sheet)
         {
-            var sheet = Worksheets.ActiveWorksheet;
             var document = new Document();
             var table = new DocTable();
             if (sheet.CellKeys().Any())
@@ -469,9 +468,9 @@ namespace DevExpress.Spreadsheet
             return document;
         }
 
-        private List<LayoutPage> LayoutPages()
+        private List<LayoutPage> LayoutPages(Worksheet sheet)
         {
-            var document = SheetDocument();
+            var document = SheetDocument(sheet);
             var columns = ((DocTable)document.Blocks[0]).Rows.Select(r => r.Count).DefaultIfEmpty(0).Max();
             var size = DevExpress.Drawing.Printing.DXPaperSizes.GetSizeInPoints(DevExpress.Drawing.Printing.DXPaperKind.A4);
             if (columns > 6) size = new System.Drawing.SizeF(size.Height, size.Width);
@@ -482,12 +481,18 @@ namespace DevExpress.Spreadsheet
 
         public void ExportToPdf(Stream stream, PdfExportOptions options)
         {
-            DocumentLayout.WritePdf(LayoutPages(), stream);
+            DocumentLayout.WritePdf(LayoutPages(Worksheets.ActiveWorksheet), stream);
+        }
+
+        /// <summary>The named sheets, one after another.</summary>
+        public void ExportToPdf(Stream stream, PdfExportOptions options, params string[] sheetNames)
+        {
+            DocumentLayout.WritePdf(sheetNames.SelectMany(name => LayoutPages(Worksheets[name])).ToList(), stream);
         }
 
         public void Print(System.Drawing.Printing.PrinterSettings printerSettings)
         {
-            DocumentLayout.Print(LayoutPages(), printerSettings);
+            DocumentLayout.Print(LayoutPages(Worksheets.ActiveWorksheet), printerSettings);
         }
         #endregion
 
