@@ -12,9 +12,7 @@ namespace BrasaTec
 
     public static bool IsArgBool(this string arg, string name)
     {
-      // This is a prefix match, so "--Helpful" also counts as "--Help", and "--Help=false" still
-      // reads as true.
-      return arg.StartsWith("--" + name, StringComparison.InvariantCultureIgnoreCase);
+      return arg.Equals("--" + name, StringComparison.InvariantCultureIgnoreCase);
     }
 
     public static string GetArgStringValue(this string arg, string name)
@@ -61,15 +59,15 @@ namespace BrasaTec
     }
 
     /// <summary>
-    /// A "=true" value sets true, but so does any other value, because the bare-flag prefix test
-    /// below then matches; a missing flag gives false.
+    /// A "=true" value sets true and any other value sets false; a bare flag with the exact
+    /// name sets true; a missing flag gives false.
     /// </summary>
     public static bool GetArgBool(this string arg, string name, out bool val)
     {
-      if (IsArgString(arg, name) && GetArgStringValue(arg, name).EqualsI("true"))
+      if (IsArgString(arg, name))
       {
         // old style LaunchBrowser={ “true”|false }
-        val = true;
+        val = GetArgStringValue(arg, name).EqualsI("true");
         return true;
       }
       else if (IsArgBool(arg, name))
