@@ -64,11 +64,13 @@ namespace BrasaTec.Print
             if (operation.FromPage > 0)
             {
                 printerSettings.FromPage = operation.FromPage;
+                printerSettings.PrintRange = PrintRange.SomePages;
             }
 
             if (operation.ToPage > 0)
             {
                 printerSettings.ToPage = operation.ToPage;
+                printerSettings.PrintRange = PrintRange.SomePages;
             }
 
             return printerSettings;
