@@ -34,8 +34,7 @@ namespace BrasaTec.Print
                     return ReturnCodeEnum.InvalidArgument.GetExitCode();
                 }
 
-                // A missing or bad sheet name is only logged. Printing still goes ahead with
-                // whichever sheet was active after loading.
+                // A sheet name that is not in the workbook is logged and nothing is printed.
                 try
                 {
                     if (!operation.SheetName.IsNullOrEmpty())
@@ -46,6 +45,7 @@ namespace BrasaTec.Print
                 catch (Exception ex)
                 {
                     Log.Error(ex.GetExceptionDetails());
+                    return ReturnCodeEnum.InvalidArgument.GetExitCode();
                 }
 
                 workbook.Print(printerSettings);
