@@ -328,7 +328,7 @@ namespace ODBCConfig
                     if (driverInstalled)
                     {
                         Console.WriteLine("Driver: '" + settings.DriverName + "' is already installed");
-                        if (!installdsn)
+                        if (!installdsn && !removedsn)
                         {
                             return 0;
                         }
@@ -344,7 +344,7 @@ namespace ODBCConfig
                         {
                             Console.WriteLine("Driver: '" + settings.DriverName + "' installed");
                         }
-                        if (!installdsn)
+                        if (!installdsn && (!removedsn || result != 0))
                         {
                             return result;
                         }
@@ -365,25 +365,34 @@ namespace ODBCConfig
                     if (dsnInstalled)
                     {
                         Console.WriteLine("DsnName: '" + settings.DsnName + "' is already installed");
-                        return 0;
-                    }
-                    string driver = settings.DriverName;
-                    string dsn = settings.DsnName;
-                    string server = settings.OdbcServerHostname;
-                    string port = settings.OdbcServerPort;
-                    string schema = settings.OdbcSchema;
-                    string view = settings.OdbcViewName;
-                    // The DSN gets the ODBC app port, not the thin client port.
-                    int result = ODBCUtil.SetupInstallDSN(driver, dsn, schema, view, server, port, !is64);
-                    if (result != 0)
-                    {
-                        Console.WriteLine(String.Format("Thin Client DSN setup failed = {0}.\r\n", result) + "Please try manually from the ODBC Data Source Administrator");
+                        if (!removedriver)
+                        {
+                            return 0;
+                        }
                     }
                     else
                     {
-                        Console.WriteLine("DsnName: '" + settings.DsnName + "' installed");
+                        string driver = settings.DriverName;
+                        string dsn = settings.DsnName;
+                        string server = settings.OdbcServerHostname;
+                        string port = settings.OdbcServerPort;
+                        string schema = settings.OdbcSchema;
+                        string view = settings.OdbcViewName;
+                        // The DSN gets the ODBC app port, not the thin client port.
+                        int result = ODBCUtil.SetupInstallDSN(driver, dsn, schema, view, server, port, !is64);
+                        if (result != 0)
+                        {
+                            Console.WriteLine(String.Format("Thin Client DSN setup failed = {0}.\r\n", result) + "Please try manually from the ODBC Data Source Administrator");
+                        }
+                        else
+                        {
+                            Console.WriteLine("DsnName: '" + settings.DsnName + "' installed");
+                        }
+                        if (result != 0 || !removedriver)
+                        {
+                            return result;
+                        }
                     }
-                    return result;
                 }
                 // Remove runs DSN first, then driver, so a DSN that uses the driver is gone before
                 // the driver goes.
