@@ -96,7 +96,7 @@ namespace BrasaTec.Common.Crypto.Certificate
             CertificateGenerator.SetSubjectDN(subjectDN);
 
             // Issuer Name
-            var issuerDN = new X509Name(Issuer.SubjectName.Name);
+            var issuerDN = X509Name.GetInstance(Asn1Object.FromByteArray(Issuer.SubjectName.RawData));
             // The issuer DN is copied from Issuer's subject name so that chain building can match
             // this certificate to its issuer.
             CertificateGenerator.SetIssuerDN(issuerDN);
