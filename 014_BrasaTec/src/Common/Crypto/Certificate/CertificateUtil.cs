@@ -425,11 +425,11 @@ namespace BrasaTec.Common.Crypto.Certificate
 			X509Certificate2 certificate2 = new X509Certificate2(
 				DotNetUtilities.ToX509Certificate(certificate).Export(X509ContentType.Pfx, alias), alias,
 				X509KeyStorageFlags.Exportable);
-			// Every call opens the same named key container, so a later call overwrites the key
-			// held by an earlier one.
+			// Every call opens its own named key container, so a later call leaves the key held
+			// by an earlier one in place.
 			RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider(new CspParameters()
 			{
-				KeyContainerName = "KeyContainer"
+				KeyContainerName = alias
 			});
 			// Only RSA CRT private keys convert here; any other key type becomes null after the
 			// cast.
@@ -594,8 +594,12 @@ namespace BrasaTec.Common.Crypto.Certificate
 				{
 					wrongKeyTypeInformation = "The file is a public key but a private key was expected. " + filePath;
 				}
-				// Only key pairs give a private key here; a bare private key parameter, such as an
-				// unencrypted PKCS#8 key, is not returned and the method throws.
+				// Key pairs and bare private key parameters, such as an unencrypted PKCS#8 key,
+				// give a private key here.
+				if (key is AsymmetricKeyParameter privateParameters && privateParameters.IsPrivate)
+				{
+					return privateParameters;
+				}
 				if (key is AsymmetricCipherKeyPair parameterObject)
 				{
 					return parameterObject.Private;
