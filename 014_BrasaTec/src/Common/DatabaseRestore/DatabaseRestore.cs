@@ -112,8 +112,8 @@ namespace BrasaTec.Common.DatabaseRestore
                 targetSystem.IsBlank = true;
             }
 
-            // Any exception from the service checks or the stop is swallowed, so the restore goes
-            // on even when the service state could not be read.
+            // Any exception from the service checks or the stop ends the restore with a stop
+            // failure, since the service state could not be read.
             try
             {
                 if (targetSystem.ServiceIsInstalled())
@@ -145,6 +145,8 @@ namespace BrasaTec.Common.DatabaseRestore
             }
             catch (Exception ex)
             {
+                DebugHooks.TraceWriteLine("ServiceStopFailure: " + ex.Message);
+                return RestoreFailureReason.ServiceStopFailure;
             }
 
             // We need to restore ini and xml
