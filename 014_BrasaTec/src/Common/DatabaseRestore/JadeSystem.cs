@@ -607,9 +607,8 @@ namespace BrasaTec.Common.DatabaseRestore
             var sw = new StreamWriter(ms) {AutoFlush = true};
             using (var fs = File.OpenRead(iniPath))
             {
-                // Read as ASCII, so non-ASCII characters come back as '?' when the file is written
-                // again.
-                using (var sr = new StreamReader(fs, Encoding.ASCII))
+                // Read with the system code page, unless a byte order mark names another encoding.
+                using (var sr = new StreamReader(fs, Encoding.Default))
                 {
                     string line;
                     while ((line = sr.ReadLine()) != null)
