@@ -202,7 +202,7 @@ namespace BrasaTec.Common.FileIO {
     }
 
     public static bool IsJade7Thin(bool bit64) {
-      FileVersionInfo jadeVersion = IoUtil.GetExeVersion(GetJadeThinJadeChildPath(bit64, "jade.exe"));
+      FileVersionInfo jadeVersion = IoUtil.GetExeVersion(GetJadeThinJadeExePath(bit64));
       // A missing exe or missing version info counts as not version 7.
       return (jadeVersion != null && jadeVersion.FileMajorPart >= 7);
     }
