@@ -19,7 +19,7 @@ namespace BrasaTec.Common.Network
         public string ErrorMessage;
         public bool IsThinClient;
 
-        public bool HasError => ErrorMessage.Length > 0;
+        public bool HasError => !string.IsNullOrEmpty(ErrorMessage);
 
         /// <summary>
         /// On Windows this limits each wait separately. The plain check tries IPv4 and then IPv6,
