@@ -87,6 +87,8 @@ namespace BrasaTec.Common.Processes
             // failure apart.
             if (modal)
             {
+               if (hideOutput)
+                  process.StandardOutput.ReadToEnd();
                process.WaitForExit();
                exitCode = process.ExitCode;
             }
