@@ -738,6 +738,13 @@ namespace BrasaTec.Common.Service
                 return string.Empty;
             }
 
+            var trimmedPath = servicePath.Trim();
+            if (trimmedPath.StartsWith("\""))
+            {
+                var closingQuote = trimmedPath.IndexOf('"', 1);
+                return closingQuote > 0 ? trimmedPath.Substring(1, closingQuote - 1) : trimmedPath.Replace("\"", string.Empty);
+            }
+
             var parts = servicePath.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length < 1)
             {
