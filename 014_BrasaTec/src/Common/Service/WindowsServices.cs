@@ -12,6 +12,7 @@ namespace BrasaTec.Common.Service
         public readonly Dictionary<string, ServiceControllerX> Services;
         private int _serviceCount;
         private Timer _timer;
+        private readonly object _servicesLock = new object();
 
         public WindowsServices()
         {
@@ -68,13 +69,16 @@ namespace BrasaTec.Common.Service
 
         public void LoadServices()
         {
-            Services.Clear();
-            var controllers = ServiceController.GetServices();
-
-            _serviceCount = controllers.Length;
-            foreach (var controller in controllers)
+            lock (_servicesLock)
             {
-                Services.Add(controller.ServiceName, new ServiceControllerX(controller, _serviceExeList));
+                Services.Clear();
+                var controllers = ServiceController.GetServices();
+
+                _serviceCount = controllers.Length;
+                foreach (var controller in controllers)
+                {
+                    Services.Add(controller.ServiceName, new ServiceControllerX(controller, _serviceExeList));
+                }
             }
 
             NotifyStateChanged();
@@ -87,25 +91,28 @@ namespace BrasaTec.Common.Service
 
         public void UpdateAllServiceStatus()
         {
-            if (_serviceCount != ServiceUtil.GetServicesCount())
-            {
-                LoadServices();
-                return;
-            }
-
             var isUpdated = false;
-            if (_serviceExeList?.Count > 0)
+            lock (_servicesLock)
             {
-                foreach (var item in Services.Where(x => x.Value.IsMatchedService))
+                if (_serviceCount != ServiceUtil.GetServicesCount())
                 {
-                    isUpdated |= item.Value.UpdateStatus();
+                    LoadServices();
+                    return;
                 }
-            }
-            else
-            {
-                foreach (var item in Services)
+
+                if (_serviceExeList?.Count > 0)
                 {
-                    isUpdated |= item.Value.UpdateStatus();
+                    foreach (var item in Services.Where(x => x.Value.IsMatchedService))
+                    {
+                        isUpdated |= item.Value.UpdateStatus();
+                    }
+                }
+                else
+                {
+                    foreach (var item in Services)
+                    {
+                        isUpdated |= item.Value.UpdateStatus();
+                    }
                 }
             }
 
