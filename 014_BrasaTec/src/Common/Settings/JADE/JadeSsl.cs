@@ -183,6 +183,8 @@ ClientCertificateToSendName=
         DefaultSpec.Load(ConnectionsKeyDefault, _jadeSslIniPath, _default);
 
         RaiseEventPropertyChanged("DefaultSection");
+
+        LoadDefault();
       }
     }
 
