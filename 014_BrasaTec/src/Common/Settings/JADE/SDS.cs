@@ -85,11 +85,11 @@ namespace BrasaTec.Common.Settings.JADE
                     int idot = seed.IndexOfI(".");
                     if (idot >= 1 && seed.Length > 1)
                     {
-                        seed = seed.Substring(1, idot);
+                        seed = seed.Substring(0, idot);
                     }
                 }
-                // DatabaseRole is only read further down, so these checks see the role from a
-                // previous load (empty on the first).
+                // DatabaseRole is read here so these checks see the stored role.
+                this.DatabaseRole = IniStatic.IniReadValue("SyncDbService", "DatabaseRole", "", this._jadeIniPath);
                 if (this.IsSDSPrimary())
                 {
 					MyName = string.Format("PrimaryOn{0}", seed);
