@@ -74,7 +74,7 @@ namespace BrasaTec.Common.Settings.JADE
             BackupIndexCrosscheckDisabled = IniStatic.IniReadValue("PersistentDb", "BackupIndexCrosscheckDisabled", false, JadeServerIO.GetJadeServerIniPath);
 
             // We get the NoScheduledTasks flag from the BrasaTec.ini standard ini
-            NoScheduledTasks = IniStatic.IniReadValue(schemaApp, "NoScheduledTasks", false, JadeServerIO.GetJadeServerBrasaTecIniPath);
+            NoScheduledTasks = IniStatic.IniReadValue(Schema, "NoScheduledTasks", false, JadeServerIO.GetJadeServerBrasaTecIniPath);
 
             // Get prefix name for services.
             NodeName = IniStatic.IniReadValue("JadeServer", "NodeName", "JadeService", JadeServerIO.GetJadeServerIniPath);
@@ -109,12 +109,12 @@ namespace BrasaTec.Common.Settings.JADE
 
             // Distinct keeps the first occurrence of each entry, compared case-insensitively on
             // "schema,app", so the deduplicated list is never longer than the one read. Example:
-            // five entries with two duplicates leave three, and ServerApplication4 and
-            // ServerApplication5 are deleted before the three are saved back as 1 to 3.
+            // five entries with two duplicates leave three, and ServerApplication4 to
+            // ServerApplication19 are deleted before the three are saved back as 1 to 3.
             if (brasatecServerApplications.Count < _serverApplications.Count)
             {
                 // Clean up the empty entries from the ini
-                for (int count = _serverApplications.Count, pos = brasatecServerApplications.Count + 1; pos <= count; pos++)
+                for (int count = 19, pos = brasatecServerApplications.Count + 1; pos <= count; pos++)
                 {
                     string saName = string.Format("ServerApplication{0}", pos);
                     IniStatic.IniDeleteValue("JadeServer", saName, JadeServerIO.GetJadeServerIniPath);
@@ -358,6 +358,7 @@ namespace BrasaTec.Common.Settings.JADE
         private string _startmode = "";
         private string _startmodecurrent = "";
         private RunAsEnum _runasusercurrent;
+        private bool _savingChangedStartMode;
 
         public Service(string servicename)
         {
@@ -585,12 +586,20 @@ namespace BrasaTec.Common.Settings.JADE
             LogonNameCurrent = LogonName;
             _runasusercurrent = RunAsUser;
 
-            if (changedStartMode)
+            if (changedStartMode && !_savingChangedStartMode)
             {
                 // SaveSettings calls LoadSettings again; by then the mode reads back as delayed,
-                // so changedStartMode stays false and the recursion stops, unless setting the
-                // delayed mode fails.
-                SaveSettings();
+                // so changedStartMode stays false, and if setting the delayed mode fails the
+                // save is not attempted again within the same call.
+                _savingChangedStartMode = true;
+                try
+                {
+                    SaveSettings();
+                }
+                finally
+                {
+                    _savingChangedStartMode = false;
+                }
             }
         }
 
