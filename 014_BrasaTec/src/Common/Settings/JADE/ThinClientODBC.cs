@@ -69,13 +69,14 @@ namespace BrasaTec.Common.Settings.JADE
             }
             set
             {
-                // The field is assigned before CheckPropertyChanged, so the check always sees
-                // equal values. The ini write happens every time, whether or not the value
+                // CheckPropertyChanged compares before the field is assigned. The ini write
+                // happens every time, whether or not the value
                 // changed.
+                var changed = CheckPropertyChanged("OdbcSchema", ref _odbcSchema, ref value);
                 _odbcSchema = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "schema", _odbcSchema, _iniPath);
 
-                if (!CheckPropertyChanged("OdbcSchema", ref _odbcSchema, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("OdbcSchema");
             }
         }
@@ -88,10 +89,11 @@ namespace BrasaTec.Common.Settings.JADE
             }
             set
             {
+                var changed = CheckPropertyChanged("OdbcViewName", ref _odbcViewName, ref value);
                 _odbcViewName = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "viewname", _odbcViewName, _iniPath);
 
-                if (!CheckPropertyChanged("OdbcViewName", ref _odbcViewName, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("OdbcViewName");
             }
         }
@@ -101,10 +103,11 @@ namespace BrasaTec.Common.Settings.JADE
             get { return _driverName; }
             set
             {
+                var changed = CheckPropertyChanged("DriverName", ref _driverName, ref value);
                 _driverName = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "DriverName", _driverName, _iniPath);
 
-                if (!CheckPropertyChanged("DriverName", ref _driverName, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("DriverName");
                 RaiseEventPropertyChanged("DriverNameDisplay");
             }
@@ -121,10 +124,11 @@ namespace BrasaTec.Common.Settings.JADE
             get { return _dsnName; }
             set
             {
+                var changed = CheckPropertyChanged("DsnName", ref _dsnName, ref value);
                 _dsnName = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "DsnName", _dsnName, _iniPath);
 
-                if (!CheckPropertyChanged("DsnName", ref _dsnName, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("DsnName");
             }
         }
@@ -134,12 +138,13 @@ namespace BrasaTec.Common.Settings.JADE
             get { return _odbcServerHostname; }
             set
             {
+                var changed = CheckPropertyChanged("OdbcServerHostname", ref _odbcServerHostname, ref value);
                 _odbcServerHostname = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "OdbcServerHostname", _odbcServerHostname, _iniPath);
                 // Setting the ODBC host also records this machine's name under ServerHostname.
                 IniStatic.IniWriteValue("BrasaTecODBC", "ServerHostname", System.Environment.MachineName, _iniPath);
 
-                if (!CheckPropertyChanged("OdbcServerHostname", ref _odbcServerHostname, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("OdbcServerHostname");
             }
         }
@@ -157,10 +162,11 @@ namespace BrasaTec.Common.Settings.JADE
             get { return _odbcServerPort; }
             set
             {
+                var changed = CheckPropertyChanged("OdbcServerPort", ref _odbcServerPort, ref value);
                 _odbcServerPort = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "OdbcServerPort", _odbcServerPort, _iniPath);
 
-                if (!CheckPropertyChanged("OdbcServerPort", ref _odbcServerPort, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("OdbcServerPort");
             }
         }
@@ -170,10 +176,11 @@ namespace BrasaTec.Common.Settings.JADE
             get { return _odbcServerThinClientPort; }
             set
             {
+                var changed = CheckPropertyChanged("OdbcServerThinClientPort", ref _odbcServerThinClientPort, ref value);
                 _odbcServerThinClientPort = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "odbcServerThinClientPort", _odbcServerThinClientPort, _iniPath);
 
-                if (!CheckPropertyChanged("OdbcServerThinClientPort", ref _odbcServerThinClientPort, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("OdbcServerThinClientPort");
             }
         }
@@ -183,9 +190,10 @@ namespace BrasaTec.Common.Settings.JADE
             get { return _odbcServerThinClientTLS; }
             set
             {
+                var changed = CheckPropertyChanged("OdbcServerThinClientTLS", ref _odbcServerThinClientTLS, ref value);
                 _odbcServerThinClientTLS = value;
                 IniStatic.IniWriteValue("BrasaTecODBC", "odbcServerThinClientTLS", _odbcServerThinClientTLS, _iniPath);
-                if (!CheckPropertyChanged("OdbcServerThinClientTLS", ref _odbcServerThinClientTLS, ref value)) return;
+                if (!changed) return;
                 RaiseEventPropertyChanged("OdbcServerThinClientTLS");
             }
         }
