@@ -150,9 +150,9 @@ namespace BrasaTec.Common.Settings.JADE
                     _jadeIniPath);
             }
 
-            // TlsMethod always writes to the app-server section, so the thin-client SSLMethod read
-            // here is also copied into the server section when it differs.
-            TlsMethod = IniStatic.IniReadValue(JADEIniNames.SectionJadeThinClient,
+            // TlsMethod always writes to the app-server section, so it is read from that section
+            // here as well.
+            TlsMethod = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer,
                 "SSLMethod",
                 "<default>",
                 _jadeIniPath);
