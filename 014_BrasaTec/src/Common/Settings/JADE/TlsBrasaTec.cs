@@ -108,13 +108,13 @@ namespace BrasaTec.Common.Settings.JADE
         {
             // Missing keys fall back to the defaults given here: 0 for the version, and false for
             // both flags.
-            BrasaTecTlsIniVersion = IniStatic.IniReadValue<int>(JADEIniNames.SectionBrasaTecTls, "BrasaTecTlsIniVersion", 0, JadeServerIO.GetJadeServerIniPath);
-            BrasaTecCustomTlsConfig = IniStatic.IniReadValue<bool>(JADEIniNames.SectionBrasaTecTls, "BrasaTecCustomTlsConfig", false, JadeServerIO.GetJadeServerIniPath);
-            ServerCertificateOnly = IniStatic.IniReadValue<bool>(JADEIniNames.SectionBrasaTecTls, "ServerCertificateOnly", false, JadeServerIO.GetJadeServerIniPath);
+            BrasaTecTlsIniVersion = IniStatic.IniReadValue<int>(JADEIniNames.SectionBrasaTecTls, "BrasaTecTlsIniVersion", 0, _jadeIniPath);
+            BrasaTecCustomTlsConfig = IniStatic.IniReadValue<bool>(JADEIniNames.SectionBrasaTecTls, "BrasaTecCustomTlsConfig", false, _jadeIniPath);
+            ServerCertificateOnly = IniStatic.IniReadValue<bool>(JADEIniNames.SectionBrasaTecTls, "ServerCertificateOnly", false, _jadeIniPath);
             // With no stored hostname, the local machine name is used, and it is then persisted by
             // the setter.
-            ServerHostname = IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls, "ServerHostname", System.Environment.MachineName, JadeServerIO.GetJadeServerIniPath);
-            ServerDnsAddress = IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls, "ServerDnsAddress", "", JadeServerIO.GetJadeServerIniPath);
+            ServerHostname = IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls, "ServerHostname", System.Environment.MachineName, _jadeIniPath);
+            ServerDnsAddress = IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls, "ServerDnsAddress", "", _jadeIniPath);
 
             // The PFX password keys default to the literal "password" when absent. The thumbprint
             // and friendly-name keys default to empty.
@@ -140,7 +140,7 @@ namespace BrasaTec.Common.Settings.JADE
         {
             // This reads a string key from the BrasaTec TLS section, returning defaultValue when
             // the key is missing.
-            return IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls, key, defaultValue, JadeServerIO.GetJadeServerIniPath);
+            return IniStatic.IniReadValue(JADEIniNames.SectionBrasaTecTls, key, defaultValue, _jadeIniPath);
         }
 
         /// <value>The ca friendly name.</value>
