@@ -25,10 +25,10 @@ namespace BrasaTec.Common.Settings
         }
 
         /// <summary>
-        /// These arrays hide the empty ones in the base class, but the base class's
-        /// GetUpdatedBaseValues reads its own empty arrays, not these.
+        /// These arrays override the empty ones in the base class, so the base class's
+        /// GetUpdatedBaseValues applies them.
         /// </summary>
-        internal static readonly DeleteIniEntry[] DeleteKeys = new[]
+        internal override DeleteIniEntry[] DeleteKeys { get; } = new[]
         {
             new DeleteIniEntry(-1, "JadeLog", "LogDirectory"),
 
@@ -49,13 +49,13 @@ namespace BrasaTec.Common.Settings
             new DeleteIniEntry(10, "PersistentDb", "SpaceReuseOption"),
         };
 
-        internal static readonly DefaultStringIniEntry[] DefaultStringValues = new[]
+        internal override DefaultStringIniEntry[] DefaultStringValues { get; } = new[]
 {
             new DefaultStringIniEntry(1, "JadeInterpreter", "MethodCache", "Multiple"),
             new DefaultStringIniEntry(8, "JadeAppServer", "SSLMethod", "TLSv1.2"),
         };
 
-        internal static readonly DefaultBooleanIniEntry[] DefaultBooleans = new[]
+        internal override DefaultBooleanIniEntry[] DefaultBooleans { get; } = new[]
         {
             new DefaultBooleanIniEntry(1, "PersistentDb", "EnableArchivalRecovery", true),
             new DefaultBooleanIniEntry(1, "PersistentDb", "UseJournalDescriptions", true),
@@ -67,12 +67,12 @@ namespace BrasaTec.Common.Settings
         /// <summary>
         /// The maximum and the default are both 1, so any larger or unset value becomes 1.
         /// </summary>
-        internal static readonly DefaultNumberMaximumIniEntry[] DefaultMaximums = new[]
+        internal override DefaultNumberMaximumIniEntry[] DefaultMaximums { get; } = new[]
         {
             new DefaultNumberMaximumIniEntry(6, "JadeAppServer", "KeepAliveTime", 1, 1),
         };
 
-        internal static readonly DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums = new[]
+        internal override DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums { get; } = new[]
         {
             new DefaultMemoryMinimumIniEntry(1, "PersistentDb","JournalMaxSize","16M","64M"),
             new DefaultMemoryMinimumIniEntry(1, "PersistentDb","DefInitialFileSize","1M","10M"),
@@ -98,7 +98,7 @@ namespace BrasaTec.Common.Settings
         /// Arguments are the minimum and then the default. For example, a MaxWaitForQuietPoint of 0
         /// is below the default of 60, so it becomes 60.
         /// </summary>
-        internal static readonly DefaultNumberMinimumIniEntry[] DefaultMinimums = new[]
+        internal override DefaultNumberMinimumIniEntry[] DefaultMinimums { get; } = new[]
         {
             new DefaultNumberMinimumIniEntry(1,  "PersistentDb", "JournalSwitchInterval",   0, 240),
             new DefaultNumberMinimumIniEntry(1,  "PersistentDb", "MaxWaitForQuietPoint",    1,  60),

@@ -29,27 +29,27 @@ namespace BrasaTec.Common.Settings
 
         #region IniUpdate 2.0
 
-        internal static readonly DefaultBooleanIniEntry[] DefaultBooleans =
+        internal virtual DefaultBooleanIniEntry[] DefaultBooleans { get; } =
         {
         };
 
-        internal static readonly DefaultNumberMaximumIniEntry[] DefaultMaximums =
+        internal virtual DefaultNumberMaximumIniEntry[] DefaultMaximums { get; } =
         {
         };
 
-        internal static readonly DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums =
+        internal virtual DefaultMemoryMinimumIniEntry[] DefaultMemoryMinimums { get; } =
         {
         };
 
-        internal static readonly DefaultNumberMinimumIniEntry[] DefaultMinimums =
+        internal virtual DefaultNumberMinimumIniEntry[] DefaultMinimums { get; } =
         {
         };
 
-        internal static readonly DefaultStringIniEntry[] DefaultStringValues =
+        internal virtual DefaultStringIniEntry[] DefaultStringValues { get; } =
         {
         };
 
-        internal static readonly DeleteIniEntry[] DeleteKeys =
+        internal virtual DeleteIniEntry[] DeleteKeys { get; } =
         {
         };
 
