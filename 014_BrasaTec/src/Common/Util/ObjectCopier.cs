@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -45,16 +47,24 @@ namespace BrasaTec.Common.Util
         /// </summary>
         public static T CloneObject<T>(T source)
         {
+            return CloneObject(source, new Dictionary<object, object>(new ReferenceComparer()));
+        }
+
+        private static T CloneObject<T>(T source, Dictionary<object, object> visited)
+        {
             if (source == null) return default(T);
+            object existing;
+            if (visited.TryGetValue(source, out existing)) return (T)existing;
 
             var type = source.GetType();
 
             // Needs a public parameterless constructor on the runtime type.
             var clone = (T)Activator.CreateInstance(type);
+            visited[source] = clone;
 
             foreach (var p in type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
             {
-                if (!p.CanWrite) continue;
+                if (!p.CanWrite || p.GetIndexParameters().Length > 0) continue;
 
                 if (p.PropertyType.IsValueType || p.PropertyType.IsEnum || p.PropertyType == typeof(string))
                 {
@@ -63,11 +73,17 @@ namespace BrasaTec.Common.Util
                 else
                 {
                     var sourceProperty = p.GetValue(source, null);
-                    p.SetValue(clone, sourceProperty == null ? null : CloneObject(sourceProperty), null);
+                    p.SetValue(clone, sourceProperty == null ? null : CloneObject(sourceProperty, visited), null);
                 }
             }
 
             return clone;
+        }
+
+        private sealed class ReferenceComparer : IEqualityComparer<object>
+        {
+            public new bool Equals(object x, object y) { return ReferenceEquals(x, y); }
+            public int GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
         }
     }
 }
