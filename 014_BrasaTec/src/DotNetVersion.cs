@@ -100,7 +100,7 @@ namespace BrasaTec
 		/// </summary>
 		private static int Check45PlusDotVersion(int releaseKey)
 		{
-			if (releaseKey >= 533325)
+			if (releaseKey >= 533320)
 			{
 				return 481;
 			}
