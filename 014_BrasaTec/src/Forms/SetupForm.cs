@@ -31,8 +31,8 @@ namespace BrasaTec.Forms
             this.jadeVersionMajor = jadeVersionMajor;
             this.windowsVersion = windowsVersion;
 
-            // This is read before the prompt below can change the setting. Continue later writes
-            // this checkbox back over whatever the prompt set.
+            // This is read before the prompt below can change the setting, and read again once the
+            // prompts and the tool have run.
             checkBoxTlsEnable.Checked = Tls.Instance.RpcEncryptionEnabled;
 
             bool showTlsForm = false;
@@ -79,6 +79,9 @@ namespace BrasaTec.Forms
             {
                 RunTlsCertificateConfig();
             }
+
+            checkBoxTlsEnable.Checked = Tls.Instance.RpcEncryptionEnabled;
+            checkBoxTlsAuto.Checked = !TlsBrasaTec.Instance.BrasaTecCustomTlsConfig;
         }
 
         /// <summary>
