@@ -69,9 +69,8 @@ namespace BrasaTec.Server.Common
                     list.Add("All Ok");
                 }
 
-                // Error and every check below use equality, so each line appears only when that
-                // single value is the whole status; a combination of two missing items yields no
-                // line for either.
+                // Error uses equality, so its line appears only when Error is the whole status;
+                // the checks below use HasFlag, so each set flag yields its own line.
                 if (certificateStatusEnum == CertificateStatusEnum.Error)
                 {
                     list.Add("Error");
@@ -79,84 +78,84 @@ namespace BrasaTec.Server.Common
             }
             
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingCAPfxFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingCAPfxFile))
             {
                 list.Add("Missing the required CA pfx file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingCAPfxPrivateKey)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingCAPfxPrivateKey))
             {
                 list.Add("Missing the CA private key");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingCAPemFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingCAPemFile))
             {
                 list.Add("Missing the required CA pem file");
             }
 
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingServerPfxFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingServerPfxFile))
             {
                 list.Add("Missing the required Server pfx file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingServerPfxPrivateKey)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingServerPfxPrivateKey))
             {
                 list.Add("Missing the Server private key");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingServerPemFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingServerPemFile))
             {
                 list.Add("Missing the required Server pem file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingServerPemPrivateKeyFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingServerPemPrivateKeyFile))
             {
                 list.Add("Missing the Server pem private key file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingServerPemPrivateKey)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingServerPemPrivateKey))
             {
                 list.Add("Missing the Server pem private key");
             }
 
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingClientPfxFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingClientPfxFile))
             {
                 list.Add("Missing the required Client pfx file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingClientPfxPrivateKey)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingClientPfxPrivateKey))
             {
                 list.Add("Missing the Client private key");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingClientPemFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingClientPemFile))
             {
                 list.Add("Missing the required Client pem file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingClientPemPrivateKeyFile)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingClientPemPrivateKeyFile))
             {
                 list.Add("Missing the Client pem private key file");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.MissingClientPemPrivateKey)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.MissingClientPemPrivateKey))
             {
                 list.Add("Missing the Client pem private key");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.CACertificateNotInStore)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.CACertificateNotInStore))
             {
                 list.Add("CA certificate is not installed in the Certificate Store");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.ServerCertificateNotInStore)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.ServerCertificateNotInStore))
             {
                 list.Add("Server certificate is not installed in the Certificate Store");
             }
 
-            if (certificateStatusEnum == CertificateStatusEnum.ClientCertificateNotInStore)
+            if (certificateStatusEnum.HasFlag(CertificateStatusEnum.ClientCertificateNotInStore))
             {
                 list.Add("Client certificate is not installed in the Certificate Store");
             }
