@@ -154,7 +154,7 @@ namespace BrasaTec.Server.Common.Forms
 			// Priority for the subject name, lowest to highest: the FQDN from NetworkUtil, a
 			// matching PTR name, the connection-balancing app server, then a previously saved
 			// ServerDnsAddress.
-			if (StatusServerForm.Instance.ConnectionBalancingEnabled || StatusServerForm.Instance.ConnectionBalanceAppServer?.Length > 0)
+			if (StatusServerForm.Instance.ConnectionBalancingEnabled && StatusServerForm.Instance.ConnectionBalanceAppServer?.Length > 0)
 			{
 				FQDN = StatusServerForm.Instance.ConnectionBalanceAppServer;
 			}
@@ -268,8 +268,9 @@ namespace BrasaTec.Server.Common.Forms
 
 		/// <summary>
 		/// Disables every control, then runs the certificate steps on the calling thread.
-		/// DialogResult is set to OK afterwards. When the SAN list is rejected, GenerateCertPS
-		/// returns early and the controls stay disabled, but the result is still OK.
+		/// DialogResult is set to OK afterwards, only when GenerateCertPS went through. When the
+		/// SAN list is rejected, GenerateCertPS returns false and re-enables the controls, so the
+		/// dialog stays open.
 		/// </summary>
 		private void btGenerateCertificates_Click(object sender, EventArgs e)
 		{
@@ -283,9 +284,10 @@ namespace BrasaTec.Server.Common.Forms
 
 			AutoTls = this.cbAutoTlsSettings.Checked;
 
-			GenerateCertPS();
-
-			DialogResult = DialogResult.OK;
+			if (GenerateCertPS())
+			{
+				DialogResult = DialogResult.OK;
+			}
 		}
 
 		/// <summary>
@@ -366,7 +368,7 @@ namespace BrasaTec.Server.Common.Forms
 		}
 
 
-		public void GenerateCertPS()
+		public bool GenerateCertPS()
 		{
 			CertificateBuilder2 builderPS = new CertificateBuilder2();
 
@@ -426,7 +428,12 @@ namespace BrasaTec.Server.Common.Forms
 			List<GeneralNameX> serverSan = FormToSAN2();
 			if (serverSan == null)
 			{
-				return;
+				CrossThread.SetControlPropertyValue(this.lblGenerating, "Visible", false);
+				foreach (Control c in this.Controls)
+				{
+					CrossThread.SetControlPropertyValue(c, "Enabled", true);
+				}
+				return false;
 			}
 
 			string outputRootCertServer = "";
@@ -488,7 +495,7 @@ namespace BrasaTec.Server.Common.Forms
 				CrossThread.SetControlPropertyValue(c, "Enabled", true);
 			}
 
-
+			return true;
 		}
 
 		/// <summary>
