@@ -148,9 +148,8 @@ namespace BrasaTec.Server.Common
                 certStatus.HasFlag(CertificateStatusEnum.MissingClientPemPrivateKeyFile) ||
                 certStatus.HasFlag(CertificateStatusEnum.MissingClientPemPrivateKey))
             {
-                string clientPemPath = Settings.JADE.Tls.Instance.ClientCertPemFilePath;
-                // The client PEM path is read from Tls, not TlsThin, while the source PFX comes
-                // from TlsThin.
+                string clientPemPath = Settings.JADE.TlsThin.Instance.ClientCertPemFilePath;
+                // The client PEM path is read from TlsThin, the same as the source PFX.
                 CertificateUtil.PfxExportToPem(clientPfxPath, clientPemPath, "", false);
             }
             #endregion
