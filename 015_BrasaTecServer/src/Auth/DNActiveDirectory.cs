@@ -17,7 +17,7 @@ namespace BrasaTec.Server.Auth
 	{
 		public void SetOperationTimeout(int milliseconds)
 		{
-			_operationTimeoutMilliseconds = milliseconds;
+			_operationTimeoutMilliseconds = milliseconds > 0 ? milliseconds : Timeout.Infinite;
 		}
 
 		public string GetRootDseDefaultNamingContext()
@@ -737,17 +737,20 @@ namespace BrasaTec.Server.Auth
 				chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 0, CertificateUrlRetrievalTimeout);
 			}
 
+			var nameMismatch = (sslPolicyErrors & SslPolicyErrors.RemoteCertificateNameMismatch & ~AllowedSslPolicyErrors.ConvertEnumToEnum<DNEnumSslPolicyErrors, SslPolicyErrors>()) != 0;
 			var errStr = "";
 			try
 			{
 				var res = chain.Build(tlsCertificateCert2);
-				if (res)
+				if (res && !nameMismatch)
 				{
 					CertificateValidated = true;
 					return true;
 				}
 				else
 				{
+					if (nameMismatch)
+						errStr += $"Name error: {SslPolicyErrors.RemoteCertificateNameMismatch}\r\n";
 					foreach (var chainStatus in chain.ChainStatus)
 						errStr += $"Chain error: {chainStatus.Status} {chainStatus.StatusInformation}\r\n";
 				}
