@@ -77,6 +77,7 @@ namespace BrasaTec.Server.Barcode
 			ImageFormat imageFormatOut = ImageFormat.Bmp;
 			if (imageFormat != DNEnumImageFormat.DNEnumImageFormatBmp)
 				imageFormatOut = imageFormat.ToImageFormat();
+			using (bmp)
 			using (MemoryStream stream = new MemoryStream()) {
 				bmp.Save(stream, imageFormatOut);
 				// An empty stream gives null, the same signal callers get when there is no bitmap.
