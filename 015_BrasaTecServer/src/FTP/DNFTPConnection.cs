@@ -242,10 +242,16 @@ namespace BrasaTec.Server.FTP
                 try
                 {
                     var certificate = new X509Certificate2(e.Certificate);
-                    if (chain.Build(certificate))
+                    bool nameMismatch = e.PolicyErrors.HasFlag(SslPolicyErrors.RemoteCertificateNameMismatch) && !CheckAcceptedSslPolicyErrors(SslPolicyErrors.RemoteCertificateNameMismatch);
+                    if (chain.Build(certificate) && !nameMismatch)
                     {
                         e.Accept = true;
                         return;
+                    }
+
+                    if (nameMismatch)
+                    {
+                        errors += "Certificate name mismatch\r\n";
                     }
 
                     errors = chain.ChainStatus.Aggregate(errors, (current, chainStatus) => current + string.Format("Chain error: {0} {1}\r\n", chainStatus.Status, chainStatus.StatusInformation));
@@ -786,13 +792,13 @@ namespace BrasaTec.Server.FTP
                     supported = _client.HasFeature(FtpCapability.MD5) || _client.HasFeature(FtpCapability.XMD5);
                     break;
                 case FtpHashAlgorithm.SHA1:
-                    supported = _client.HasFeature(FtpCapability.XSHA1);
+                    supported = _client.HasFeature(FtpCapability.XSHA1) || _client.HashAlgorithms.HasFlag(FtpHashAlgorithm.SHA1);
                     break;
                 case FtpHashAlgorithm.SHA256:
-                    supported = _client.HasFeature(FtpCapability.XSHA256);
+                    supported = _client.HasFeature(FtpCapability.XSHA256) || _client.HashAlgorithms.HasFlag(FtpHashAlgorithm.SHA256);
                     break;
                 case FtpHashAlgorithm.SHA512:
-                    supported = _client.HasFeature(FtpCapability.XSHA512);
+                    supported = _client.HasFeature(FtpCapability.XSHA512) || _client.HashAlgorithms.HasFlag(FtpHashAlgorithm.SHA512);
                     break;
                 default:
                     supported = true;
