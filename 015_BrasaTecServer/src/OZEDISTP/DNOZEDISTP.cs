@@ -136,8 +136,8 @@ namespace BrasaTec.Server.OZEDISTP
                             }
                     }
                 };
-                using (var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(xmlData)))
-                using (var xmlReader = XmlReader.Create(memoryStream, settings))
+                using (var stringReader = new StringReader(xmlData))
+                using (var xmlReader = XmlReader.Create(stringReader, settings))
                 {
                     while (xmlReader.Read()) { }
                 }
@@ -336,10 +336,10 @@ namespace BrasaTec.Server.OZEDISTP
                         }
                     }
                 };
-                // The string is re-encoded as UTF-8 bytes, and the reader detects the encoding
-                // from those bytes.
-                using (var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(xmlData)))
-                using (var xmlReader = XmlReader.Create(memoryStream, settings))
+                // The string is read as text, so any encoding named in the declaration does not
+                // change how the characters are decoded.
+                using (var stringReader = new StringReader(xmlData))
+                using (var xmlReader = XmlReader.Create(stringReader, settings))
                 {
                     // Validation happens only as the reader walks the document, so the whole input
                     // must be read to the end.
