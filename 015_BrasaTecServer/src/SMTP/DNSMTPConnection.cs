@@ -435,11 +435,12 @@ namespace BrasaTec.Server.SMTP
         {
             if (EnableLogging)
             {
-                if (LogRedactSecrets && line.StartsWith("334 "))
+                if (LogRedactSecrets && line.StartsWith("AUTH ", StringComparison.OrdinalIgnoreCase) && line.IndexOf(' ', 5) > 0)
                 {
-                    // Keeps the four-character "334 " prefix and masks the rest. PadRight pads to
+                    // Keeps the command and mechanism and masks the inline credential. PadRight pads to
                     // the length of the remaining text, so the mask matches the original length.
-                    _logStringBuilder.AppendLine(LogPrefixClient + line.Substring(0, 4) + "*".PadRight(line.Length - 4));
+                    Int32 cut = line.IndexOf(' ', 5) + 1;
+                    _logStringBuilder.AppendLine(LogPrefixClient + line.Substring(0, cut) + "*".PadRight(line.Length - cut));
                 }
                 else if (LogRedactSecrets && _challengePending)
                 {
@@ -455,13 +456,12 @@ namespace BrasaTec.Server.SMTP
         }
         public String ReadData(Int32 index, Int32 count)
         {
-            // Allocates only count chars. Any nonzero index must leave room within count, or Read
-            // throws.
-            Char[] c = new Char[count];
+            // Allocates room for index plus count chars, so Read can store count chars at index.
+            Char[] c = new Char[index + count];
             Int32 read = _currentReader.Read(c, index, count);
             // Returns null rather than an empty string when nothing was read, including at end of
             // stream.
-            String readString = read > 0 ? new String(c.Take(read).ToArray()) : null;
+            String readString = read > 0 ? new String(c, index, read) : null;
             if (EnableLogging)
             {
                 _logStringBuilder.Append(LogPrefixServer + readString);
