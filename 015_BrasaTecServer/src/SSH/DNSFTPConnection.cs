@@ -395,8 +395,12 @@ namespace BrasaTec.Server.SSH
                 if (!canResume) return false;
 
                 using (System.IO.FileStream fileStream = System.IO.File.OpenWrite(localPath))
+                using (var remoteStream = _sftpClient.OpenRead(remotePath))
                 {
-                    _sftpClient.DownloadFile(remotePath, fileStream);
+                    if (fileStream.Length > remoteStream.Length) fileStream.SetLength(0);
+                    fileStream.Seek(0, System.IO.SeekOrigin.End);
+                    remoteStream.Seek(fileStream.Length, System.IO.SeekOrigin.Begin);
+                    remoteStream.CopyTo(fileStream);
                     return true;
                 }
             }
