@@ -103,7 +103,7 @@ namespace BrasaTec.Server.Xml
             var errorDetails = "";
             var exceptionDetails = "";
 
-            _xmlReaderSettings.ValidationEventHandler += (o, args) =>
+            ValidationEventHandler handler = (o, args) =>
             {
                 hasErrors = true;
                 // Each event is prefixed with its position, for example "Line: 3 LinePos: 7\t".
@@ -119,6 +119,7 @@ namespace BrasaTec.Server.Xml
                 }
 
             };
+            _xmlReaderSettings.ValidationEventHandler += handler;
 
             using (StringReader rdr = new StringReader(xml))
             {
@@ -138,6 +139,7 @@ namespace BrasaTec.Server.Xml
                 finally
                 {
                     read.Close();
+                    _xmlReaderSettings.ValidationEventHandler -= handler;
                 }
             }
             if (!string.IsNullOrEmpty(errorDetails))
