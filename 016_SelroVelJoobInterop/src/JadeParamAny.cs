@@ -50,6 +50,9 @@ namespace SelroVel.Joob.Interop {
       }
       _disposed = true;
       DisposeUnmanaged();
+      if (disposing && _realDskParam != null) {
+        ((IDisposable)_realDskParam).Dispose();
+      }
 
       base.Dispose(disposing);
     }
