@@ -95,11 +95,16 @@ namespace SelroVel.Joob.Interop {
         }
         // Both length and maxLength are set to the array length, e.g. 10 bytes gives length 10 and
         // maxLength 10.
-        var ptrValue = Marshal.AllocHGlobal(value.Length);
-        dskBBP.bytePtr = ptrValue;
-        dskBBP.length = (UInt32)value.Length;
-        dskBBP.maxLength = (UInt32)value.Length;
-        Marshal.Copy(value, 0, ptrValue, value.Length);
+        if (value != null) {
+          var ptrValue = Marshal.AllocHGlobal(value.Length);
+          dskBBP.bytePtr = ptrValue;
+          dskBBP.length = (UInt32)value.Length;
+          dskBBP.maxLength = (UInt32)value.Length;
+          Marshal.Copy(value, 0, ptrValue, value.Length);
+        } else {
+          dskBBP.length = 0;
+          dskBBP.maxLength = 0;
+        }
         // The updated descriptor must be written back, because getNativeBinaryBlockPointer
         // returned a copy.
         Marshal.StructureToPtr(dskBBP, dskParamBody, false);
