@@ -638,7 +638,10 @@ namespace SelroVel.Joob.Interop  {
 				// Each assignment allocates a new buffer with MarshalEx.StringToHGlobal and stores
 				// its address in the body.
 				IntPtr v = MarshalEx.StringToHGlobal(value);
+				IntPtr old = Marshal.ReadIntPtr(dskParamBody);
 				Marshal.WriteIntPtr(dskParamBody, v);
+				if (!NoNativeDelete && old != IntPtr.Zero)
+					Marshal.FreeHGlobal(old);
 			}
 		}
 
@@ -869,8 +872,8 @@ namespace SelroVel.Joob.Interop  {
 					nativeCharBlockPointer.charPtr = IntPtr.Zero;
 				}
 
-				nativeCharBlockPointer.charPtr = MarshalEx.StringToHGlobal(value);  // allocate new charPtr to allow changes of length
-				nativeCharBlockPointer.length = (uint)value.Length;
+				nativeCharBlockPointer.charPtr = value == null ? IntPtr.Zero : MarshalEx.StringToHGlobal(value);  // allocate new charPtr to allow changes of length
+				nativeCharBlockPointer.length = value == null ? 0u : (uint)value.Length;
 
 				// Writes back both the pointer and the length, keeping the two fields in step.
 				Marshal.StructureToPtr (nativeCharBlockPointer, dskParamBody, false);
