@@ -86,7 +86,7 @@ namespace SelroVel.Joob.Client
                 var ple = m_input as IPLinqEnumerator;
                 while (true)
                 {
-                    int myIndex = Interlocked.Increment(ref _index);
+                    int myIndex;
                     if (ple == null )
                     {
                         bool hasNext;
@@ -95,6 +95,7 @@ namespace SelroVel.Joob.Client
                         // read together under one lock.
                         lock (m_input)
                         {
+                            myIndex = Interlocked.Increment(ref _index);
                             hasNext = m_input.MoveNext();
                             if (hasNext)
                                 item = m_input.Current;
@@ -109,9 +110,15 @@ namespace SelroVel.Joob.Client
                     else
                     {
                         ObjectId oid;
-                        // This path takes no lock, so MoveNextOid must handle concurrent callers
-                        // itself.
-                        if(!ple.MoveNextOid(out oid))
+                        bool hasNext;
+                        // The index and the oid are claimed together under one lock, so keys
+                        // follow input order.
+                        lock (m_input)
+                        {
+                            myIndex = Interlocked.Increment(ref _index);
+                            hasNext = ple.MoveNextOid(out oid);
+                        }
+                        if (!hasNext)
                         {
                             yield break;
                         }
