@@ -111,7 +111,7 @@ namespace SelroVel.Joob.Client
             if (lt == LockType.Unlocked)
             {
                 // A zero timeout is passed to the lock call.
-                _processAgent.Lock(CollOid, LockType.Exclusive, LockDuration.Scoped, new TimeSpan(0));
+                _processAgent.Lock(CollOid, LockType.Shared, LockDuration.Scoped, new TimeSpan(0));
                 _locked = true;
             }
         }
