@@ -45,13 +45,12 @@ namespace SelroVel.Joob.Client
         void ISinglePhaseNotification.SinglePhaseCommit(SinglePhaseEnlistment singlePhaseEnlistment)
         {
             // Invoked when the system controls the transaction
-            _transaction.Commit();
-
-            // The database commit has already happened at this point. A nonzero nesting level
-            // aborts the agent's managed transaction and throws. The finally block still dismisses
-            // the agent and reports Committed.
+            // The commit reaches the database only when no other transaction is outstanding. A
+            // nonzero nesting level after it aborts the agent's managed transaction. Any failure
+            // reports Aborted; the finally block always dismisses the agent.
             try
             {
+                _transaction.Commit();
                 if (Agent.TransactionNestingLevel != 0)
                 {
                     // If for some reason there are outstanding transactions,
@@ -60,21 +59,26 @@ namespace SelroVel.Joob.Client
                     throw new TransactionAbortedException("Outstanding transactions found. Transaction aborted.");
                 }
             }
+            catch (System.Exception ex)
+            {
+                singlePhaseEnlistment.Aborted(ex);
+                return;
+            }
             finally
             {
                 DismissAgent();
-                singlePhaseEnlistment.Committed();
             }
+            singlePhaseEnlistment.Committed();
         }
 
         [SecuritySafeCritical]
         void IEnlistmentNotification.Commit(Enlistment enlistment)
         {
-            _transaction.Commit();
-            // Same as SinglePhaseCommit: the agent is dismissed and Done is reported even when the
+            // The agent is dismissed and Done is reported even when the commit or the
             // nesting check throws.
             try
             {
+                _transaction.Commit();
                 if (Agent.TransactionNestingLevel != 0)
                 {
                     // If for some reason there are outstanding transactions,
