@@ -31,7 +31,7 @@ namespace SelroVel.Joob.Configuration
             }
             // This fallback runs when the key or its BinDirectory value is absent or empty.
             if(string.IsNullOrEmpty(binDirectory)) {
-                string pathTemplate = string.Format("\\{0}\\{1}\\{2}\\bin", Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"SelroVel", ver303flat);
+                string pathTemplate = string.Format("{0}\\{1}\\{2}\\bin", Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"SelroVel", ver303flat);
                 // pathTemplate has no format placeholders, so this Format call returns it
                 // unchanged.
                 binDirectory = string.Format(CultureInfo.InvariantCulture, pathTemplate, ver1, ver2, ver3);
