@@ -45,6 +45,9 @@ namespace SelroVel.Joob
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private bool _keyDuplicatesAllowed;
 
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private volatile bool _keyDefinitionsDecoded;
+
         /// <summary>Static constructor</summary>
         static DynamicDictionary()
         {
@@ -78,6 +81,7 @@ namespace SelroVel.Joob
         public DynamicDictionary(ClassPersistence lifetime)
             : base(lifetime, typeof(DynamicDictionary<>), _metaModel.metaClass)
         {
+            this._expression = Expression.Constant(this);
             // Only transient and recoverable instances get a default membership from TValue here;
             // other lifetimes leave it to the caller.
             if (lifetime == ClassPersistence.Transient || lifetime == ClassPersistence.Recoverable)
@@ -93,8 +97,6 @@ namespace SelroVel.Joob
         {
             get
             {
-                // Holds the raw encoded key description used by GetKeyDefinitions, as read from
-                // the server.
                 return this.GetPropertyString(_metaModel.metaClass, _metaModel._stringDescriptionMeta);
             }
         }
@@ -104,6 +106,8 @@ namespace SelroVel.Joob
         {
             get
             {
+                // Holds the raw encoded key description used by GetKeyDefinitions, as read from
+                // the server.
                 return this.GetPropertyString(_metaModel.metaClass, _metaModel._stringDescriptionProperMeta);
             }
         }
@@ -342,17 +346,17 @@ namespace SelroVel.Joob
         /// <returns>Enumerator that iterates through the Key definitions</returns>
         internal IEnumerable<DynamicDictionaryKey<TValue>.KeyDefinition> GetKeyDefinitions(DynamicDictionaryKey<TValue> dynamicDictionaryKey, out MetaSchema.Class membershipClass, out bool keyDuplicatesAllowed)
         {
-            if (_membershipClass == null)
+            if (!this._keyDefinitionsDecoded)
             {
                 // Double-checked lock: the unlocked test skips locking once the cache is filled,
                 // and the second test inside the lock stops two threads from decoding and
                 // appending the same definitions twice.
                 lock (this._locker)
                 {
-                    if (_membershipClass == null)
+                    if (!this._keyDefinitionsDecoded)
                     {
                         // The decoded layout is cached until ClearKeyDefinition resets the
-                        // membership class to null, so only the first call after SetMembership or
+                        // decoded flag, so only the first call after SetMembership or
                         // EndKeys asks the server for the description.
                         var keyDescription = this.StringDescriptionProper;
                         // Empty entries are dropped, so a trailing or doubled ';' does not yield
@@ -361,14 +365,24 @@ namespace SelroVel.Joob
                         // A description whose first token starts with "V1#" uses the numbered V1
                         // layout; anything else is read as the older layout, where the first token
                         // is an object id.
-                        if (semicolonTokens[0].StartsWith("V1#"))
+                        try
                         {
-                            this.DecodeKeyDescriptionV1(semicolonTokens, keyDescription);
+                            if (semicolonTokens[0].StartsWith("V1#"))
+                            {
+                                this.DecodeKeyDescriptionV1(semicolonTokens, keyDescription);
+                            }
+                            else
+                            {
+                                this.DecodeKeyDescriptionV0(semicolonTokens, keyDescription);
+                            }
                         }
-                        else
+                        catch
                         {
-                            this.DecodeKeyDescriptionV0(semicolonTokens, keyDescription);
+                            this.ClearKeyDefinition();
+                            throw;
                         }
+
+                        this._keyDefinitionsDecoded = true;
                     }
                 }
             }
@@ -449,6 +463,7 @@ namespace SelroVel.Joob
             // in progress.
             lock (this._locker)
             {
+                this._keyDefinitionsDecoded = false;
                 this._membershipClass = null;
                 this._keyDuplicatesAllowed = false;
                 this._keyDefinitions.Clear();
