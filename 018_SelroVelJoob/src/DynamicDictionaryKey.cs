@@ -64,8 +64,8 @@ namespace SelroVel.Joob
 			var key = _keyDefinitions[index];
 
 			// Goes through the name indexer, so the value is stored under the definition's
-			// property name; a value that is not a TValue is stored as null.
-			this[key.PropertyName] = value as TValue;
+			// property name.
+			this[key.PropertyName] = value;
 		}
 
         [SecurityCritical]
@@ -78,7 +78,7 @@ namespace SelroVel.Joob
 
 			var key = _keyDefinitions[index];
 			
-			this[key.PropertyName] = value as TValue;
+			this[key.PropertyName] = value;
 		}
 
 		public object this[int key]
