@@ -85,9 +85,9 @@ namespace SelroVel.Joob.Interop.QueryProvider
                 }
                 object val = constValue.Value;
                 ExpressionType etype = inverse ? ProcessorHelper.GetOppositeBinOperatorForDescending(b.NodeType) : b.NodeType;
-                // The check uses the unflipped node type, so a NotEqual is excluded whichever side
-                // the member is on.
-                if (b.NodeType != ExpressionType.NotEqual)
+                // The check uses the unflipped node type, so only comparisons other than NotEqual
+                // are kept whichever side the member is on.
+                if (b.NodeType == ExpressionType.Equal || b.NodeType == ExpressionType.GreaterThan || b.NodeType == ExpressionType.GreaterThanOrEqual || b.NodeType == ExpressionType.LessThan || b.NodeType == ExpressionType.LessThanOrEqual)
                 {
                     PossibleOptimisations.Add(new OptimisationCandidate()
                     {
