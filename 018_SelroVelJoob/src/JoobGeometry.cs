@@ -377,16 +377,17 @@ namespace SelroVel.Joob
                 throw new ArgumentOutOfRangeException("index");
             }
 
+            int ret;
+            var geom = Interop.GeosNativeMethods.GetGeometryN(Handle, this.Embedded, index, out ret);
+            SpatialExceptionHelper.CheckError(ret, geom);
+
             // A single geometry is its own only member, so it is returned as is rather than
             // wrapped again.
-            if (this.GeometryCount == 1)
+            if (geom == this.Embedded)
             {
                 return this;
             }
 
-            int ret;
-            var geom = Interop.GeosNativeMethods.GetGeometryN(Handle, this.Embedded, index, out ret);
-            SpatialExceptionHelper.CheckError(ret, geom);
             // The part belongs to this collection's native geometry, so it is created with isOwner
             // false and is never destroyed by itself. The parent must outlive it.
             return new JoobGeometry(ClassPersistence.JDMExpiredTransient, geom, false);
@@ -642,7 +643,13 @@ namespace SelroVel.Joob
 
         public JoobGeometry MakePersistentCopy()
         {
-            return new JoobGeometry(ClassPersistence.JDMTransient, this.Embedded, isOwner: true);
+            var copy = new JoobGeometry(ClassPersistence.JDMTransient, this.ToWellKnownBinary());
+            if (!copy.IsEmpty)
+            {
+                copy.Srid = this.Srid;
+            }
+
+            return copy;
         }
 
         public double X
