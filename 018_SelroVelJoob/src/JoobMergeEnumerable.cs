@@ -116,7 +116,7 @@ internal class JoobMergeEnumerable<TKey, TValue> :
     /// <returns></returns>
     private JoobMergeIterator<TKey, TValue> CreateEnumerator() {
         // Each enumeration gets a new server iterator, so two enumerations never share a position.
-        var iter = new JoobMergeIterator<TKey, TValue>(this._collOids.ToArray());
+        var iter = new JoobMergeIterator<TKey, TValue>(this._allowDuplicates, this._collOids.ToArray());
         // Positioning happens before the caller's first move. Afterwards the iterator is in the
         // not-started state, so Current throws until MoveNext is called.
         if (this._startParams != null) {
