@@ -24,10 +24,10 @@ namespace SelroVel.Joob.MetaSchema
     #region Constructors
 
     /// <summary>
-    /// Passes typeof(ImplicitInverseRef) as the runtime type while using this class's own metadata.
+    /// Passes typeof(DynamicExplicitInverseRef) as the runtime type along with this class's own metadata.
     /// </summary>
     public DynamicExplicitInverseRef(ClassPersistence lifetime)
-      : base(lifetime, typeof(ImplicitInverseRef), _metaModel.metaClass)
+      : base(lifetime, typeof(DynamicExplicitInverseRef), _metaModel.metaClass)
     {}
     
     protected DynamicExplicitInverseRef(ClassPersistence lifetime, Type type, ClassMetadata metaClass)
