@@ -23,10 +23,10 @@ namespace SelroVel.Joob.MetaSchema
     #region Constructors
 
     /// <summary>
-    /// Passes typeof(ImplicitInverseRef) as the runtime type with this class's own metadata.
+    /// Passes typeof(DynamicImplicitInverseRef) as the runtime type with this class's own metadata.
     /// </summary>
     public DynamicImplicitInverseRef(ClassPersistence lifetime)
-      : base(lifetime, typeof(ImplicitInverseRef), _metaModel.metaClass)
+      : base(lifetime, typeof(DynamicImplicitInverseRef), _metaModel.metaClass)
     {}
     
     protected DynamicImplicitInverseRef(ClassPersistence lifetime, Type type, ClassMetadata metaClass)
