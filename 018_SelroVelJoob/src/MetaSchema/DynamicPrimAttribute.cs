@@ -23,10 +23,10 @@ namespace SelroVel.Joob.MetaSchema
     #region Constructors
 
     /// <summary>
-    /// Passes typeof(PrimAttribute) as the runtime type together with this class's own metadata.
+    /// Passes typeof(DynamicPrimAttribute) as the runtime type together with this class's own metadata.
     /// </summary>
     public DynamicPrimAttribute(ClassPersistence lifetime)
-      : base(lifetime, typeof(PrimAttribute), _metaModel.metaClass)
+      : base(lifetime, typeof(DynamicPrimAttribute), _metaModel.metaClass)
     {}
     
     protected DynamicPrimAttribute(ClassPersistence lifetime, Type type, ClassMetadata metaClass)
