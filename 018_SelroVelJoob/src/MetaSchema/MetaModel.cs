@@ -373,7 +373,7 @@ namespace SelroVel.Joob.MetaSchema
         {
             ClassColl retVal = new ClassColl();
             using (JadeParam __p__param1 = new JadeParamJadeObject(retVal, Usage.Output),
-                             __p__param2 = new JadeParamObjectId(topSchema.DiskObjectId, Usage.Results),
+                             __p__param2 = new JadeParamJadeObject(topSchema),
                              __p__param3 = new JadeParamBoolean(latest))
             {
                 // The schema parameter is passed before the output collection, so the order in
@@ -727,7 +727,7 @@ namespace SelroVel.Joob.MetaSchema
         {
             using (JadeParamString __p__param1 = new JadeParamString(Usage.Results))
             {
-                this.SendMsg(_metaModel._getAcquisitionsMeta, null, __p__param1);
+                this.SendMsg(_metaModel._getAcquisitionsMeta, __p__param1);
 
                 return ((JadeParamCString)__p__param1).Value;
             }
@@ -804,7 +804,7 @@ namespace SelroVel.Joob.MetaSchema
 
         public Byte MemberTypeSize
         {
-            get { return (Byte)this.GetPropertyCharacter(_metaModel.metaClass, _metaModel.memberTypeMeta); }
+            get { return (Byte)this.GetPropertyInt32(_metaModel.metaClass, _metaModel.memberTypeSizeMeta); }
         }
 
     }
