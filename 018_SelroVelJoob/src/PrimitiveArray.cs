@@ -132,9 +132,10 @@ namespace SelroVel.Joob
         [SecuritySafeCritical]
         public void Add(T value)
         {
-            JadeParam jp = GetParam(value);
-
-            SendMsg(_metaModel.add, null, jp);
+            using (JadeParam jp = GetParam(value))
+            {
+                SendMsg(_metaModel.add, null, jp);
+            }
         }
 
         /// <summary>
