@@ -160,9 +160,9 @@ namespace BrasaTec.Common.Update.Archive
 
                 bool hasError = false;
                 bool hasAccessError = false;
-                if (!archive.IsSharpCompress)
                 {
-                    Console.WriteLine("Extracting using SevenZipExtractor that uses part of 7-zip www.7-zip.org");
+                    if (!archive.IsSharpCompress)
+                        Console.WriteLine("Extracting using SevenZipExtractor that uses part of 7-zip www.7-zip.org");
                     foreach (UpdateArchiveEntry entry in archive.EntriesList)
                     {
                         if (nameSubsetList.Contains(entry.FilePath, StringComparer.InvariantCultureIgnoreCase))
@@ -218,7 +218,7 @@ namespace BrasaTec.Common.Update.Archive
                             }
                         }
                     }
-                } // END if (!archive.IsSharpCompress)
+                } // END extraction
 
                 if (hasAccessError)
                     return 11;
