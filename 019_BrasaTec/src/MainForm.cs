@@ -761,7 +761,8 @@ namespace SevenZipExtractor
     public void SetOperationResult(OperationResult resultEOperationResult)
     {
       // Closes the file written for the selected entry.
-      fileStream.Dispose();
+      fileStream?.Dispose();
+      fileStream = null;
     }
   }
 }
