@@ -183,11 +183,14 @@ namespace BrasaTec
       DataInstance.Instance.RefreshTcpTable();
       DebugWriteLine("RefreshTcpTable End");
 
-      foreach (var current in listOfServices)
+      Invoke(new Action(() =>
       {
-        current?.RefreshThinClientsCount();
-        current?.RefreshSDSCount();
-      }
+        foreach (var current in listOfServices)
+        {
+          current?.RefreshThinClientsCount();
+          current?.RefreshSDSCount();
+        }
+      }));
 
       DebugWriteLine("NetworkRefreshTimerOnTick End");
     }
@@ -546,17 +549,14 @@ namespace BrasaTec
     {
       statusMultiServerFormDataGridView.ClearSelection();
 
-      var index = 0;
-
       foreach (var selected in selectedRowsList)
-        foreach (DataGridViewRow dataGridViewRow in statusMultiServerFormDataGridView.SelectedRows)
+        foreach (DataGridViewRow dataGridViewRow in statusMultiServerFormDataGridView.Rows)
         {
           var guid = dataGridViewRow.Cells["GUID"].Value as string;
           if (selected.EqualsI(guid))
           {
-            // SelectedRows is read-only, so this insert throws. It is also only reached for rows
-            // that are still selected, while SaveSelectedRows has already cleared the selection.
-            statusMultiServerFormDataGridView.SelectedRows.Insert(index++, dataGridViewRow);
+            // The matching row is selected again by GUID.
+            dataGridViewRow.Selected = true;
             break;
           }
         }
@@ -929,12 +929,15 @@ namespace BrasaTec
       if (!isJadeProcess)
         return;
 
-      processStatusList.Add(new ProcessStatus(process, isJadeProcess));
-
       var folderPath = ProcessMonitorGetFolderPath(processExePath);
 
-      if (!folderPath.IsNullOrEmpty())
-        UpdatePathEntry(folderPath);
+      BeginInvoke(new Action(() =>
+      {
+        processStatusList.Add(new ProcessStatus(process, isJadeProcess));
+
+        if (!folderPath.IsNullOrEmpty())
+          UpdatePathEntry(folderPath);
+      }));
     }
 
     private void ProcessesDeleteOnChange(ProcessEvent processEvent)
@@ -1383,9 +1386,10 @@ namespace BrasaTec
       var brasatecWrappersExe = JadeServerIO.GetJadeServerBinChildPathFromBase(path, "BrasaTecWrappers.exe");
 
       if (IoUtil.CheckExistsFile(brasatecWrappersExe))
+      {
         RunProcess(brasatecWrappersExe, "--dontkill --batch");
-
-      RunProcess(brasatecWrappersExe, pathDestination);
+        RunProcess(brasatecWrappersExe, "\"" + pathDestination + "\"");
+      }
     }
 
     private void ContextUpdateWrappersAll(object sender, EventArgs e)
@@ -1587,12 +1591,11 @@ namespace BrasaTec
 
           if (opRestart)
           {
-            // Both branches add the name, so "Restart All Running Services" queues stopped
-            // services as well as running ones.
-            if (runningOnly && (ServiceUtil.GetServiceStatus(serviceName) == ServiceControllerStatus.Running))
-              _serviceNameRestart.Add(serviceName);
-            else
-              _serviceNameRestart.Add(serviceName);
+            // "Restart All Running Services" skips services that are not running.
+            if (runningOnly && (ServiceUtil.GetServiceStatus(serviceName) != ServiceControllerStatus.Running))
+              continue;
+
+            _serviceNameRestart.Add(serviceName);
           }
 
           // Restart is performed as a stop here followed by a start from
@@ -1886,6 +1889,10 @@ namespace BrasaTec
 
     private void DownloadBrasaTecWrapper()
     {
+      _downloadedBrasaTecWrappers7ZPath = IoUtil.GetChildPath(IoUtil.AssemblyDirectory, "BrasaTecWrappers.7z");
+      _downloadedBrasaTecWrappersExePath = IoUtil.GetChildPath(IoUtil.AssemblyDirectory, "BrasaTecWrappers.exe");
+      _downloadedBrasaTecWrappersSigPath = IoUtil.GetChildPath(IoUtil.AssemblyDirectory, "BrasaTecWrappers.sig");
+
       // Once a fetch has succeeded, later online updates in the same session reuse the files
       // already downloaded instead of downloading them again.
       if (_downloadedBrasaTecWrapperFiles)
