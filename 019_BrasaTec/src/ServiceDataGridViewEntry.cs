@@ -251,7 +251,9 @@ namespace BrasaTec
                 entry.Path = current.Path;
             }
 
+            var serviceStatus = current.ServiceStatus;
             UpdateValues(entry, reloadAll);
+            if (IsService) ServiceStatus = serviceStatus;
         }
 
         /// <summary>
