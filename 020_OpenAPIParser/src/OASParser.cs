@@ -603,7 +603,7 @@ namespace OpenAPIParser
         }
         public string GetExternalDocs()
         {
-            return document.ExternalDocs.Url.OriginalString;
+            return document.ExternalDocs?.Url?.OriginalString;
         }
 
         /// <summary>
@@ -776,9 +776,9 @@ namespace OpenAPIParser
                         var schema = content.Value.Schema;
 
                         var type = GetPolymorphicObjectTypeFromSchema(schema);
-                        // Any body whose schema resolves to a named type is reported as "Body",
-                        // before its properties are checked.
-                        if (type != null && type != UnknownType)
+                        // Any body whose schema resolves to a named type, and any JSON or XML body,
+                        // is reported as "Body", before its properties are checked.
+                        if ((type != null && type != UnknownType) || content.Key == ContentType_Json || content.Key == ContentType_XML)
                         {
                             return "Body";
                         }
@@ -986,8 +986,8 @@ namespace OpenAPIParser
 
 
         /// <summary>
-        /// Returns "" when the response schema itself is an embedded class, so the host gets a
-        /// non-null marker.
+        /// Returns "" when the items of the response array are an embedded class, so the host gets
+        /// a non-null marker.
         /// </summary>
         public string GetTypeOfResponseArray(string path, int operation, out string error)
         {
@@ -1004,7 +1004,7 @@ namespace OpenAPIParser
                 var itemType = content.Schema.Items.Type;
                 // The item type is passed as the content type. Only form type names would change
                 // the result.
-                if (IsEmbeddedClass(schema, itemType))
+                if (IsEmbeddedClass(content.Schema.Items, itemType))
                 {
                     return "";
 
@@ -1182,7 +1182,7 @@ namespace OpenAPIParser
         {
             var components = document.Components;
             error = null;
-            if (components.Schemas.ContainsKey(className))
+            if (components != null && components.Schemas.ContainsKey(className))
             {
                 var schema = components.Schemas[className];
                 if (schema.AllOf.Count == 0)
@@ -1392,9 +1392,9 @@ namespace OpenAPIParser
         {
             var components = document.Components;
 
-            IDictionary<string, OpenApiSchema> schemas = components.Schemas;
+            IDictionary<string, OpenApiSchema> schemas = components?.Schemas;
             OpenApiSchema propSchema = null;
-            if (schemas.ContainsKey(className))
+            if (schemas != null && schemas.ContainsKey(className))
             {
                 if (schemas[className].Properties.ContainsKey(propertyName))
                 {
