@@ -100,10 +100,10 @@ namespace BrasaTec.Common.Settings.JADE
 			if (serverApplicationsList.Count < _serverApplications.Count)
 			{
 				// Remove unused entries from InI
-				var i = _serverApplications.Count;
+				var i = 19;
 				// Entries are saved again from slot 1, so slots above the new count would keep old
-				// values; those are deleted first. For example, 5 entries with 2 duplicates leave
-				// 3, and slots 4 and 5 are removed.
+				// values; those are deleted first, up to the last slot read. For example, 5 entries
+				// with 2 duplicates leave 3, and slots 4 to 19 are removed.
 				for (var j = serverApplicationsList.Count + 1; j <= i; j++)
 				{
 					var key = string.Format("ServerApplication{0}", j);
