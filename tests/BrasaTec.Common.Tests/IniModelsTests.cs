@@ -30,6 +30,21 @@ namespace BrasaTecCommonTests
         }
 
         [Fact]
+        public void ServerModel_RemovesADuplicateServerApplicationStoredUnderAHighKey()
+        {
+            TestInstall.ResetIni();
+            File.WriteAllText(JadeIniPath, "[JadeServer]\r\nNodeName=Farm\r\nServerApplication1=Payroll,App\r\n" +
+                "ServerApplication5=Payroll,Web\r\nServerApplication10=Payroll,App\r\n");
+
+            new Server();
+
+            var ini = File.ReadAllText(JadeIniPath);
+            Assert.Contains("ServerApplication2=Payroll,Web", ini);
+            Assert.DoesNotContain("ServerApplication5=", ini);
+            Assert.DoesNotContain("ServerApplication10=", ini);
+        }
+
+        [Fact]
         public void JadeSslModel_ReadsConnections_AndWritesSectionChoiceBack()
         {
             TestInstall.ResetIni();
