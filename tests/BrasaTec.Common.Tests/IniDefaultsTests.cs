@@ -28,6 +28,18 @@ namespace BrasaTecCommonTests
         }
 
         [Fact]
+        public void JadeDefaults_ListsTheJadeDefaults_ForAFileOfAnOlderIniVersion()
+        {
+            TestInstall.ResetIni();
+            var jadeIni = Path.Combine(TestInstall.SystemPath, "jade.ini");
+
+            var updates = new JadeDefaults(jadeIni).GetUpdatedBaseValues();
+
+            Assert.Contains(updates, entry => entry.Key == "MethodCache" && entry.NewValue == "Multiple");
+            Assert.Contains(updates, entry => entry.Key == "JournalMaxSize" && entry.NewValue == "64M");   // 8M is below 16M
+        }
+
+        [Fact]
         public void JadeSslDefaults_TurnEncryptionOff_AndDropTheCertificateNames()
         {
             TestInstall.ResetIni();
