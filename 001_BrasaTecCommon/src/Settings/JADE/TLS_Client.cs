@@ -27,10 +27,10 @@ namespace BrasaTec.Common.Settings.JADE
             // RpcEncryptionEnabled goes through its setter, so if the thin client value differs
             // from the server value, both sections are rewritten with it.
             RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeThinClient, "RPCEncryptionEnabled", false, _jadeIniPath);
-            // An empty SSLMethod entry is filled with "<default>" before it is read, so the entry
-            // always exists afterwards.
+            // An empty SSLMethod entry is filled with "<default>", so the entry always exists
+            // afterwards. TlsMethod writes to the app-server section, so it is read from there.
             if (IniStatic.IniIsEmptyValue(JADEIniNames.SectionJadeThinClient, "SSLMethod", _jadeIniPath)) IniStatic.IniWriteValue(JADEIniNames.SectionJadeThinClient, "SSLMethod", "<default>", _jadeIniPath);
-            TlsMethod = IniStatic.IniReadValue(JADEIniNames.SectionJadeThinClient, "SSLMethod", "<default>", _jadeIniPath);
+            TlsMethod = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer, "SSLMethod", "<default>", _jadeIniPath);
 
             // Default JADE paths
 

@@ -230,8 +230,7 @@ namespace BrasaTec.Common.Settings.JADE
                 if (!CheckPropertyChanged("TlsMethod",
                            ref _tlsMethod, ref value)) return;
 
-                // This writes only the server section, although the client load also assigns this
-                // property from the thin client entry.
+                // This writes only the server section, which both loads read.
                 IniStatic.IniWriteValue(JADEIniNames.SectionJadeAppServer, "SSLMethod", _tlsMethod, _jadeIniPath);
                 RaiseEventPropertyChanged("TlsMethod");
             }
