@@ -277,6 +277,9 @@ namespace BrasaTec.Common.Settings.JADE
         public void LoadClientCertificateDetails()
         {
             ClientCertificate = new CertificateDetails();
+            ClientCertIsValidDateTime = false;
+            ClientCertIsVerified = false;
+            ClientCertIsValidAndVerified = false;
             var certLoadResult = false;
 
             // The PFX at the fixed bin path is tried first. The PEM from the configured path is
@@ -564,6 +567,9 @@ namespace BrasaTec.Common.Settings.JADE
         public void LoadServerCertificateDetails()
         {
             ServerCertificate = new CertificateDetails();
+            ServerCertIsValidDateTime = false;
+            ServerCertIsVerified = false;
+            ServerCertIsValidAndVerified = false;
             var certLoadResult = false;
 
             if (!string.IsNullOrEmpty(ServerCertPfxFilePath) && IoUtil.Exists(ServerCertPfxFilePath))
