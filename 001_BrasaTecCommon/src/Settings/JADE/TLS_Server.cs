@@ -239,6 +239,9 @@ namespace BrasaTec.Common.Settings.JADE
         public void LoadServerCertificateDetails()
         {
             ServerCertificate = new CertificateDetails();
+            ServerCertIsValidDateTime = false;
+            ServerCertIsVerified = false;
+            ServerCertIsValidAndVerified = false;
 
             // Load PFX if exists first
 
