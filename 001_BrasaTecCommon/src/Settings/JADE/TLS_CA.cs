@@ -95,6 +95,9 @@ namespace BrasaTec.Common.Settings.JADE
 
             
             CaCertificate = new CertificateDetails();
+            CaCertIsValidDateTime = false;
+            CaCertIsVerified = false;
+            CaCertIsValidAndVerified = false;
 
             // Load PFX if exists next
             var pfxFilePath = JadeServerIO.GetJadeServerBinChildPathFromBase(_basePath, CaCertPfxFilePath);
@@ -104,8 +107,6 @@ namespace BrasaTec.Common.Settings.JADE
                 // created on the first CA load.
                 CaCertificate.LoadCertificate(pfxFilePath, TlsBrasaTec.Instance.CaPfxPassword);
 
-                // The validity flags are only updated when a PFX is found, so they keep their
-                // previous values when there is none.
                 CaCertIsValidDateTime = CaCertificate.IsValidDate;
                 CaCertIsVerified = CaCertificate.IsVerified;
                 CaCertIsValidAndVerified = (CaCertIsValidDateTime && CaCertIsVerified);
