@@ -93,6 +93,7 @@ namespace BrasaTec.Common.Settings.JADE
                 IniStatic.IniWriteValue(ConnectionsSection, ConnectionsKeyDefault, _default, _jadeSslIniPath);
                 DefaultSpec.Load(ConnectionsKeyDefault, _jadeSslIniPath, _default);
                 RaiseEventPropertyChanged("DefaultSection");
+                LoadDefault();
             }
         }
 
