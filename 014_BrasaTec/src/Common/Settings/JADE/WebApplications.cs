@@ -141,7 +141,7 @@ namespace BrasaTec.Common.Settings.JADE
                 new WebApp("Baker", "BakerServices", "WebServices", false),
 
                 new WebApp("Charolais", "SireSelector", "WebEnabledForms", true),
-                new WebApp("StockAgent", "WebSale", "WebEnabledForm", true),
+                new WebApp("StockAgent", "WebSale", "WebEnabledForms", true),
 
                 new WebApp("SSIlive", "RestfulJsonServiceLV", "WebServices", true)
                 {
