@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BrasaTec.Forms;
@@ -49,6 +50,21 @@ namespace BrasaTecServerManager.Tests
                     return 0;
                 });
                 Assert.Equal("64M", server.Ini(server.JadeIni, "JadeInterpreter", "MethodCacheLimit"));
+            }
+        }
+
+        [Fact]
+        public void OpeningTheTlsTab_KeepsTheAppServerSslMethod()
+        {
+            using (var server = new ServerBase())
+            {
+                File.WriteAllText(server.JadeIni, File.ReadAllText(server.JadeIni).Replace("[JadeAppServer]", "[JadeAppServer]\r\nSSLMethod=TLSv1.2"));
+                server.Run(new[] { "--tab=TLS" }, d =>
+                {
+                    d.WaitForServerForm();
+                    return 0;
+                });
+                Assert.Equal("TLSv1.2", server.Ini(server.JadeIni, "JadeAppServer", "SSLMethod"));
             }
         }
     }
