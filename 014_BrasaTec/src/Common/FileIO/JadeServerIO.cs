@@ -421,9 +421,8 @@ namespace BrasaTec.Common.FileIO {
     }
 
     public static string GetJadeServerBasePathFromPath(string path) {
-      // An empty default lets callers detect failure. However, a cached base path from an earlier
-      // call is returned regardless of the path given.
-      return GetJadeServerBasePathIntSelect(path, "");
+      // An empty default lets callers detect failure.
+      return GetJadeServerBasePathIntSelect(path, "", true);
     }
 
     public static string GetJadeServerBasePathIntSelect(string directoryPath, string defaultPath, bool disableCache = false) {
