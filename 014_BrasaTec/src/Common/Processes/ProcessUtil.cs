@@ -193,7 +193,19 @@ namespace BrasaTec.Common.Processes
       {
          try
          {
-            return process.StartInfo.Arguments;
+            var args = process.StartInfo.Arguments;
+            if (!string.IsNullOrEmpty(args))
+               return args;
+         }
+         catch (Win32Exception)
+         {
+         }
+         catch (InvalidOperationException)
+         {
+         }
+         try
+         {
+            return GetArgsFromCommandLine(GetProcessCommandLine(process));
          }
          catch (Win32Exception)
          {
@@ -202,6 +214,18 @@ namespace BrasaTec.Common.Processes
          {
          }
          return "";
+      }
+
+      private static string GetArgsFromCommandLine(string cmdLine)
+      {
+         cmdLine = (cmdLine ?? "").TrimStart();
+         if (cmdLine.StartsWith("\""))
+         {
+            var end = cmdLine.IndexOf('"', 1);
+            return end < 0 ? "" : cmdLine.Substring(end + 1).TrimStart();
+         }
+         var space = cmdLine.IndexOfAny(new[] { ' ', '\t' });
+         return space < 0 ? "" : cmdLine.Substring(space + 1).TrimStart();
       }
 
       public static string GetProcessCommandLine(Process process)
