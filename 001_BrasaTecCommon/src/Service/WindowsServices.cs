@@ -25,6 +25,7 @@ namespace BrasaTec.Common.Service
 		internal int _serviceCount;
 		internal TimersTimer _timer;
 		internal readonly List<string> _serviceExeList;
+		private readonly object _servicesLock = new object();
 
 		public WindowsServices()
 		{
@@ -91,16 +92,19 @@ namespace BrasaTec.Common.Service
 		/// </summary>
 		public void LoadServices()
 		{
-			foreach (KeyValuePair<string, ServiceControllerX> serviceControllerx in Services)
-				serviceControllerx.Value?.ServiceController?.Dispose();
-			Services.Clear();
+			lock (_servicesLock)
+			{
+				foreach (KeyValuePair<string, ServiceControllerX> serviceControllerx in Services)
+					serviceControllerx.Value?.ServiceController?.Dispose();
+				Services.Clear();
 
-			// Mono has no service list (GetServices): it lists none there.
-			ServiceController[] serviceControllers = Machine.Arch.IsRunningOnMono ? new ServiceController[0] : ServiceController.GetServices();
-			_serviceCount = serviceControllers.Length;
+				// Mono has no service list (GetServices): it lists none there.
+				ServiceController[] serviceControllers = Machine.Arch.IsRunningOnMono ? new ServiceController[0] : ServiceController.GetServices();
+				_serviceCount = serviceControllers.Length;
 
-			foreach (ServiceController svc in serviceControllers)
-				Services.Add(svc.ServiceName, new ServiceControllerX(svc, _serviceExeList));
+				foreach (ServiceController svc in serviceControllers)
+					Services.Add(svc.ServiceName, new ServiceControllerX(svc, _serviceExeList));
+			}
 			NotifyStateChanged();
 		}
 
@@ -116,24 +120,27 @@ namespace BrasaTec.Common.Service
 		/// </summary>
 		public void UpdateAllServiceStatus()
 		{
-			if (_serviceCount != ServiceUtil.GetServicesCount())
-			{
-				LoadServices();
-				return;
-			}
-
 			bool updated = false;
-			// When an exe list was given, only matched services are refreshed, which keeps each
-			// timer tick cheap.
-			if ((_serviceExeList != null) && (_serviceExeList.Count > 0))
+			lock (_servicesLock)
 			{
-				foreach (KeyValuePair<string, ServiceControllerX> serviceControllerx in Services.Where(x => x.Value.IsMatchedService))
-					updated |= serviceControllerx.Value.UpdateStatus();
-			}
-			else
-			{
-				foreach (KeyValuePair<string, ServiceControllerX> serviceControllerx in Services)
-					updated |= serviceControllerx.Value.UpdateStatus();
+				if (_serviceCount != ServiceUtil.GetServicesCount())
+				{
+					LoadServices();
+					return;
+				}
+
+				// When an exe list was given, only matched services are refreshed, which keeps each
+				// timer tick cheap.
+				if ((_serviceExeList != null) && (_serviceExeList.Count > 0))
+				{
+					foreach (KeyValuePair<string, ServiceControllerX> serviceControllerx in Services.Where(x => x.Value.IsMatchedService))
+						updated |= serviceControllerx.Value.UpdateStatus();
+				}
+				else
+				{
+					foreach (KeyValuePair<string, ServiceControllerX> serviceControllerx in Services)
+						updated |= serviceControllerx.Value.UpdateStatus();
+				}
 			}
 			if (updated)
 				NotifyStateChanged();
