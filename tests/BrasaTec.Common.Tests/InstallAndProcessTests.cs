@@ -28,6 +28,18 @@ namespace BrasaTecCommonTests
         }
 
         [Fact]
+        public void JadeServerIO_FindsTheBaseOfAnotherInstallFromItsPath()
+        {
+            var other = Path.Combine(TestInstall.BasePath, "other-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(other, "system"));
+            Directory.CreateDirectory(Path.Combine(other, "bin"));
+            File.Copy(Path.Combine(TestInstall.BinPath, "jade.exe"), Path.Combine(other, "bin", "jade.exe"));
+
+            Assert.Equal(other, JadeServerIO.GetJadeServerBasePathFromPath(Path.Combine(other, "bin")));
+            Assert.Equal("", JadeServerIO.GetJadeServerBasePathFromPath(Path.Combine(TestInstall.SystemPath, "none")));
+        }
+
+        [Fact]
         public void ProcessRun_RunsAProcess_AndRefusesShellMetacharacters()
         {
             string exception;
