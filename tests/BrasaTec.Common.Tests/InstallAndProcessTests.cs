@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using BrasaTec.Common.FileIO;
 using BrasaTec.Common.FileIO.JadeServer;
 using BrasaTec.Common.Network;
@@ -53,6 +54,15 @@ namespace BrasaTecCommonTests
             }
             ProcessRun.ExecuteCommand("echo \"a|b\"", out exception);                 // quoted: not refused
             Assert.DoesNotContain("ArgumentException", exception);
+        }
+
+        [Fact]
+        public void ProcessRun_WaitsForAProcessWritingMoreThanThePipeHolds()
+        {
+            var run = Task.Run(() => ProcessRun.RunProcess("/bin/sh", TestInstall.BasePath, "-c \"seq 100000\"", out _));
+
+            Assert.True(run.Wait(60000));
+            Assert.Equal(0, run.Result);
         }
 
         [Fact]
