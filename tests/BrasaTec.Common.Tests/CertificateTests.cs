@@ -8,7 +8,10 @@ using System.Threading.Tasks;
 using BrasaTec.Common.Crypto.Certificate;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Math;
+using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Security;
 using Xunit;
 using BcCertificate = Org.BouncyCastle.X509.X509Certificate;
 
@@ -68,6 +71,18 @@ namespace BrasaTecCommonTests
             Assert.True(presented);
             Assert.Equal(server.Thumbprint, tlsServerCert.ServerCertificate.Thumbprint);
             Assert.NotEqual(SslPolicyErrors.None, tlsServerCert.ServerCertificatePolicyErrors);
+        }
+
+        [Fact]
+        public void PemHasPrivateKey_ReadsAnUnencryptedPkcs8Key()
+        {
+            var keys = new RsaKeyPairGenerator();
+            keys.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            var path = Path.Combine(Directory.CreateDirectory(Path.Combine(TestInstall.BasePath, "certs")).FullName, "pkcs8.key");
+            using (var writer = new StreamWriter(path))
+                new PemWriter(writer).WriteObject(new Pkcs8Generator(keys.GenerateKeyPair().Private));
+
+            Assert.True(CertificateUtil.PemHasPrivateKey(path));
         }
 
         static CertificateBuilder NewBuilder(System.Security.Cryptography.X509Certificates.X509Certificate2 ca,
