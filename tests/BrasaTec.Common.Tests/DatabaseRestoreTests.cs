@@ -42,5 +42,20 @@ namespace BrasaTecCommonTests
             Assert.Equal(RestoreFailureReason.RestoreJournalsFailure, result);
             Assert.Contains("journals", DatabaseRestore.GetFailureMessage(result), StringComparison.OrdinalIgnoreCase);
         }
+
+        [Fact]
+        public void BlankRestore_KeepsNonAsciiIniValues()
+        {
+            var targetBase = Directory.CreateDirectory(Path.Combine(TestInstall.BasePath, "blank-" + Guid.NewGuid().ToString("N"))).FullName;
+            Directory.CreateDirectory(Path.Combine(targetBase, "system"));
+            var target = new JadeSystem();
+            Assert.True(target.Setup(targetBase));
+            File.WriteAllText(target.JadeIniPath, "[JadeServer]\r\nNodeName=Caf\u00e9\r\n");
+
+            target.IsBlank = true;
+            target.SetupJournals(false);
+
+            Assert.Equal("Caf\u00e9", IniStatic.IniReadValue("JadeServer", "NodeName", "", target.JadeIniPath));
+        }
     }
 }
