@@ -79,6 +79,27 @@ namespace BrasaTecServerManager.Tests
             }
         }
 
+        // J014.5 and J014.6: --tlssetup, Yes to enabling TLS, then Continue keeps TLS on and the
+        // configuration automatic.
+        [Fact]
+        public void TlsSetup_YesToEnablingTls_IsKeptOnContinue()
+        {
+            using (var server = new ServerBase())
+            {
+                server.Run(new[] { "--tlssetup" }, d =>
+                {
+                    d.Answers["correct it"] = "Cancel";
+                    d.WaitForMessage("enable TLS", "Yes");
+                    var setup = d.WaitFor<SetupForm>();
+                    d.Click(setup, "btContinue");
+                    d.WaitClosed<SetupForm>();
+                    return 0;
+                });
+                Assert.Equal("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled"), true);
+                Assert.NotEqual("true", server.Ini(server.JadeIni, "BrasaTec.Tls", "BrasaTecCustomTlsConfig")?.ToLowerInvariant());
+            }
+        }
+
         // J014.3 and J014.5: --setup brings the ini up to date without asking, opens the setup wizard
         // (after the certificate tool when asked to correct TLS), and Continue stores its TLS choices
         // and goes on to the window.
