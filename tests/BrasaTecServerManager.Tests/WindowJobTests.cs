@@ -55,6 +55,29 @@ namespace BrasaTecServerManager.Tests
             }
         }
 
+        // J014.6: an invalid IP address in the SAN list keeps the certificate dialog open to be
+        // corrected, and TLS stays off.
+        [Fact]
+        public void CreatingTheTlsCertificates_WithAnInvalidIpAddress_KeepsTheDialogOpen()
+        {
+            using (var server = new ServerBase())
+            {
+                var open = server.Run(new[] { "--tab=TLS" }, d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btCreateCerts");
+                    var setup = d.WaitFor<TlsCertificateSetupForm>(60000);
+                    d.Ui(setup, () => ProgramDriver.Find<TextBox>(setup, "textBoxServerSanIp").Text = "10.0.0.300");
+                    d.Click(setup, "btGenerateCertificates");
+                    d.WaitForMessage("Invalid IP address");
+                    Thread.Sleep(1000);
+                    return d.Ui(form, () => setup.Visible && ProgramDriver.Find<Button>(setup, "btGenerateCertificates").Enabled);
+                });
+                Assert.True(open);
+                Assert.NotEqual("true", server.Ini(server.JadeIni, "JadeAppServer", "RPCEncryptionEnabled")?.ToLowerInvariant());
+            }
+        }
+
         /// <summary>
         /// Takes the test's certificates out of the machine's My and Root stores again, and their keys
         /// out of Mono's key containers named after the certificate's hash (where stubs/PowerShell puts them).
