@@ -43,6 +43,7 @@ namespace BrasaTec.Server.Barcode
 			// determine a nice size to give back
 			int h = bmp.Height;
 			int w = bmp.Width;
+			bmp.Dispose();
 			// Integer division keeps each factor whole: a 25x25 bitmap with limits 200x150 gives
 			// wm 8 and hm 6, so 150x150. A limit of 0 leaves that axis at factor 1, and a limit
 			// below the natural size gives 0, which is raised to 1 below.
