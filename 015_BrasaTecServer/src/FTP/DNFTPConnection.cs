@@ -786,10 +786,10 @@ namespace BrasaTec.Server.FTP
             switch (hashAlgorithm)
             {
                 case FtpHashAlgorithm.CRC:
-                    supported = _client.HasFeature(FtpCapability.XCRC);
+                    supported = _client.HasFeature(FtpCapability.XCRC) || _client.HashAlgorithms.HasFlag(FtpHashAlgorithm.CRC);
                     break;
                 case FtpHashAlgorithm.MD5:
-                    supported = _client.HasFeature(FtpCapability.MD5) || _client.HasFeature(FtpCapability.XMD5);
+                    supported = _client.HasFeature(FtpCapability.MD5) || _client.HasFeature(FtpCapability.XMD5) || _client.HashAlgorithms.HasFlag(FtpHashAlgorithm.MD5);
                     break;
                 case FtpHashAlgorithm.SHA1:
                     supported = _client.HasFeature(FtpCapability.XSHA1) || _client.HashAlgorithms.HasFlag(FtpHashAlgorithm.SHA1);
