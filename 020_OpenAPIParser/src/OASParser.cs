@@ -1208,7 +1208,7 @@ namespace OpenAPIParser
         public string GetDiscriminatorForClass(string className)
         {
             var components = document.Components;
-            if (components.Schemas.ContainsKey(className))
+            if (components != null && components.Schemas.ContainsKey(className))
             {
                 var schema = components.Schemas[className];
                 if (schema.Discriminator != null)
