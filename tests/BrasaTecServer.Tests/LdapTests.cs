@@ -56,6 +56,14 @@ namespace BrasaTecServer.Tests
         }
 
         [Fact]
+        public void ZeroOperationTimeoutMeansNoTimeout()
+        {
+            var directory = Directory();
+            directory.SetOperationTimeout(0);
+            Assert.True(directory.ValidateUser(TestServers.LdapUserDn, TestServers.LdapUserPassword).Success);
+        }
+
+        [Fact]
         public void ReadsTheRootDse()
         {
             var directory = Directory();
