@@ -25,6 +25,23 @@ namespace BrasaTecServer.Tests
         }
 
         [Fact]
+        public void ResumedDownloadOverALargerLocalFileLeavesNoStaleBytes()
+        {
+            using (var sftp = new DNSFTPConnection { ConnectionTimeoutMilliseconds = 10000 })
+            {
+                Assert.True(sftp.Connect(TestServers.Host, 22, TestServers.User, TestServers.Password));
+                var name = "sftp-" + Guid.NewGuid().ToString("N") + ".txt";
+                Assert.True(sftp.UploadFileFromBinary(new byte[] { 1, 2, 3 }, name, false));
+                var local = TestServers.TempFile("a longer local file");
+
+                Assert.True(sftp.DownloadFile(name, local, true));
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(local));
+                sftp.DeleteFile(name);
+                File.Delete(local);
+            }
+        }
+
+        [Fact]
         public void SftpWithOpenSshAndPuttyKeys()
         {
             var openSshKey = new DNSSHKey();
