@@ -56,6 +56,14 @@ namespace BrasaTecServer.Tests
         }
 
         [Fact]
+        public void ValidatesAPayrollEventDeclaredAsUtf16()
+        {
+            // An XML string serialized in memory declares UTF-16.
+            var stp = new DNOZEDISTP();
+            Assert.True(stp.IsValidXML2018(Payevnt().Replace("encoding=\"utf-8\"", "encoding=\"utf-16\"")), stp.XMLValidationErrors);
+        }
+
+        [Fact]
         public void ValidatesAPayrollEventFileWithItsRules()
         {
             var stp = new DNOZEDISTP();
