@@ -46,5 +46,24 @@ namespace BrasaTecServer.Tests
                 Assert.Contains("C: EHLO client", smtp.GetLog());
             }
         }
+
+        [Fact]
+        public void RawConnectionLogMasksAnInlineAuthCredential()
+        {
+            using (var sink = new SmtpSink())
+            {
+                var smtp = new DNSMTPConnection { EnableLogging = true };
+                smtp.SetTimeout(10000);
+                Assert.True(smtp.Connect(TestServers.Host, sink.Port));
+                smtp.ReadLine();
+                smtp.WriteLine("AUTH PLAIN AHVzZXIAc2VjcmV0");
+                smtp.ReadLine();
+                smtp.WriteLine("QUIT");
+                smtp.ReadLine();
+
+                Assert.Contains("C: AUTH PLAIN ", smtp.GetLog());
+                Assert.DoesNotContain("AHVzZXIAc2VjcmV0", smtp.GetLog());
+            }
+        }
     }
 }
