@@ -128,4 +128,12 @@ public class JwtJobsTests
         Assert.Contains(Convert.ToBase64String(expected).Substring(0, 40), pem.Replace("\r\n", ""));
         Assert.Equal("Provided Certificate was itself invalid or did not contain valid public key.", set.GetKeyFromX5c("bm90IGEgY2VydA=="));
     }
+
+    [Fact]
+    public void PemKeyFromX5cIsASubjectPublicKeyInfo()
+    {
+        // The RSA algorithm identifier comes before the key, as in openssl's "BEGIN PUBLIC KEY".
+        Assert.StartsWith("-----BEGIN PUBLIC KEY-----\r\nMIIBIjANBgkqhkiG9w0BAQEFAAOCAQ8AMIIBCgKCAQEA",
+            new JadeJsonWebKeySet().GetKeyFromX5c(TestCert.Base64));
+    }
 }
