@@ -65,7 +65,10 @@ public class ConvertSpreadsheetTo
                 ConvertImagesToJpeg = true,
                 PdfACompatibility = PdfACompatibility.None
             };
-            workbook.ExportToPdf(fs2, options);
+            if (string.IsNullOrEmpty(sheetName))
+                workbook.ExportToPdf(fs2, options);
+            else
+                workbook.ExportToPdf(fs2, options, workbook.Worksheets.ActiveWorksheet.Name);
             fs2.Close();
 
             Log.Information($"{DateTime.Now:T} Done-> {output}");
