@@ -18,6 +18,15 @@ namespace SyteDor.Tests
         }
 
         [Fact]
+        public void SeparatedValues_WithDecimalCommaCulture_KeepTheirDecimals()
+        {
+            Write("in.csv", "Amount;Price\n12,5;\"1.234,50\"\n");
+            Assert.Equal(0, Run("--Input=" + P("in.csv"), "--Output=" + P("out.xlsx"), "--Delimiter=;", "--InputCulture=de-DE", "--WorkbookCulture=de-DE"));
+            Assert.Equal(0, Run("--Input=" + P("out.xlsx"), "--Output=" + P("back.csv"), "--OutputCulture=en-US"));
+            Assert.Equal("Amount,Price\r\n12.5,\"1,234.50\"\r\n", File.ReadAllText(P("back.csv")));
+        }
+
+        [Fact]
         public void PlainTextFormat_KeepsNumbersAsText()
         {
             Write("in.csv", "12.5\n");
