@@ -39,6 +39,15 @@ namespace SyteDor.Tests
         }
 
         [Fact]
+        public void FalseSwitch_LeavesTheOptionOff()
+        {
+            Write("in.csv", "12.5\n");
+            Assert.Equal(0, Run("--Input=" + P("in.csv"), "--Output=" + P("num.xlsx"), "--PlainTextFormat=false", "--InputCulture=en-US"));
+            Assert.Equal(0, Run("--Input=" + P("num.xlsx"), "--Output=" + P("num.htm")));
+            Assert.Contains("text-align:right", File.ReadAllText(P("num.htm")));
+        }
+
+        [Fact]
         public void Tsv_ToXlsx_ThenTsvWithSheetName()
         {
             Write("in.tsv", "a\tb\n1\t2\n");
