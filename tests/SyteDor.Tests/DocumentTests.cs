@@ -83,6 +83,14 @@ namespace SyteDor.Tests
         }
 
         [Fact]
+        public void Document_ToPageImages_WithPixelMargins()
+        {
+            Assert.Equal(0, Run("--Input=" + WriteSampleHtml(), "--Output=" + P("page.png"), "--Dpi=72", "--PaperKind=Letter", "--CustomMargins=36,36,36,36", "--StripMargins"));
+            using (var image = System.Drawing.Image.FromFile(P("page1.png")))
+                Assert.Equal(new System.Drawing.Size(612 - 72, 792 - 72), image.Size);
+        }
+
+        [Fact]
         public void PrintFile_IsHandedToThePrinterDevice()
         {
             var html = WriteSampleHtml();
