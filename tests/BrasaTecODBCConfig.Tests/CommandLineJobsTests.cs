@@ -88,6 +88,17 @@ public class CommandLineJobsTests
     }
 
     [Fact]
+    public void InstallingTheDriverAndRemovingTheDsnDoesBoth()
+    {
+        Assert.Equal(0, program.Run("--64", "--InstallDriver", "--InstallDSN", "--SetDriverName=JADE Thin", "--SetDSNName=JadeDsn").Exit);
+
+        var (exit, output) = program.Run("--64", "--InstallDriver", "--RemoveDSN");
+        Assert.Equal(0, exit);
+        Assert.Contains("DsnName: 'JadeDsn' removed", output);
+        Assert.Contains("DsnName: 'JadeDsn' is installed: False", program.Run("--64", "--ShowState").Output);
+    }
+
+    [Fact]
     public void ThinClientSelfUpdateRunsTheThinClientAgainstTheServer()
     {
         File.WriteAllText(ConfigProgram.Ini("64"), "[JadeThinClient]\r\nDownLoadVersion=5\r\n");
