@@ -44,8 +44,7 @@ public class ConvertSpreadsheetTo
             if (!workbook.LoadDocument(fs))
                 return ReturnCodes.GetExitCode(ReturnCodeEnum.SpreadsheetLoadError);
 
-            // An unknown sheet name is only logged, and the export continues with the sheet that
-            // was active after loading.
+            // An unknown sheet name is logged and nothing is exported.
             try
             {
                 if (!string.IsNullOrEmpty(sheetName))
@@ -54,6 +53,7 @@ public class ConvertSpreadsheetTo
             catch (Exception ex)
             {
                 Log.Error(ex.GetExceptionDetails());
+                return ReturnCodes.GetExitCode(ReturnCodeEnum.InvalidArgument);
             }
 
 
@@ -178,6 +178,7 @@ public class ConvertSpreadsheetTo
             catch (Exception ex)
             {
                 Log.Error(ex.GetExceptionDetails());
+                return ReturnCodes.GetExitCode(ReturnCodeEnum.InvalidArgument);
             }
 
             // The document types go through HTML, which does not need the stream below, so they
