@@ -140,8 +140,7 @@ namespace BrasaTec.Converters
                     return ReturnCodes.GetExitCode(ReturnCodeEnum.Success);
                 }
 
-                // An unknown sheet name is only logged, and the save then exports the default
-                // active sheet.
+                // An unknown sheet name is logged and nothing is saved.
                 try
                 {
                     if (!string.IsNullOrEmpty(sheetName))
@@ -154,6 +153,7 @@ namespace BrasaTec.Converters
                 catch (Exception ex)
                 {
                     Log.Error(ex.GetExceptionDetails());
+                    return ReturnCodes.GetExitCode(ReturnCodeEnum.InvalidArgument);
                 }
 
                 using (var outFileStream = new FileStream(output, FileMode.Create, FileAccess.Write))
