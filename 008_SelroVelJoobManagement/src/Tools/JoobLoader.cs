@@ -965,7 +965,8 @@ namespace SelroVel.Joob.Management.Tools
             // unless LoadComplete fired first.
             try
             {
-                Thread.CurrentThread.Name = "Schema Loader";
+                if (Thread.CurrentThread.Name == null)
+                    Thread.CurrentThread.Name = "Schema Loader";
                 _jomLoader.Start();
             }
             catch
