@@ -21,5 +21,18 @@ namespace SelroVel.Joob.Engine.Tests
                 Assert.Equal(Enumerable.Range(0, 20), ages.OrderBy(a => a));
             }
         }
+
+        [Fact]
+        public void AnOrderedParallelQueryKeepsTheArrayOrder()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var array = new ObjectArray<Customer>(ClassPersistence.Transient);
+                for (int i = 0; i < 200; i++) array.Add(new Customer(ClassPersistence.Transient) { Age = i });
+
+                var ages = new JoobCollectionPartitioner<Customer>(array).AsParallel().AsOrdered().Select(c => c.Age).ToList();
+                Assert.Equal(Enumerable.Range(0, 200), ages);
+            }
+        }
     }
 }
