@@ -22,6 +22,16 @@ namespace SelroVel.Joob.Engine.Tests
         }
 
         [Fact]
+        public void TheOnlyMemberOfAMultiPointIsItsPoint()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var member = new JoobGeometry("MULTIPOINT((1 2))").GeometryAt(0);
+                Assert.Equal(1.0, member.X);
+            }
+        }
+
+        [Fact]
         public void AnRTreeSearchFindsTheValuesWhoseGeometryMatches()
         {
             using (var context = new JoobContext(Sample.Connection()))
