@@ -948,17 +948,20 @@ namespace BrasaTec
 
       DebugWriteLine($"ProcessesDeleteOnChange {processId} {processName} {processExePath}");
 
-      // A match needs both the process id and the executable path, because ids can be reused.
-      var processStatus = processStatusList.Find(status =>
-        status.Id == processId && status.FilePath.EqualsI(processExePath));
-
-      if (processStatus != null)
-        processStatusList.Remove(processStatus);
-
       var folderPath = ProcessMonitorGetFolderPath(processExePath);
 
-      if (!folderPath.IsNullOrEmpty())
-        UpdatePathEntry(folderPath);
+      BeginInvoke(new Action(() =>
+      {
+        // A match needs both the process id and the executable path, because ids can be reused.
+        var processStatus = processStatusList.Find(status =>
+          status.Id == processId && status.FilePath.EqualsI(processExePath));
+
+        if (processStatus != null)
+          processStatusList.Remove(processStatus);
+
+        if (!folderPath.IsNullOrEmpty())
+          UpdatePathEntry(folderPath);
+      }));
     }
 
     /// <summary>
