@@ -141,6 +141,31 @@ namespace BrasaTec.Tests
         }
 
         [Fact]
+        public void UpdatesTheWrappersOnlineAfterAnOfflineUpdate()
+        {
+            var wrappers = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrasaTecWrappers.exe");
+            using (var m = new ManagerFolder())
+            using (var server = new UpdateServer())
+            {
+                m.AddInstall("demo");
+                Ed448Util.GenerateKey(out var privateKey, out var publicKey);
+                server.Serve(TestUpdate.Make(120, privateKey, wrappers));
+                Environment.SetEnvironmentVariable(BrasaTecWrappersConstants.UpdateUrlSetting, server.Url);
+                Environment.SetEnvironmentVariable(BrasaTecWrappersConstants.Ed448KeySetting, publicKey);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestUpdate.NewFolder("appdata"));
+
+                var fetched = m.Run(null, d =>
+                {
+                    d.Click("Update All Wrappers - Offline");
+                    d.Click("Update All Wrappers - Online");
+                    return d.Field<bool>("_downloadedBrasaTecWrapperFiles");
+                });
+
+                Assert.True(fetched);
+            }
+        }
+
+        [Fact]
         public void UpdatesTheWrappersOfflineWithTheInstallsUpdaterAndItsVerifiedUpdate()
         {
             using (var m = new ManagerFolder())
