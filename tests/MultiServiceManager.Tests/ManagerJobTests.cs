@@ -166,6 +166,40 @@ namespace BrasaTec.Tests
         }
 
         [Fact]
+        public void UpdatesTheWrappersOfAnInstallWhosePathHoldsASpace()
+        {
+            var wrappers = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BrasaTecWrappers.exe");
+            using (var m = new ManagerFolder())
+            using (var server = new UpdateServer())
+            {
+                var bin = Path.Combine(m.AddInstall("my demo"), "bin");
+                // what the install's updater needs beside it
+                foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                    if (!File.Exists(Path.Combine(bin, Path.GetFileName(file))) && Path.GetFileName(file) != "BrasaTecWrappers.exe")
+                        File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
+                Ed448Util.GenerateKey(out var privateKey, out var publicKey);
+                server.Serve(TestUpdate.Make(120, privateKey, wrappers));
+                Environment.SetEnvironmentVariable(BrasaTecWrappersConstants.UpdateUrlSetting, server.Url);
+                Environment.SetEnvironmentVariable(BrasaTecWrappersConstants.Ed448KeySetting, publicKey);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestUpdate.NewFolder("appdata"));
+
+                m.Run(null, d =>
+                {
+                    d.SelectRow(0);
+                    d.Click("Update Wrappers - Online");
+                    return d.Messages;
+                });
+
+                // the install's updater runs twice; wait until both have ended
+                bool Running() => Directory.GetDirectories("/proc").Any(p => { try { return File.ReadAllText(Path.Combine(p, "cmdline")).Contains(bin); } catch (IOException) { return false; } });
+                for (int i = 0; i < 600 && Running(); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.Equal("build 120", File.ReadAllText(Path.Combine(bin, "BrasaTecWrapper.dll")));
+                Assert.False(Directory.Exists(Path.Combine(m.SearchFolder, "my")));
+            }
+        }
+
+        [Fact]
         public void UpdatesTheWrappersOfflineWithTheInstallsUpdaterAndItsVerifiedUpdate()
         {
             using (var m = new ManagerFolder())
