@@ -57,7 +57,7 @@ namespace BrasaTec.Common.FileIO {
       // The language goes in the high word and the code page in the low word, to form the
       // StringFileInfo key. ReadInt16 is signed, so a code page at or above 0x8000 would corrupt
       // the sum.
-      return (Marshal.ReadInt16(zero) << 16) + Marshal.ReadInt16((IntPtr)(zero + 2));
+      return (Marshal.ReadInt16(zero) << 16) + Marshal.ReadInt16(zero + 2);
     }
 
     /// <summary>
@@ -67,7 +67,7 @@ namespace BrasaTec.Common.FileIO {
       string text = string.Empty;
       IntPtr zero = IntPtr.Zero;
       if (PInvokePE.VerQueryValue(new HandleRef(null, memPtr), name, ref zero, out uint num) && zero != IntPtr.Zero) {
-        text = (string)Marshal.PtrToStringAuto(zero);
+        text = Marshal.PtrToStringAuto(zero);
       }
       return text;
     }
