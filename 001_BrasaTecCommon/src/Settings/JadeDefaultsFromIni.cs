@@ -293,8 +293,7 @@ namespace BrasaTec.Common.Settings
         #endregion
         public override List<IniEntry> GetUpdatedValues()
         {
-            var updates = new List<IniEntry>();
-            return updates;
+            return new List<IniEntry>();
         }
         public void WriteDefaults()
         {

@@ -113,8 +113,7 @@ namespace BrasaTec.Common.Settings.JADE
         public int GetHashCode(NetworkSpecification ns)
         {
             // Lower-cased to agree with the case-insensitive Equals.
-            var hCode = ns.GetIniString(ns.SharedMemoryName).ToLowerInvariant().GetHashCode();
-            return hCode;
+            return ns.GetIniString(ns.SharedMemoryName).ToLowerInvariant().GetHashCode();
         }
     }
 }

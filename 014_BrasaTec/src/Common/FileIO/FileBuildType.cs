@@ -74,10 +74,9 @@ namespace BrasaTec.Common.FileIO {
 
     public static unsafe string GetBuildType(string path) {
       try {
-        string text = path;
         int handle;
         // A size of 0 means the file has no version resource or could not be read.
-        int num = (int)PInvokePE.GetFileVersionInfoSize(text, out handle);
+        int num = (int)PInvokePE.GetFileVersionInfoSize(path, out handle);
         if (num == 0) {
           return string.Empty;
         }
@@ -87,7 +86,7 @@ namespace BrasaTec.Common.FileIO {
         // Get file info.
         fixed (byte* ptr = &array[0]) {
           IntPtr mem = new IntPtr(ptr);
-          if (!PInvokePE.GetFileVersionInfo(text, 0, num, new HandleRef(null, mem))) {
+          if (!PInvokePE.GetFileVersionInfo(path, 0, num, new HandleRef(null, mem))) {
             return string.Empty;
           }
           int num2 = GetVarEntry(mem);

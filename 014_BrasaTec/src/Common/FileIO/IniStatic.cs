@@ -157,8 +157,7 @@ namespace BrasaTec.Common.FileIO
 		public static string IniGetSection(string section, string iniPath)
 		{
 			string text = iniPath.FileContentsAsString(false);
-			string retVal = IniGetSectionInString(section, text);
-			return retVal;
+			return IniGetSectionInString(section, text);
 		}
 
 		public static string IniGetSectionInString(string section, string contents)

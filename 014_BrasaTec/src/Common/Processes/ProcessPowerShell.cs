@@ -45,8 +45,7 @@ namespace BrasaTec.Common.Processes
             else
                process.WaitForExit(timeout);
 
-            int exitCode = process.ExitCode;
-            return exitCode;
+            return process.ExitCode;
          }
          catch (Exception x)
          {

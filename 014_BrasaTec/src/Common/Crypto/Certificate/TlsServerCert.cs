@@ -23,20 +23,16 @@ namespace BrasaTec.Common.Crypto.Certificate
         /// </summary>
         public bool GetServerCertificate(string server, int port)
         {
-            string sendToServer = server;
-            int sendToPort = port;
-            string sendToServerProt = server;
-
             try
             {
                 // The constructor connects at once, so a failed DNS lookup or a refused connection
                 // lands in the generic catch and gives false.
-                using (TcpClient client = new TcpClient(sendToServer, sendToPort) {ReceiveTimeout = 10000, SendTimeout = 10000})
+                using (TcpClient client = new TcpClient(server, port) {ReceiveTimeout = 10000, SendTimeout = 10000})
                 using (SslStream sslStream = new SslStream(client.GetStream(), false, App_CertificateValidation) {ReadTimeout = 10000, WriteTimeout = 10000})
                 {
                     // No client certificates and no revocation check; only TLS 1.0 through 1.2 are
                     // offered.
-                    sslStream.AuthenticateAsClient(sendToServerProt, new X509CertificateCollection(), SslProtocols.Tls12 | SslProtocols.Tls11 | SslProtocols.Tls, false);
+                    sslStream.AuthenticateAsClient(server, new X509CertificateCollection(), SslProtocols.Tls12 | SslProtocols.Tls11 | SslProtocols.Tls, false);
                     return true;
                 }
             }
@@ -82,16 +78,12 @@ namespace BrasaTec.Common.Crypto.Certificate
         {
             Exception exobj = null;
 
-            string sendToServerProt = server;
-            int sendToPort = port;
-            string sendToServer = server;
-
             try
             {
-                using (TcpClient client = new TcpClient(sendToServer, sendToPort) {ReceiveTimeout = 5000, SendTimeout = 5000})
+                using (TcpClient client = new TcpClient(server, port) {ReceiveTimeout = 5000, SendTimeout = 5000})
                 using (SslStream sslStream = new SslStream(client.GetStream(), false, App_CertificateValidation_Accept) {ReadTimeout = 5000, WriteTimeout = 5000})
                 {
-                    sslStream.AuthenticateAsClient(sendToServerProt, new X509CertificateCollection(), SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false);
+                    sslStream.AuthenticateAsClient(server, new X509CertificateCollection(), SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12, false);
                     return true;
                 }
             }
