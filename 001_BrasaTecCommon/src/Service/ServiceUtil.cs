@@ -141,21 +141,21 @@ namespace BrasaTec.Common.Service
 			if (string.IsNullOrEmpty(nodeName))
 				return false;
 			ServiceController[] serviceControllers = ServiceController.GetServices();
-			foreach (ServiceController crtScwSvc in serviceControllers)
+			foreach (ServiceController svc in serviceControllers)
 			{
-				if (crtScwSvc == null)
+				if (svc == null)
 					continue;
-				if (nodeName == crtScwSvc.ServiceName)
+				if (nodeName == svc.ServiceName)
 					continue;
-				if (IsDefaultWindowsService(crtScwSvc.ServiceName))
+				if (IsDefaultWindowsService(svc.ServiceName))
 					continue;
-				string imagePath = GetServiceBinaryPath(crtScwSvc.ServiceName);
+				string imagePath = GetServiceBinaryPath(svc.ServiceName);
 				if (imagePath == null)
 					continue;
 				imagePath = imagePath.Replace("\"", "");
 				if (!imagePath.EqualsI(jadServPath))
 					continue;
-				IniStatic.IniWriteValue("JadeServer", "NodeName", crtScwSvc.ServiceName, iniPath);
+				IniStatic.IniWriteValue("JadeServer", "NodeName", svc.ServiceName, iniPath);
 				return true;
 			}
 			return false;

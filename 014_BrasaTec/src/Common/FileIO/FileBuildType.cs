@@ -48,8 +48,8 @@ namespace BrasaTec.Common.FileIO {
     /// Reads language and code page from the first translation table entry.
     ///</summary>
     private static int GetVarEntry(IntPtr memPtr) {
-      IntPtr zero = IntPtr.Zero;
-      if (!PInvokePE.VerQueryValue(new HandleRef(null, memPtr), "\\VarFileInfo\\Translation", ref zero, out uint num)) {
+      IntPtr buffer = IntPtr.Zero;
+      if (!PInvokePE.VerQueryValue(new HandleRef(null, memPtr), "\\VarFileInfo\\Translation", ref buffer, out uint length)) {
         // This fallback is the language and code page pair used when the translation table is
         // missing.
         return 67699940;
@@ -57,7 +57,7 @@ namespace BrasaTec.Common.FileIO {
       // The language goes in the high word and the code page in the low word, to form the
       // StringFileInfo key. ReadInt16 is signed, so a code page at or above 0x8000 would corrupt
       // the sum.
-      return (Marshal.ReadInt16(zero) << 16) + Marshal.ReadInt16(zero + 2);
+      return (Marshal.ReadInt16(buffer) << 16) + Marshal.ReadInt16(buffer + 2);
     }
 
     /// <summary>
@@ -65,9 +65,9 @@ namespace BrasaTec.Common.FileIO {
     /// </summary>
     private static string GetFileVersionString(IntPtr memPtr, string name) {
       string text = string.Empty;
-      IntPtr zero = IntPtr.Zero;
-      if (PInvokePE.VerQueryValue(new HandleRef(null, memPtr), name, ref zero, out uint num) && zero != IntPtr.Zero) {
-        text = Marshal.PtrToStringAuto(zero);
+      IntPtr buffer = IntPtr.Zero;
+      if (PInvokePE.VerQueryValue(new HandleRef(null, memPtr), name, ref buffer, out uint length) && buffer != IntPtr.Zero) {
+        text = Marshal.PtrToStringAuto(buffer);
       }
       return text;
     }
@@ -76,21 +76,21 @@ namespace BrasaTec.Common.FileIO {
       try {
         int handle;
         // A size of 0 means the file has no version resource or could not be read.
-        int num = (int)PInvokePE.GetFileVersionInfoSize(path, out handle);
-        if (num == 0) {
+        int size = (int)PInvokePE.GetFileVersionInfoSize(path, out handle);
+        if (size == 0) {
           return string.Empty;
         }
 
-        byte[] array = new byte[num];
+        byte[] array = new byte[size];
 
         // Get file info.
         fixed (byte* ptr = &array[0]) {
           IntPtr mem = new IntPtr(ptr);
-          if (!PInvokePE.GetFileVersionInfo(path, 0, num, new HandleRef(null, mem))) {
+          if (!PInvokePE.GetFileVersionInfo(path, 0, size, new HandleRef(null, mem))) {
             return string.Empty;
           }
-          int num2 = GetVarEntry(mem);
-          string name = "\\StringFileInfo\\" + ConvertTo8DigitHex(num2) + "\\Build Type";
+          int translation = GetVarEntry(mem);
+          string name = "\\StringFileInfo\\" + ConvertTo8DigitHex(translation) + "\\Build Type";
           string fileVersionString = GetFileVersionString(mem, name);
           return fileVersionString ?? "";
         }

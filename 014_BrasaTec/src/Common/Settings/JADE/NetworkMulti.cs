@@ -136,7 +136,7 @@ namespace BrasaTec.Common.Settings.JADE
         /// </summary>
         public void LoadSettings()
         {
-            int sectionNelumber = 1;
+            int sectionNumber = 1;
             string jadMultiText;
 
             //find correct settings (see TCP/IP)
@@ -144,13 +144,13 @@ namespace BrasaTec.Common.Settings.JADE
             {
                 if (IniStatic.IniReadValue("JadeServer", string.Format("NetworkSpecification{0}", s), "", _jadeIniPath).StartsWithI("TcpIp"))
                 {
-                    sectionNelumber = s;
+                    sectionNumber = s;
                     break;
                 }
             }
 
             // When that key is missing, the TcpIp specification with port 6000 is used.
-            jadMultiText = IniStatic.IniReadValue("JadeServer", string.Format("NetworkSpecification{0}", sectionNelumber), "TcpIp,Enabled,6000", _jadeIniPath);
+            jadMultiText = IniStatic.IniReadValue("JadeServer", string.Format("NetworkSpecification{0}", sectionNumber), "TcpIp,Enabled,6000", _jadeIniPath);
             PortJadServString = string.Format("{0}", jadMultiText.ConvertNetworkStringToPort(0));
             JadservInterface = jadMultiText.ConvertNetworkStringExtra();
 
