@@ -35,7 +35,7 @@ namespace SelroVel.Joob.Interop {
         /// The body starts directly after the header, so every body read and write is offset by
         /// SizeOfDskHeader.
         /// </summary>
-        internal virtual IntPtr DiskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        internal virtual IntPtr DiskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public object Value {
             [SecuritySafeCritical]

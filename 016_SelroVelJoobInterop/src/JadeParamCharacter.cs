@@ -27,7 +27,7 @@ namespace SelroVel.Joob.Interop {
         [SecurityCritical]
         public JadeParamCharacter(IntPtr dskParam, bool suppressNativeDelete) : base(dskParam, suppressNativeDelete) { }
 
-        IntPtr dskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        IntPtr dskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public char Value {
             [SecuritySafeCritical]

@@ -27,7 +27,7 @@ namespace SelroVel.Joob.Interop {
         [SecurityCritical]
         public JadeParamDate(IntPtr dskParam, bool suppressNativeDelete) : base(dskParam, suppressNativeDelete) { }
 
-        IntPtr dskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        IntPtr dskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public DateTime Value {
             [SecuritySafeCritical]

@@ -28,7 +28,7 @@ namespace SelroVel.Joob.Interop {
         [SecurityCritical]
         public JadeParamDecimal(IntPtr dskParam, bool suppressNativeDelete) : base(dskParam, suppressNativeDelete) { }
 
-        IntPtr dskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        IntPtr dskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public decimal Value { get { return readFromNative(); } set { writeToNative(value); } }
 

@@ -27,7 +27,7 @@ namespace SelroVel.Joob.Interop {
         [SecurityCritical]
         public JadeParamInteger64(IntPtr dskParam, bool suppressNativeDelete) : base(dskParam, suppressNativeDelete) { }
 
-        IntPtr dskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        IntPtr dskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public long Value {
             [SecuritySafeCritical]

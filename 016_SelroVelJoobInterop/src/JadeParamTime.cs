@@ -32,7 +32,7 @@ namespace SelroVel.Joob.Interop
             : base(dskParam, suppressNativeDelete) {
         }
 
-        IntPtr dskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        IntPtr dskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public TimeSpan Value {
             [SecuritySafeCritical]

@@ -26,7 +26,7 @@ namespace SelroVel.Joob.Interop {
         [SecurityCritical]
         public JadeParamTimestampOffset(IntPtr dskParam, bool suppressNativeDelete) : base(dskParam, suppressNativeDelete) { }
 
-        IntPtr dskParamBody { [SecurityCritical] get { return (IntPtr)NativeParamPtr + SizeOfDskHeader; } }
+        IntPtr dskParamBody { [SecurityCritical] get { return NativeParamPtr + SizeOfDskHeader; } }
 
         public DateTimeOffset Value {
             [SecuritySafeCritical]

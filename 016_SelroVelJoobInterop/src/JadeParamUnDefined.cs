@@ -26,7 +26,7 @@ namespace SelroVel.Joob.Interop {
       get {
         var df = (DskParam)Marshal.PtrToStructure(NativeParamPtr, typeof(DskParam));
         // DSKNONE means no value, so it reads as null and cannot be set.
-        if ((PFormat)df.header.format == PFormat.DSKNONE) {
+        if (df.header.format == PFormat.DSKNONE) {
           return null;
         } else {
           // The temporary wrapper is created without native delete so disposing it leaves this
@@ -48,7 +48,7 @@ namespace SelroVel.Joob.Interop {
       [SecuritySafeCritical]
       set {
         var df = (DskParam)Marshal.PtrToStructure(NativeParamPtr, typeof(DskParam));
-        if ((PFormat)df.header.format == PFormat.DSKNONE) {
+        if (df.header.format == PFormat.DSKNONE) {
           throw new NotSupportedException("Can not set a value into a Disk UnDefined Parameter");
         } else {
           using (var dskParam = CreateJadeParam(NativeParamPtr, true)) {

@@ -40,7 +40,7 @@ namespace SelroVel.Joob.Interop  {
 			get {
 				// The value area starts right after the fixed header, so every read and write is
 				// offset by SizeOfDskHeader from the block start.
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -102,7 +102,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -159,7 +159,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -220,7 +220,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -278,7 +278,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -335,7 +335,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -396,7 +396,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -477,7 +477,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -536,7 +536,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 
@@ -624,7 +624,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 		
@@ -696,7 +696,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 
@@ -735,7 +735,7 @@ namespace SelroVel.Joob.Interop  {
 			short numberOfChars = Marshal.ReadInt16(dskParamBody);
 			// Reads exactly numberOfChars characters starting at listOffset, so no terminator is
 			// needed in the buffer.
-			return MarshalEx.PtrToString((IntPtr)dskParamBody + listOffset, (int)numberOfChars);
+			return MarshalEx.PtrToString(dskParamBody + listOffset, (int)numberOfChars);
 		}
 
 		[System.Security.SecuritySafeCritical]
@@ -796,7 +796,7 @@ namespace SelroVel.Joob.Interop  {
 		private IntPtr dskParamBody	{
 			[System.Security.SecurityCritical]
 			get {
-				return (IntPtr)NativeParamPtr + JadeParam.SizeOfDskHeader;
+				return NativeParamPtr + JadeParam.SizeOfDskHeader;
 			}
 		}
 
