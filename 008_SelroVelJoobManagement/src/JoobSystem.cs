@@ -158,7 +158,7 @@ namespace SelroVel.Joob.Management
                 SendMsg(_metaModel.beginSampleGroupDefinitionMeta, jp_samplingHandle, null);
                 // The sampling handle comes back through the return parameter and is the value to
                 // pass to EndSampleGroupDefinition.
-                return (int)jp_samplingHandle.Value;
+                return jp_samplingHandle.Value;
             }
         }
 
@@ -268,7 +268,7 @@ namespace SelroVel.Joob.Management
                 SendMsg(_metaModel.enableClassAccessFrequencies, jp_result, new[] { jp_enable });
                 // The result reports whether logging is active now, which may differ from the
                 // enable value requested.
-                return (bool)jp_result.Value;
+                return jp_result.Value;
             }
         }
 
@@ -548,19 +548,19 @@ namespace SelroVel.Joob.Management
 
                 // Each counter is read from its own out parameter after the single call; the order
                 // of the array above must match the server method's parameter order.
-                committedTransactions = (int)jp_committedTransactions.Value;
-                abortedTransactions = (int)jp_abortedTransactions.Value;
-                getObjects = (int)jp_getObjects.Value;
-                queuedLocks = (int)jp_queuedLocks.Value;
-                createObjects = (int)jp_createObjects.Value;
-                deleteObjects = (int)jp_deleteObjects.Value;
-                updateObjects = (int)jp_updateObjects.Value;
-                lockObjects = (int)jp_lockObjects.Value;
-                unlockObjects = (int)jp_unlockObjects.Value;
-                beginNotifications = (int)jp_beginNotifications.Value;
-                endNotifications = (int)jp_endNotifications.Value;
-                deliveredNotifications = (int)jp_deliveredNotifications.Value;
-                serverMethodExecutions = (int)jp_serverMethodExecutions.Value;
+                committedTransactions = jp_committedTransactions.Value;
+                abortedTransactions = jp_abortedTransactions.Value;
+                getObjects = jp_getObjects.Value;
+                queuedLocks = jp_queuedLocks.Value;
+                createObjects = jp_createObjects.Value;
+                deleteObjects = jp_deleteObjects.Value;
+                updateObjects = jp_updateObjects.Value;
+                lockObjects = jp_lockObjects.Value;
+                unlockObjects = jp_unlockObjects.Value;
+                beginNotifications = jp_beginNotifications.Value;
+                endNotifications = jp_endNotifications.Value;
+                deliveredNotifications = jp_deliveredNotifications.Value;
+                serverMethodExecutions = jp_serverMethodExecutions.Value;
             }
         }
 
@@ -583,7 +583,7 @@ namespace SelroVel.Joob.Management
                 SendMsg(_metaModel.getTimeInTransactionStateMeta, jp_time, new[] { jp_session });
                 // The server reports whole seconds as an integer; for example a reply of 90
                 // becomes a TimeSpan of 1 minute 30 seconds.
-                return new TimeSpan(0, 0, 0, (int)jp_time.Value);
+                return new TimeSpan(0, 0, 0, jp_time.Value);
             }
         }
 
@@ -616,7 +616,7 @@ namespace SelroVel.Joob.Management
                 SendMsg(_metaModel.isRemoteSamplingEnabledMeta, jp_ret, new[] { jp_samplingHandle, jp_node });
                 // The result is read only after the send; the parameter is disposed when the block
                 // ends.
-                return (bool)jp_ret.Value;
+                return jp_ret.Value;
             }
         }
 
@@ -685,14 +685,14 @@ namespace SelroVel.Joob.Management
             {
                 SendMsg(_metaModel.queryLockContentionStatsMeta, null, new JadeParam[] { jp_active, jp_startingProc, jp_maxEntries, jp_startTime });
 
-                active = (bool)jp_active.Value;
+                active = jp_active.Value;
                 // The server returns only an object id for the session that started gathering; it
                 // is resolved to a JoobSession through the current context.
                 ObjectId startingProcOid = (ObjectId)jp_startingProc.Value;
                 // The resolved session depends on what the context's FindInstance returns for this
                 // oid.
                 startingProc = Context.FindInstance<JoobSession>(startingProcOid);
-                maxEntries = (int)jp_maxEntries.Value;
+                maxEntries = jp_maxEntries.Value;
                 startTime = jp_startTime.Value;
             }
         }
@@ -828,7 +828,7 @@ namespace SelroVel.Joob.Management
             {
                 SendMsg(_metaModel.getProductionModeMeta, jp_result);
                 // Private worker for the static GetProductionMode; returns the server's boolean.
-                return (bool)jp_result.Value;
+                return jp_result.Value;
             }
         }
         #endregion

@@ -939,7 +939,7 @@ namespace SelroVel.Joob.Management
 
 				// count is assigned from the Out parameter while it is still inside the using
 				// scope, before disposal.
-				count = ((JadeParamInteger)j2).Value;
+				count = j2.Value;
 				return;
 			}
 		}
@@ -1106,7 +1106,7 @@ namespace SelroVel.Joob.Management
 			{
 				SendMsg(_metaModel.prohibitBeginTransactionMeta, returnValue, j1);
 
-				return ((JadeParamBoolean)returnValue).Value;
+				return returnValue.Value;
 			}
 		}
 		
@@ -1125,7 +1125,7 @@ namespace SelroVel.Joob.Management
 			{
 				SendMsg(_metaModel.prohibitPersistentUpdatesMeta, returnValue, j1);
 
-				return ((JadeParamBoolean)returnValue).Value;
+				return returnValue.Value;
 			}
 		}
 		
