@@ -2623,13 +2623,13 @@ namespace SelroVel.Joob.Internals
                 }
                 else if (type == typeof(byte))
                 {
-                    byte value = (byte)Marshal.ReadByte(buffer);
+                    byte value = Marshal.ReadByte(buffer);
                     keyType.AssignKey(idx, value);
                     length = Marshal.SizeOf(typeof(byte));
                 }
                 else if (type == typeof(char))
                 {
-                    char value = (char)MarshalEx.ReadCharacter(buffer);
+                    char value = MarshalEx.ReadCharacter(buffer);
                     keyType.AssignKey(idx, value);
                     length = MarshalEx.SizeOf(typeof(char));
                 }
