@@ -275,7 +275,7 @@ namespace SelroVel.Joob
                 else
                 {
                     ClassDesc classDesc = agent.GetJoobClassInstance(type);
-                    classNo = (uint)classDesc.ClassNumber;
+                    classNo = classDesc.ClassNumber;
                 }
 
                 _connection = connection;
@@ -322,7 +322,7 @@ namespace SelroVel.Joob
                 else
                 {
                     ClassDesc classDesc = agent.GetJoobClassInstance(type);
-                    classNo = (uint)classDesc.ClassNumber;
+                    classNo = classDesc.ClassNumber;
                 }
 
                 _connection = connection;

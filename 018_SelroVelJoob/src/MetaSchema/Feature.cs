@@ -65,7 +65,7 @@ namespace SelroVel.Joob.MetaSchema
     {
       using var propR = new JadeParamBoolean(Usage.Return);
       SendMsg(_metaModel.isDynamicPropertyMeta, propR, null);
-      return ((JadeParamBoolean)propR).Value;
+      return propR.Value;
     }
     
     #endregion

@@ -65,7 +65,7 @@ namespace SelroVel.Joob.MetaSchema {
             using (var responseInherits = new JadeParamBoolean(Usage.Out)) {
                 using (var paramJomType = new JadeParamJadeObject(jomType)) {
                     SendMsg(_metaModel.inheritsFromMeta, responseInherits, paramJomType);
-                    return ((JadeParamBoolean)responseInherits).Value;
+                    return responseInherits.Value;
                 }
             }
         }
