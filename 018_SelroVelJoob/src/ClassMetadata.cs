@@ -755,8 +755,7 @@ namespace SelroVel.Joob
         [SecurityCritical]
         internal ClassDesc GetClassDesc(JomProcessAgent processAgent)
         {
-            ClassDesc cacheClassDesc = ClassDesc.FindClassDesc(_classDesc.JoobClassType(), _classDesc.ClassName, _classDesc.SchemaHierarchyName, processAgent);
-            return cacheClassDesc;
+            return ClassDesc.FindClassDesc(_classDesc.JoobClassType(), _classDesc.ClassName, _classDesc.SchemaHierarchyName, processAgent);
         }
         #endregion
 
@@ -933,8 +932,7 @@ namespace SelroVel.Joob
 
             // GetData and LoadData differ only in the flag passed to SetupData and in whether the
             // instance is returned.
-            T data = _metadataDesc.SetupData(connection, true);
-            return data;
+            return _metadataDesc.SetupData(connection, true);
         }
 
         /// <summary>

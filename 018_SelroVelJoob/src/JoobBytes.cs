@@ -237,8 +237,7 @@ namespace SelroVel.Joob
             {
                 // Each read makes a round trip to the database; cache the value in loops rather
                 // than reading Length per iteration.
-                long returnValue = SendMsgInteger64( "getLength" );
-                return returnValue;
+                return SendMsgInteger64( "getLength" );
             }
         }
 
@@ -393,8 +392,7 @@ namespace SelroVel.Joob
             {
                 // Property reads go through the cached metadata; DedicatedFile maps to the remote
                 // "singleFile" property bound in JoobBytesMetadata.
-                Boolean dedicatedFileValue = GetPropertyBoolean( _metaModel.metaClass, _metaModel.dedicatedFile );
-                return dedicatedFileValue;
+                return GetPropertyBoolean( _metaModel.metaClass, _metaModel.dedicatedFile );
             }
             set
             {
@@ -412,8 +410,7 @@ namespace SelroVel.Joob
         {
             get
             {
-                Boolean returnValue = GetPropertyBoolean( _metaModel.metaClass, _metaModel.readOnly );
-                return returnValue;
+                return GetPropertyBoolean( _metaModel.metaClass, _metaModel.readOnly );
             }
             set
             {

@@ -329,8 +329,7 @@ namespace SelroVel.Joob
                 // JoobDynamicObject declares all four Try* methods publicly, so this is true for
                 // every instance.
                 MemberInfo[] memberInfo = Value.GetType().GetMember( method, MemberTypes.Method, BindingFlags.Public | BindingFlags.Instance );
-                bool result = memberInfo.Length > 0;
-                return result;
+                return memberInfo.Length > 0;
             }
 
             private Expression GetSelfExpression()
@@ -364,8 +363,7 @@ namespace SelroVel.Joob
 
             private static Expression[] GetArgArrayExpression( DynamicMetaObject[] args )
             {
-                Expression[] result = new Expression[] { Expression.NewArrayInit( typeof( object ), GetObjectArgExpressionArray( args ) ) };
-                return result;
+                return new Expression[] { Expression.NewArrayInit( typeof( object ), GetObjectArgExpressionArray( args ) ) };
             }
 
             private static Expression[] GetObjectArgExpressionArray( params DynamicMetaObject[] args )

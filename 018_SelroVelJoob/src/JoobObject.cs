@@ -816,8 +816,7 @@ namespace SelroVel.Joob
                 }
                 else
                 {
-                    JoobObject obj = Context.GetObject(retVal.Value);
-                    return obj;
+                    return Context.GetObject(retVal.Value);
                 }
             }
         }
@@ -834,8 +833,7 @@ namespace SelroVel.Joob
                 }
                 else
                 {
-                    T obj = Context.GetObject<T>(retVal.Value);
-                    return obj;
+                    return Context.GetObject<T>(retVal.Value);
                 }
             }
         }

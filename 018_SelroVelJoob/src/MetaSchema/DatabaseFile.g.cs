@@ -309,8 +309,7 @@ namespace SelroVel.Joob.MetaSchema
             var joobAgent = context.ProcessAgent;
             var classDesc = joobAgent.GetJoobClassInstance(typeof(T));
             var Class = joobAgent.GetJoobObject<Class>(classDesc.ObjectId);
-            var retVal = Class.GetDatabaseFile();
-            return retVal;
+            return Class.GetDatabaseFile();
         }
 
         public static void MoveObjectToPartition(JoobObject obj, System.Int64 partitionId)

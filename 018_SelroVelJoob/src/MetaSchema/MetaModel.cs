@@ -708,8 +708,7 @@ namespace SelroVel.Joob.MetaSchema
 
             // The disk object id is built from this class's Number, cast to uint, with 1 as the
             // second part; a class numbered 2050 gives DskObjectId(2050, 1).
-            Type retVal = agent.GetTypeFromObjectId(new DskObjectId((uint)this.Number, 1), typeof(JoobObject));
-            return retVal;
+            return agent.GetTypeFromObjectId(new DskObjectId((uint)this.Number, 1), typeof(JoobObject));
         }
 
         internal DatabaseFile GetDatabaseFile()

@@ -25,9 +25,7 @@ namespace SelroVel.Joob.Interop.QueryProvider
                   Expression.Assign(resultVar, HandleBinaries(crits, valueParam)), resultVar
                ), valueParam);
 
-         Func<TValue, bool> result = expr.Compile();
-            
-         return result;
+         return expr.Compile();
       }
 
       private static Expression HandleBinaries(List<EndCriteria> crits, ParameterExpression param)
