@@ -77,8 +77,7 @@ namespace SelroVel.Joob.Internals
 		/// </summary>
 		internal static long TimeSpan2Long(TimeSpan ts)
 		{
-			var result = (((((((long)ts.Days * 24L)+ts.Hours) * 60L)+ts.Minutes) * 60L)+ts.Seconds) * 1000L + ts.Milliseconds;
-			return result;
+			return (((((((long)ts.Days * 24L)+ts.Hours) * 60L)+ts.Minutes) * 60L)+ts.Seconds) * 1000L + ts.Milliseconds;
 		}
 
 		/// <summary>
@@ -472,10 +471,8 @@ namespace SelroVel.Joob.Internals
         {
             // A blank environment name gives "Global" and ignores the instance; "Prod" with "A"
             // gives "Prod-A".
-            string fullEnvironmentId=string.IsNullOrWhiteSpace(environmentName) ? "Global" :
+            return string.IsNullOrWhiteSpace(environmentName) ? "Global" :
                 string.IsNullOrWhiteSpace(instanceName) ? environmentName : environmentName+'-'+instanceName;
-
-            return fullEnvironmentId;
         }
 
         /// <summary>

@@ -223,8 +223,7 @@ namespace SelroVel.Joob.Internals
             try
             {
                 ClassDesc descriptor = GetJoobClassInstance(type);
-                T result = CreateObject<T>(descriptor.ClassNumber, lifetime, parameters);
-                return result;
+                return CreateObject<T>(descriptor.ClassNumber, lifetime, parameters);
             }
             catch (Exception e)
             {
@@ -751,8 +750,7 @@ namespace SelroVel.Joob.Internals
                     ExceptionHelper.CheckJomResult(rc, this);
                     _transactionManager = new JoobTransactionManager(this);
                 }
-                JoobTransaction transaction = new JoobTransaction(_transactionManager);
-                return transaction;
+                return new JoobTransaction(_transactionManager);
             }
         }
 
