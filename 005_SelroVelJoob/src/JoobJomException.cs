@@ -74,8 +74,7 @@ namespace SelroVel.Joob
             string key = "Jom_" + ((msgNumber < 0) ? "N" : "P") +
                 Math.Abs(msgNumber).ToString("00000", CultureInfo.InvariantCulture) + suffix;
             // Returns null when no resource has that key; callers fall back on the server text.
-            string message = Resources.ResourceManager.GetString(key);
-            return message;
+            return Resources.ResourceManager.GetString(key);
         }
 
         internal static string GetMessageCause(int msgNumber)
