@@ -28,7 +28,7 @@ namespace SelroVel.Joob
         {
             get
             {
-                return EventNo >= 0 && EventNo < 16;
+                return EventNo >= 0 && EventNo < NotificationEventConstants.UserBase;
             }
         }
     }

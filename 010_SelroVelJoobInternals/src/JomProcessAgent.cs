@@ -1358,9 +1358,9 @@ namespace SelroVel.Joob.Internals
         internal void Notify(NotifyType notifyType, IJoobObject publisher, uint eventNo, bool immediate, JadeParam userInfo)
         {
             // Event numbers below 16 are refused before any native call.
-            if (eventNo < 16)
+            if (eventNo < NotificationEventConstants.UserBase)
             {
-                throw new InvalidOperationException("Minimum Event Number allowed is " + 16.ToString(CultureInfo.CurrentCulture));
+                throw new InvalidOperationException("Minimum Event Number allowed is " + NotificationEventConstants.UserBase.ToString(CultureInfo.CurrentCulture));
             }
             int rc;
             DskObjectId oid = publisher.DiskObjectId();
