@@ -82,7 +82,7 @@ namespace SelroVel.Joob {
         private void InitializeBounds() {
             // A geometry type of 0 is handled as a single point, so lower and upper bounds are the
             // same coordinates; for example, point (2, 3) gives [2, 3] and [2, 3].
-            if ((int)GeometryType == 0) {
+            if (GeometryType == GeometryType.Point) {
                 if (HasZ) {
                     InitializeBounds(new double[] { X, Y, Z }, new double[] { X, Y, Z });
                 } else {
