@@ -593,9 +593,9 @@ namespace SelroVel.Joob.MetaSchema
 		/// Arguments are forwarded to the server in the same order they are given here: schemas,
 		/// allowUpdates, replayable, then the transition value.
 		/// </summary>
-		internal static JoobSession ReorgStartReorgApp(SchemaColl schemas, bool allowUpdates, bool replayable, int intiaiateTransition)
+		internal static JoobSession ReorgStartReorgApp(SchemaColl schemas, bool allowUpdates, bool replayable, int initiateTransition)
 		{
-			return Schema.Rootschema()._reorgStartReorgApp(schemas, allowUpdates, replayable, intiaiateTransition);
+			return Schema.Rootschema()._reorgStartReorgApp(schemas, allowUpdates, replayable, initiateTransition);
 		}
 
 		private static bool _reorgInProgress(this Schema self)
@@ -681,14 +681,14 @@ namespace SelroVel.Joob.MetaSchema
 			}
 		}
 
-		private static JoobSession _reorgStartReorgApp(this Schema self, SchemaColl schemas, bool allowUpdates, bool replayable, int intiaiateTransition)
+		private static JoobSession _reorgStartReorgApp(this Schema self, SchemaColl schemas, bool allowUpdates, bool replayable, int initiateTransition)
 		{
 			Schema_Metadata metadata = Schema.getSchemaMetadata();
 			using (JadeParamObjectId resultParam = new JadeParamObjectId(Usage.Return))
 			using (JadeParam schemasParam = new JadeParamJadeObject(schemas))
 			using (JadeParam allowUpdatesParam = new JadeParamBoolean(allowUpdates))
 			using (JadeParam replayableParam = new JadeParamBoolean(replayable))
-			using (JadeParam transitionParam = new JadeParamInteger(intiaiateTransition))
+			using (JadeParam transitionParam = new JadeParamInteger(initiateTransition))
 			{
 				self.SendMsg(metadata._reorgStartReorgAppMeta, resultParam, new JadeParam[] { schemasParam, allowUpdatesParam, replayableParam, transitionParam });
 				// The result of starting the reorganisation is a session id, resolved in the
