@@ -951,11 +951,11 @@ namespace SelroVel.Joob.Internals
             // The wait time goes to native code in milliseconds. Values over int.MaxValue (about
             // 24.8 days) become int.MaxValue, and negative values become -1. Fractions of a
             // millisecond are dropped, so 90.5 seconds gives 90500.
-            int seconds = (waitTime.TotalMilliseconds > (double)int.MaxValue) ? int.MaxValue : waitTime.TotalMilliseconds < 0 ? -1 : (int)waitTime.TotalMilliseconds;
+            int milliseconds = (waitTime.TotalMilliseconds > (double)int.MaxValue) ? int.MaxValue : waitTime.TotalMilliseconds < 0 ? -1 : (int)waitTime.TotalMilliseconds;
             uint actualDuration;
             using (_ = new Synchronizer(this))
             {
-                int retval = NativeMethods.joobLockObject(ref _procHandle, ref oid, type, duration, seconds, 1, out actualDuration);
+                int retval = NativeMethods.joobLockObject(ref _procHandle, ref oid, type, duration, milliseconds, 1, out actualDuration);
                 ExceptionHelper.CheckJomResult(retval, this);
             }
         }
@@ -966,12 +966,12 @@ namespace SelroVel.Joob.Internals
         /// </summary>
         internal bool TryLock(DskObjectId oid, LockType type, LockDuration duration, TimeSpan waitTime)
         {
-            int seconds = (waitTime.TotalMilliseconds > (double)int.MaxValue) ? int.MaxValue : waitTime.TotalMilliseconds < 0 ? -1 : (int)waitTime.TotalMilliseconds;
+            int milliseconds = (waitTime.TotalMilliseconds > (double)int.MaxValue) ? int.MaxValue : waitTime.TotalMilliseconds < 0 ? -1 : (int)waitTime.TotalMilliseconds;
             uint actualDuration;
             int rc;
             using (_ = new Synchronizer(this))
             {
-                rc = NativeMethods.joobLockObject(ref _procHandle, ref oid, type, duration, seconds, 0, out actualDuration);
+                rc = NativeMethods.joobLockObject(ref _procHandle, ref oid, type, duration, milliseconds, 0, out actualDuration);
             }
             return actualDuration > 0 && rc == 0;
         }
