@@ -35,7 +35,7 @@ namespace BrasaTec.Converters
                 var output = operation.Output;
                 FileType outputType = ExtensionConversionOperation.OutputType(operation);
 
-                //RTF section.  Issue #95   Turn off all theme articles (IE Word-art). So not formatted unless component can be shared between input and output.
+                //RTF section.  Turn off all theme articles (IE Word-art). So not formatted unless component can be shared between input and output.
                 mergeServer.Options.Export.Rtf.ExportTheme = false;
                 //HTML 
                 mergeServer.Options.Export.Html.EmbedImages = true;
@@ -104,7 +104,7 @@ namespace BrasaTec.Converters
                         {
                             var pdfOptions = new PdfExportOptions
                             {
-                                ConvertImagesToJpeg = true, //#165
+                                ConvertImagesToJpeg = true,
                                 PdfACompatibility = PdfACompatibility.None,
                             };
 

@@ -166,7 +166,7 @@ namespace BrasaTec.Converters
                     {
                         var pdfOptions = new PdfExportOptions
                         {
-                            ConvertImagesToJpeg = true, //#165
+                            ConvertImagesToJpeg = true,
                             PdfACompatibility = PdfACompatibility.None,
                         };
 
