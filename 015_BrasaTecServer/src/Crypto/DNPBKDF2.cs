@@ -156,9 +156,9 @@ namespace BrasaTec.Server.Crypto
 
             // The hash is the text after whichever of } or ] comes later, e.g. "{...}[...]abc"
             // gives "abc". If nothing follows, Hash64 stays unchanged.
-            var pSmyboli = hash.IndexOf("}", StringComparison.InvariantCultureIgnoreCase);
-            var pSkupiagy = hash.IndexOf("]", StringComparison.InvariantCultureIgnoreCase);
-            var p = 1 + Math.Max(pSmyboli, pSkupiagy);
+            var pBrace = hash.IndexOf("}", StringComparison.InvariantCultureIgnoreCase);
+            var pBracket = hash.IndexOf("]", StringComparison.InvariantCultureIgnoreCase);
+            var p = 1 + Math.Max(pBrace, pBracket);
             if (p < hash.Length)
             {
                 Hash64 = hash.Substring(p);
