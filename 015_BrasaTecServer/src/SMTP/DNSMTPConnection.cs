@@ -160,36 +160,36 @@ namespace BrasaTec.Server.SMTP
             }
             else
             {
-                string text2 = "";
+                string errors = "";
                 // None is zero, so this check is always true and has no effect on the result.
                 if (SslCertificateValidationInfo.SslPolicyErrors.HasFlag(SslPolicyErrors.None))
                 {
-                    text2 = "";
+                    errors = "";
                 }
                 if (SslCertificateValidationInfo.SslPolicyErrors.HasFlag(SslPolicyErrors.RemoteCertificateNotAvailable))
                 {
-                    text2 += "Remote Certificate Not Available\r\n";
+                    errors += "Remote Certificate Not Available\r\n";
                 }
                 if (SslCertificateValidationInfo.SslPolicyErrors.HasFlag(SslPolicyErrors.RemoteCertificateNameMismatch))
                 {
-                    text2 += "Remote Certificate Name Mismatch\r\n";
+                    errors += "Remote Certificate Name Mismatch\r\n";
                 }
                 if (SslCertificateValidationInfo.SslPolicyErrors.HasFlag(SslPolicyErrors.RemoteCertificateChainErrors))
                 {
-                    text2 += "Remote Certificate Chain Errors\r\n";
+                    errors += "Remote Certificate Chain Errors\r\n";
                     try
                     {
                         // One line is added for each chain status entry. Reading the chain status
                         // can throw, so the exception text is appended instead and the method
                         // still returns.
-                        text2 = SslCertificateValidationInfo.ChainStatus.Aggregate(text2, (current, chainStatus) => current + $"Chain error: {chainStatus.Status} {chainStatus.StatusInformation}\r\n");
+                        errors = SslCertificateValidationInfo.ChainStatus.Aggregate(errors, (current, chainStatus) => current + $"Chain error: {chainStatus.Status} {chainStatus.StatusInformation}\r\n");
                     }
                     catch (Exception value)
                     {
-                        text2 += $"{value.GetType().Name}: {value}\r\n";
+                        errors += $"{value.GetType().Name}: {value}\r\n";
                     }
                 }
-                text = text2;
+                text = errors;
             }
             return text;
         }

@@ -105,9 +105,9 @@ namespace BrasaTec.Server.Windows
             }
 
             var levels = severity.ConvertEnumToEnum<DNEnumEventLogEntryType, EventLogEntryType>();
-            var list2 = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x).ToList();
-            list2.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
-            return list2.SerializeEventLogEntiesAsXml(_logName);
+            var entries = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x).ToList();
+            entries.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
+            return entries.SerializeEventLogEntiesAsXml(_logName);
         }
 
         /// <summary>
@@ -146,9 +146,9 @@ namespace BrasaTec.Server.Windows
             }
 
             var levels = severity.ConvertEnumToEnum<DNEnumEventLogEntryType, EventLogEntryType>();
-            var list2 = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where startDateTime != DateTime.MinValue && endDateTime != DateTime.MinValue && x.TimeWritten.IsInRange(startDateTime, endDateTime) select x).ToList();
-            list2.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
-            return list2.SerializeEventLogEntiesAsXml(_logName);
+            var entries = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where startDateTime != DateTime.MinValue && endDateTime != DateTime.MinValue && x.TimeWritten.IsInRange(startDateTime, endDateTime) select x).ToList();
+            entries.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
+            return entries.SerializeEventLogEntiesAsXml(_logName);
         }
 
         /// <summary>
@@ -185,9 +185,9 @@ namespace BrasaTec.Server.Windows
             }
 
             var levels = severity.ConvertEnumToEnum<DNEnumEventLogEntryType, EventLogEntryType>();
-            var list2 = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where startDateTime != DateTime.MinValue && x.TimeWritten.IsNewerThan(startDateTime) select x).ToList();
-            list2.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
-            return list2.SerializeEventLogEntiesAsXml(_logName);
+            var entries = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where startDateTime != DateTime.MinValue && x.TimeWritten.IsNewerThan(startDateTime) select x).ToList();
+            entries.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
+            return entries.SerializeEventLogEntiesAsXml(_logName);
         }
 
         /// <summary>
@@ -229,9 +229,9 @@ namespace BrasaTec.Server.Windows
                 return list.SerializeEventLogEntiesAsXml(_logName);
             }
             var levels = severity.ConvertEnumToEnum<DNEnumEventLogEntryType, EventLogEntryType>();
-            var list2 = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where x.TimeWritten.IsNewerThan(fromDateTime) select x).ToList();
-            list2.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
-            return list2.SerializeEventLogEntiesAsXml(_logName);
+            var entries = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where x.TimeWritten.IsNewerThan(fromDateTime) select x).ToList();
+            entries.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
+            return entries.SerializeEventLogEntiesAsXml(_logName);
         }
 
         /// <summary>
@@ -267,9 +267,9 @@ namespace BrasaTec.Server.Windows
             }
 
             var levels = severity.ConvertEnumToEnum<DNEnumEventLogEntryType, EventLogEntryType>();
-            var list2 = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where endDateTime != DateTime.MinValue && x.TimeWritten.IsOlderThan(endDateTime) select x).ToList();
-            list2.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
-            return list2.SerializeEventLogEntiesAsXml(_logName);
+            var entries = (from EventLogEntry x in _log.Entries where levels.HasFlag(x.EntryType) select x into x where endDateTime != DateTime.MinValue && x.TimeWritten.IsOlderThan(endDateTime) select x).ToList();
+            entries.Sort((entry1, entry2) => entry2.TimeGenerated.CompareTo(entry1.TimeGenerated));
+            return entries.SerializeEventLogEntiesAsXml(_logName);
         }
 
         /// <summary>
