@@ -226,14 +226,14 @@ namespace BrasaTec {
 		#region exportMergedToPDFBarButtonItem
 		private void exportMergedToPDFBarButtonItem_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			var openFileDialog = new SaveFileDialog {
+			var saveFileDialog = new SaveFileDialog {
 				CheckFileExists = false,
 				Filter = "PDF Document|*.pdf",
 				RestoreDirectory = true
 			};
-			if (openFileDialog.ShowDialog() == DialogResult.OK)
+			if (saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
-				var filePath = openFileDialog.FileName;
+				var filePath = saveFileDialog.FileName;
 				using (var server = new RichEditDocumentServer())
 				{
 					try {

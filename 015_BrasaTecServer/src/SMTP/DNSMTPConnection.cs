@@ -184,9 +184,9 @@ namespace BrasaTec.Server.SMTP
                         // still returns.
                         errors = SslCertificateValidationInfo.ChainStatus.Aggregate(errors, (current, chainStatus) => current + $"Chain error: {chainStatus.Status} {chainStatus.StatusInformation}\r\n");
                     }
-                    catch (Exception value)
+                    catch (Exception ex)
                     {
-                        errors += $"{value.GetType().Name}: {value}\r\n";
+                        errors += $"{ex.GetType().Name}: {ex}\r\n";
                     }
                 }
                 text = errors;
