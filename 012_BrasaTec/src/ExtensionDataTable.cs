@@ -132,7 +132,7 @@ namespace BrasaTec
                     try
                     {
                         var value = row.Field<bool>(name);
-                        val = (bool)value;
+                        val = value;
                         return true;
                     }
                     catch { }

@@ -55,7 +55,7 @@ namespace BrasaTec.Converters
                 // Input with no comma is ignored.
                 if (!string.IsNullOrEmpty(customMargins) && customMargins.Contains(","))
                 {
-                    var arrayMargin = customMargins.Split((char)',');
+                    var arrayMargin = customMargins.Split(',');
                     // If any of the four numbers fails to parse, hasCustomMargins stays false and
                     // the margins are silently ignored. A bad unit, though, is an error.
                     if (arrayMargin.Length is 4 or 5)
@@ -147,8 +147,8 @@ namespace BrasaTec.Converters
                         // own defaults are used when no custom margins were given. They are then
                         // converted from 1/300 inch to pixels at the export resolution, with its
                         // 300 fallback, so they match the exported images.
-                        var topMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.TopMarginF, 300, (float)op.Resolution);
-                        var bottomMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.BottomMarginF, 300, (float)op.Resolution);
+                        var topMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.TopMarginF, 300, op.Resolution);
+                        var bottomMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.BottomMarginF, 300, op.Resolution);
                         var leftMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.LeftMarginF, 300, op.Resolution);
                         var rightMarginInPixels = GraphicsUnitConverter.Convert(link.PrintingSystem.PageSettings.RightMarginF, 300, op.Resolution);
 

@@ -55,8 +55,8 @@ namespace BrasaTec.Server.Barcode
 			if (m < 1) {	// no scale down! only scale up!
 				m = 1;
 			}
-			int width = (int) (Math.Floor((double) w * m));
-			int height = (int) (Math.Floor((double) h * m));
+			int width = (int) (Math.Floor(w * m));
+			int height = (int) (Math.Floor(h * m));
 			return GetBarcodeImageManualFormat(width, height, imageFormat);
 		}
 
