@@ -65,8 +65,7 @@ namespace JadeJWTLibrary {
         public JwtSecurityToken DeserializeToken(string token) {
             JwtSecurityTokenHandler handler = new JwtSecurityTokenHandler();
             try {
-                JwtSecurityToken jwt = handler.ReadJwtToken(token);
-                return jwt;
+                return handler.ReadJwtToken(token);
             }
             catch (Exception) {
                 return new JwtSecurityToken();

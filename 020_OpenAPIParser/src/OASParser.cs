@@ -588,8 +588,7 @@ namespace OpenAPIParser
         public string GetSpecAsString()
         {
             // Always written as OpenAPI 2.0 JSON, whatever version was read.
-            string jsonString = document.SerializeAsJson(OpenApiSpecVersion.OpenApi2_0);
-            return jsonString;
+            return document.SerializeAsJson(OpenApiSpecVersion.OpenApi2_0);
         }
 
 
@@ -1238,8 +1237,7 @@ namespace OpenAPIParser
                     return parameter.Schema.Type;
                 }
             }
-            var bodyType = GetTypeOfBodyParameter(pathName, opId, parameterName);
-            return bodyType;
+            return GetTypeOfBodyParameter(pathName, opId, parameterName);
         }
 
         private string GetTypeOfBodyParameter(string pathName, int opId, string parameterName)
