@@ -96,8 +96,7 @@ namespace BrasaTec
 
             if (args.GetArgString("CommandFile", out string cmdFile) && !string.IsNullOrEmpty(cmdFile))
             {
-                var logFileFromCommandFile = System.IO.Path.ChangeExtension(cmdFile, ".log");
-                return logFileFromCommandFile;
+                return System.IO.Path.ChangeExtension(cmdFile, ".log");
             }
 
             string logPath = "";

@@ -313,8 +313,7 @@ namespace BrasaTec.Converters
 
             if (string.IsNullOrEmpty(groupSeparator)) return value;
 
-            var outValue = value.Replace(groupSeparator, string.Empty);
-            return outValue;
+            return value.Replace(groupSeparator, string.Empty);
         }
     }
 }

@@ -21,9 +21,7 @@ namespace BrasaTec.Converters
         {
             // The tag is wrapped in html tags on separate lines so it stays an HTML block in the
             // Markdown.
-            var html = "<html>" + Environment.NewLine + node.OuterHtml + Environment.NewLine + "</html>";
-
-            return html;
+            return "<html>" + Environment.NewLine + node.OuterHtml + Environment.NewLine + "</html>";
         }
     }
 }
