@@ -86,8 +86,7 @@ namespace BrasaTec.Server.Barcode
                 {
 					return null;
 				}
-				byte[] buffer = stream.ToArray();
-				return buffer;
+				return stream.ToArray();
 			}
 		}
 
@@ -311,8 +310,7 @@ namespace BrasaTec.Server.Barcode
 				_barcodeWriter.Options.Width = width;
 			// The margin is forced to 0 on every render, so the image has no quiet zone.
 			_barcodeWriter.Options.Hints[EncodeHintType.MARGIN] = 0;
-			Bitmap barcodeBitmap = _barcodeWriter.Write(_contents);
-			return barcodeBitmap;
+			return _barcodeWriter.Write(_contents);
 		}
 	}
 }

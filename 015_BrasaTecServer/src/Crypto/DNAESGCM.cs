@@ -91,9 +91,7 @@ namespace BrasaTec.Server.Crypto
             //Encrypting
             var binaryKey = Convert.FromBase64String(base64Key);
             // Empty data never reaches the engine; the check above throws first.
-            var cipherData = _engine.EncryptWithKey(data, binaryKey);
-
-            return cipherData;
+            return _engine.EncryptWithKey(data, binaryKey);
         }
 		
 		public string NewKeyBase64()

@@ -17,8 +17,7 @@ namespace BrasaTec.Server.Crypto
         {
             var util = new Curve25519Util();
             // Both keys are Base64 strings; the shared secret comes back as raw bytes.
-            var sharedSecret = util.GetSharedSecret(privateKeyBase64, otherPublicKeyBase64);
-            return sharedSecret;
+            return util.GetSharedSecret(privateKeyBase64, otherPublicKeyBase64);
         }
     }
 }

@@ -22,8 +22,7 @@ namespace BrasaTec.Server.Crypto
             // secret.
             var arr = GetRandom(length);
 
-            var strBase32 = Base32Encoding.ToString(arr);
-            return strBase32;
+            return Base32Encoding.ToString(arr);
         }
 
         public string TOTPComputeValue(string secret, int totpSize, DNEnumOTPHashMode mode)
@@ -36,9 +35,7 @@ namespace BrasaTec.Server.Crypto
             // The 30-second step is fixed here and in TOTPVerify, and both must agree for a code
             // to verify.
             var totp = new Totp(arr, 30, hashMode, totpSize);
-            var totpText = totp.ComputeTotp();
-
-            return totpText;
+            return totp.ComputeTotp();
         }
 
         public bool TOTPVerify(string secret, int totpSize, DNEnumOTPHashMode mode, string totpCode
@@ -52,9 +49,7 @@ namespace BrasaTec.Server.Crypto
             // previous and future count whole 30-second steps accepted before and after the
             // current one.
             var window = new VerificationWindow(previous, future);
-            var ret = totp.VerifyTotp(totpCode, out _, window);
-
-            return ret;
+            return totp.VerifyTotp(totpCode, out _, window);
         }
 
         public string HOTPComputeValue(string secret, int hotpSize, DNEnumOTPHashMode mode, long counter)
@@ -63,9 +58,7 @@ namespace BrasaTec.Server.Crypto
             var hashMode = (OtpHashMode)System.Enum.Parse(typeof(OtpHashMode), string.Format("{0}", mode).Trim());
 
             var hotp = new Hotp(arr, hashMode, hotpSize);
-            var hotpText = hotp.ComputeHOTP(counter);
-
-            return hotpText;
+            return hotp.ComputeHOTP(counter);
         }
 
         public bool HOTPVerify(string secret, int hotpSize, DNEnumOTPHashMode mode, string hotpCode
@@ -76,9 +69,7 @@ namespace BrasaTec.Server.Crypto
 
             var hotp = new Hotp(arr, hashMode, hotpSize);
             // Only the exact counter is checked; no look-ahead window is applied.
-            var retValue = hotp.VerifyHotp(hotpCode, counter);
-
-            return retValue;
+            return hotp.VerifyHotp(hotpCode, counter);
         }
     }
 }

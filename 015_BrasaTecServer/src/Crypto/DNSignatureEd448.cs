@@ -15,29 +15,25 @@ namespace BrasaTec.Server.Crypto
 
 		public string SignBinary(string privateKey, byte[] data)
 		{
-			var sign = Ed448Util.Sign(privateKey, data);
-			return sign;
+			return Ed448Util.Sign(privateKey, data);
 		}
 
 		public string SignFile(string privateKey, string filePath)
 		{
 			// The string argument selects Ed448Util's file-path overload instead of the byte
 			// overload.
-			var sign = Ed448Util.Sign(privateKey, filePath);
-			return sign;
+			return Ed448Util.Sign(privateKey, filePath);
 		}
 
 		public bool VerifyBinary(string publicKeyBase64, byte[] data, string signature)
 		{
-			var result = Ed448Util.Verify(publicKeyBase64, data, signature);
-			return result;
+			return Ed448Util.Verify(publicKeyBase64, data, signature);
 		}
 
 		public bool VerifyFile(string publicKeyBase64, string filePath, string signature)
 		{
 			// Must use the public key paired with the private key that signed the file.
-			var result = Ed448Util.Verify(publicKeyBase64, filePath, signature);
-			return result;
+			return Ed448Util.Verify(publicKeyBase64, filePath, signature);
 		}
 	}
 }

@@ -19,8 +19,7 @@ namespace BrasaTec.Server.Crypto
 
         public static bool IsRSAKey(string key)
         {
-            var result = RSAUtil.IsRSAKey(key);
-            return result;
+            return RSAUtil.IsRSAKey(key);
         }
 
         #endregion
@@ -33,28 +32,24 @@ namespace BrasaTec.Server.Crypto
         /// </summary>
         public static string SignSHA256Binary(string privateKey, byte[] data)
         {
-            var sign = RSAUtil.SignSHA256(privateKey, data);
-            return sign;
+            return RSAUtil.SignSHA256(privateKey, data);
         }
 
         public static string SignSHA256File(string privateKey, string filePath)
         {
             // The string argument selects RSAUtil's file-path overload instead of the byte
             // overload.
-            var sign = RSAUtil.SignSHA256(privateKey, filePath);
-            return sign;
+            return RSAUtil.SignSHA256(privateKey, filePath);
         }
 
         public static string SignSHA1Binary(string privateKey, byte[] data)
         {
-            var sign = RSAUtil.SignSHA1(privateKey, data);
-            return sign;
+            return RSAUtil.SignSHA1(privateKey, data);
         }
 
         public static string SignSHA1File(string privateKey, string filePath)
         {
-            var sign = RSAUtil.SignSHA1(privateKey, filePath);
-            return sign;
+            return RSAUtil.SignSHA1(privateKey, filePath);
         }
 
         #endregion
@@ -67,26 +62,22 @@ namespace BrasaTec.Server.Crypto
         /// </summary>
         public static bool VerifySHA256Binary(string publicKey, byte[] data, string signature)
         {
-            var result = RSAUtil.VerifySHA256(publicKey, data, signature);
-            return result;
+            return RSAUtil.VerifySHA256(publicKey, data, signature);
         }
 
         public static bool VerifySHA256File(string publicKey, string filePath, string signature)
         {
-            var result = RSAUtil.VerifySHA256(publicKey, filePath, signature);
-            return result;
+            return RSAUtil.VerifySHA256(publicKey, filePath, signature);
         }
 
         public static bool VerifySHA1Binary(string publicKey, byte[] data, string signature)
         {
-            var result = RSAUtil.VerifySHA1(publicKey, data, signature);
-            return result;
+            return RSAUtil.VerifySHA1(publicKey, data, signature);
         }
 
         public static bool VerifySHA1File(string publicKey, string filePath, string signature)
         {
-            var result = RSAUtil.VerifySHA1(publicKey, filePath, signature);
-            return result;
+            return RSAUtil.VerifySHA1(publicKey, filePath, signature);
         }
 
         #endregion

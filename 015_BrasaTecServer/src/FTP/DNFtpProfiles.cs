@@ -40,15 +40,13 @@ namespace BrasaTec.Server.FTP
         public DNEnumFtpEncryptionMode GetEncryption(int index)
         {
             var source = _profiles[index].Encryption;
-            var target = source.ConvertEnumToEnum<FtpEncryptionMode, DNEnumFtpEncryptionMode>();
-            return target;
+            return source.ConvertEnumToEnum<FtpEncryptionMode, DNEnumFtpEncryptionMode>();
         }
 
         public DNEnumFtpDataConnectionType GetDataConnection(int index)
         {
             var source = _profiles[index].DataConnection;
-            var target = source.ConvertEnumToEnum<FtpDataConnectionType, DNEnumFtpDataConnectionType>();
-            return target;
+            return source.ConvertEnumToEnum<FtpDataConnectionType, DNEnumFtpDataConnectionType>();
         }
 
         public bool GetProtocolTls10(int index)

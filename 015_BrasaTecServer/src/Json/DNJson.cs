@@ -193,8 +193,7 @@ namespace BrasaTec.Server.Json
                 Newtonsoft.Json.Formatting formatting = (indent == true) ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None;
                 // When omitRootObject is true, the document element's name is left out of the JSON
                 // output.
-                var jsonString = JsonConvert.SerializeXmlNode (xmlDocument, formatting, omitRootObject);
-                return jsonString;
+                return JsonConvert.SerializeXmlNode (xmlDocument, formatting, omitRootObject);
             }
         }
 
@@ -210,8 +209,7 @@ namespace BrasaTec.Server.Json
             // deserializeRootElementName supplies one when the JSON has several top-level
             // properties.
             var xml = (XDocument) DeserializeObject (jsonData, typeof (XDocument), cc);
-            var xmlString = xml.ToString ();
-            return xmlString;
+            return xml.ToString ();
         }
 
         private static object DeserializeObject (string value, Type type, params JsonConverter[] converters)
@@ -257,8 +255,7 @@ namespace BrasaTec.Server.Json
                 // The cast assumes the BSON root is a document; a root array would fail the cast.
                 var jObject = (JObject) JToken.ReadFrom (bsonDataReader);
                 Newtonsoft.Json.Formatting formatting = (indent == true) ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None;
-                var jsonString = JsonConvert.SerializeObject (jObject, formatting);
-                return jsonString;
+                return JsonConvert.SerializeObject (jObject, formatting);
             }
         }
         #endregion

@@ -44,8 +44,7 @@ namespace BrasaTec.Server.Net
             // string means no listeners in that family.
             foreach (var e in ipEndPoints.Where(e => e.AddressFamily == networkAddressFamily))
                 sb.AppendLine(string.Format("{0}\t{1}", e.Address, e.Port));
-            var result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -79,8 +78,7 @@ namespace BrasaTec.Server.Net
         /// </summary>
         static string TcpStateString(TcpState state)
         {
-            var result = Enum.GetName(typeof(TcpState), state);
-            return result;
+            return Enum.GetName(typeof(TcpState), state);
         }
 
 
@@ -99,8 +97,7 @@ namespace BrasaTec.Server.Net
                                                      c.RemoteEndPoint.AddressFamily == networkAddressFamily))
                 sb.AppendLine(string.Format("{0}\t{1}\t{2}\t{3}\t{4}", c.LocalEndPoint.Address, c.LocalEndPoint.Port,
                     c.RemoteEndPoint.Address, c.RemoteEndPoint.Port, TcpStateString(c.State)));
-            var result = sb.ToString();
-            return result;
+            return sb.ToString();
         }
 
         /// <summary>
@@ -112,8 +109,7 @@ namespace BrasaTec.Server.Net
             var ipEndPoints = GetActiveTcpListeners(properties);
             // Matches the port on any address and either IPv4 or IPv6. A listener found here may
             // still refuse connections, and a later bind can still fail.
-            var result = ipEndPoints.Any(e => e.Port == port);
-            return result;
+            return ipEndPoints.Any(e => e.Port == port);
         }
 
         /// <summary>

@@ -61,9 +61,7 @@ namespace BrasaTec.Server.OZEDISTP
             {
             }
 
-            var resourceContents = assembly.GetManifestResourceStream(fullResourceName);
-
-            return (resourceContents);
+            return assembly.GetManifestResourceStream(fullResourceName);
         }
 
         /// <summary>
@@ -378,9 +376,7 @@ namespace BrasaTec.Server.OZEDISTP
                 if (idToken.Length > 0)
                     client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", idToken ?? "");
 
-                HttpResponseMessage response = await client.GetAsync(url);
-
-                return response;
+                return await client.GetAsync(url);
             }
         }
 
@@ -543,9 +539,7 @@ namespace BrasaTec.Server.OZEDISTP
                 if (bodyType.Length > 0)
                     content = new StringContent(body, Encoding.UTF8, bodyType); // application/json
 
-                HttpResponseMessage response = await client.PostAsync(url, content);
-
-                return response;
+                return await client.PostAsync(url, content);
             }
         }
 
@@ -681,9 +675,7 @@ namespace BrasaTec.Server.OZEDISTP
                     // The file contents are sent as UTF-8 bytes under the part name payloadFile.
                     formData.Add(bytesContent, "payloadFile", "\"" + fileName + "\"");
 
-                    HttpResponseMessage response = await client.PostAsync(url, formData);
-
-                    return response;
+                    return await client.PostAsync(url, formData);
                 }
             }
         }

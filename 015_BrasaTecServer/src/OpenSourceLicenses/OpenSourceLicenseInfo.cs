@@ -29,8 +29,7 @@ namespace BrasaTec.Server.OpenSourceLicenses
             var assembly = Assembly.GetExecutingAssembly();
 
             // Lists every manifest resource name, one per line with CRLF separators.
-            var result = string.Join("\r\n", assembly.GetManifestResourceNames().ToArray());
-            return result;
+            return string.Join("\r\n", assembly.GetManifestResourceNames().ToArray());
         }
 
         public string GetResourceContents(string resourceName)
@@ -76,8 +75,7 @@ namespace BrasaTec.Server.OpenSourceLicenses
                 // Example: suffix "Zstandard" in assembly "A" gives
                 // "A.OpenSourceLicenses.LICENSE-Zstandard.txt". A null suffix gives
                 // "LICENSE-.txt".
-                var result = projectNameSpace + ".OpenSourceLicenses.LICENSE-" + LicenseResourceNameSuffix + ".txt";
-                return result;
+                return projectNameSpace + ".OpenSourceLicenses.LICENSE-" + LicenseResourceNameSuffix + ".txt";
             }
         }
     }

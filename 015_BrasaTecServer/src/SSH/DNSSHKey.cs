@@ -229,8 +229,7 @@ namespace BrasaTec.Server.SSH
                 byte[] base64bytes = Convert.FromBase64String(privateKeyBase64);
                 UTF8Encoding encoding = new UTF8Encoding();
                 string privateKey = encoding.GetString(base64bytes);
-                bool success = LoadEncryptedPrivateKeyString(privateKey, passPhrase);
-                return success;
+                return LoadEncryptedPrivateKeyString(privateKey, passPhrase);
             }
             catch (FormatException)
             {
@@ -251,8 +250,7 @@ namespace BrasaTec.Server.SSH
                 byte[] base64bytes = Convert.FromBase64String(privateKeyBase64);
                 UTF8Encoding encoding = new UTF8Encoding();
                 string privateKey = encoding.GetString(base64bytes);
-                bool success = LoadPrivateKeyString(privateKey);
-                return success;
+                return LoadPrivateKeyString(privateKey);
             }
             catch (FormatException)
             {

@@ -152,9 +152,7 @@ namespace BrasaTec.Server.Xml
                 exceptions = exceptionDetails;
             }
 
-            var result = !hasExceptions && !hasErrors;
-
-            return result;
+            return !hasExceptions && !hasErrors;
         }
     }
 }
