@@ -44,6 +44,7 @@ namespace SelroVel.Joob
 					methodMetadata = meta.startKeyLss;
 					break;
 				case SearchStrategy.LEq:
+				case SearchStrategy.ExactOrNextLowest:
 					methodMetadata = meta.startKeyLeq;
 					break;
 				default:

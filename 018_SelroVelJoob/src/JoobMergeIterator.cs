@@ -277,7 +277,6 @@ internal class JoobMergeIterator<TKey, TValue> : JoobObject,
         // Maps the strategy to one of four server start methods. Unlisted values use startKeyGeq.
         switch (strategy) {
             case SearchStrategy.FirstGreaterOrEqual:
-            case SearchStrategy.ExactOrNextLowest:
                 metaMethod = _metaModel.startKeyGeq;
                 break;
             case SearchStrategy.FirstGreater:
@@ -287,6 +286,7 @@ internal class JoobMergeIterator<TKey, TValue> : JoobObject,
                 metaMethod = _metaModel.startKeyLss;
                 break;
             case SearchStrategy.FirstLessOrEqual:
+            case SearchStrategy.ExactOrNextLowest:
                 metaMethod = _metaModel.startKeyLeq;
                 break;
             default:

@@ -65,5 +65,20 @@ namespace SelroVel.Joob.Engine.Tests
                 Assert.Equal(new[] { "Ann", "Bob", "Cleo", "Dan", "Eve" }, first.Merge(second).Select(c => c.Name).ToArray());
             }
         }
+
+        [Fact]
+        public void ExactOrNextLowestStartsAtTheNextLowerKey()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var first = Dictionary("Ann", "Dan");
+                var second = Dictionary("Bob", "Eve");
+                var key = new CustomerByNameKey("C");
+                Assert.Equal(new[] { "Bob", "Dan", "Eve" },
+                    first.Merge(second).StartingAtKey(key, SearchStrategy.ExactOrNextLowest).Select(c => c.Name).ToArray());
+                Assert.Equal(new[] { "Ann", "Dan" },
+                    first.StartingAtKey(key, SearchStrategy.ExactOrNextLowest).Select(c => c.Name).ToArray());
+            }
+        }
     }
 }
