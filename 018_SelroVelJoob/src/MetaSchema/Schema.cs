@@ -559,13 +559,13 @@ namespace SelroVel.Joob.MetaSchema
 				}
 
 				// retry the delete
+				using (JadeParam @superclass_ = new JadeParamJadeObject(superclass, Usage.Input))
 				using (JadeParam @className_ = new JadeParamString(className, Usage.Input))
 				{
-					// The retry sends only the class name, while the first attempt also sent the
-					// superclass. If this call throws JoobClassInUseException again it is not
-					// caught here and reaches the caller, so there is at most one restart round
-					// per call.
-					SendMsg(_metaModel.deleteUserSubclassMeta, null, new[] { @className_ });
+					// The retry sends the same superclass and class name as the first attempt.
+					// If this call throws JoobClassInUseException again it is not caught here and
+					// reaches the caller, so there is at most one restart round per call.
+					SendMsg(_metaModel.deleteUserSubclassMeta, null, new[] { @superclass_, @className_ });
 				}
 			}
 		}
