@@ -716,16 +716,14 @@ namespace SelroVel.Joob
                                     int schemaId, featureNumber;
                                     var classAndPropertyNo = classNoTokens[j].Split('.');
 
-                                    // In 'C' paths the first character of both the schema and
-                                    // feature parts is skipped before parsing, while 'P' paths
-                                    // below parse the parts as they are.
-                                    if (!int.TryParse(classAndPropertyNo[0].Substring(1), out schemaId))
+                                    // The parts are plain numbers, parsed as in 'P' paths below.
+                                    if (!int.TryParse(classAndPropertyNo[0], out schemaId))
                                     {
                                         throw new JoobDynamicDictionaryIncompleteException(string.Format(Resources.Joob_DynaDictV1_Bad_format_classNumber, 
                                             _membershipClass.Name, classAndPropertyNo[0], encodedKeyDescription));
                                     }
 
-                                    if (!int.TryParse(classAndPropertyNo[1].Substring(1), out featureNumber))
+                                    if (!int.TryParse(classAndPropertyNo[1], out featureNumber))
                                     {
                                         throw new JoobDynamicDictionaryIncompleteException(string.Format(Resources.Joob_DynaDictV1_Bad_format_featureNumber, 
                                             _membershipClass.Name, classAndPropertyNo[1], encodedKeyDescription));
