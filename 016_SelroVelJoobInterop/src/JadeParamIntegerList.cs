@@ -54,10 +54,10 @@ namespace SelroVel.Joob.Interop {
       dskParam.header.format = PFormat.DSKINTEGERLIST;
       dskParam.header.usage = usage;
       NativeParamPtr = Marshal.AllocHGlobal(528);
-      // writeToNative runs before the header is written; StructureToPtr then writes the whole
-      // DskParam, which may overwrite the list just written.
-      writeToNative(list);
+      // The header must be written before writeToNative, which fills in the count and entries
+      // that follow it.
       Marshal.StructureToPtr(dskParam, NativeParamPtr, false);
+      writeToNative(list);
     }
 
     [SecuritySafeCritical]

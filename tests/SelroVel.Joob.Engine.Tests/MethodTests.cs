@@ -1,4 +1,5 @@
 using SelroVel.Joob.Client;
+using SelroVel.Joob.Interop;
 using Xunit;
 
 namespace SelroVel.Joob.Engine.Tests
@@ -15,6 +16,13 @@ namespace SelroVel.Joob.Engine.Tests
                 Assert.Equal(23, customer.Age);
                 Assert.Equal("Cy Oslo", customer.Describe());
             }
+        }
+
+        [Fact]
+        public void ListParametersKeepTheirEntries()
+        {
+            using (var integers = new JadeParamIntegerList(new[] { 3, 5, 8 }))
+                Assert.Equal(new[] { 3, 5, 8 }, integers.Value);
         }
     }
 }
