@@ -56,10 +56,10 @@ namespace SelroVel.Joob.Interop {
       dskParam.header.format = PFormat.DSKSHORTOIDLIST;
       dskParam.header.usage = usage;
       NativeParamPtr = Marshal.AllocHGlobal(528);
-      // Same order as the integer list: the list is written before the DskParam structure is
-      // copied over the buffer.
-      writeToNative(list);
+      // Same order as the integer list: the DskParam structure is copied over the buffer before
+      // the list is written.
       Marshal.StructureToPtr(dskParam, NativeParamPtr, false);
+      writeToNative(list);
     }
 
     [SecuritySafeCritical]

@@ -23,6 +23,9 @@ namespace SelroVel.Joob.Engine.Tests
         {
             using (var integers = new JadeParamIntegerList(new[] { 3, 5, 8 }))
                 Assert.Equal(new[] { 3, 5, 8 }, integers.Value);
+            var ids = new[] { new DskObjectId(2048, 1), new DskObjectId(2048, 2) };
+            using (var oids = new JadeParamShortOidList(ids))
+                Assert.Equal(ids, oids.Value);
         }
     }
 }
