@@ -136,8 +136,8 @@ namespace SelroVel.Joob.Client
         bool IPLinqEnumerator.MoveNextOid(out ObjectId oid)
         {
             // The native call is the same one MoveNext uses, but _currentPosition and _current are
-            // not touched. Any nonzero result, including the normal end, returns false without
-            // throwing.
+            // not touched. The normal end (4) returns false; other nonzero results throw, as in
+            // MoveCurrent.
             var nativeOid = new DskObjectId();
             int jomResult = 0;
             using (var sync = new JomProcessAgent.Synchronizer(_processAgent))
@@ -146,6 +146,8 @@ namespace SelroVel.Joob.Client
                                 ref _procHandle,
                                 _pIterator,
                                 out nativeOid);
+                if (jomResult != 0 && jomResult != 4)
+                    ExceptionHelper.CheckJomResult(jomResult, _processAgent);
             }
             oid = nativeOid;
             return jomResult == 0 ? true : false;
