@@ -1,4 +1,5 @@
 using SelroVel.Joob.Client;
+using SelroVel.Joob.Interop;
 using Xunit;
 
 namespace SelroVel.Joob.Engine.Tests
@@ -15,6 +16,16 @@ namespace SelroVel.Joob.Engine.Tests
                 Assert.Equal(23, customer.Age);
                 Assert.Equal("Cy Oslo", customer.Describe());
             }
+        }
+
+        [Fact]
+        public void ListParametersKeepTheirEntries()
+        {
+            using (var integers = new JadeParamIntegerList(new[] { 3, 5, 8 }))
+                Assert.Equal(new[] { 3, 5, 8 }, integers.Value);
+            var ids = new[] { new DskObjectId(2048, 1), new DskObjectId(2048, 2) };
+            using (var oids = new JadeParamShortOidList(ids))
+                Assert.Equal(ids, oids.Value);
         }
     }
 }
