@@ -282,16 +282,11 @@ namespace BrasaTec
         }
 
         /// <summary>
-        /// The hash uses only Name, and it is case-sensitive, whereas == also matches alternate
-        /// names and ignores case.
+        /// == ignores case and matches alternate names, so any two names can belong to equal
+        /// types; the hash is therefore the same for every type.
         /// </summary>
         public override int GetHashCode()
         {
-            if (!string.IsNullOrEmpty(Name))
-            {
-                return Name.GetHashCode();
-            }
-
             return 0;
         }
     }
