@@ -105,9 +105,8 @@ namespace BrasaTec.Converters
                         Worksheet sheet = docServer.Worksheets[i];
                         string sn = sheet.Name;
 
-                        // Failing to select a sheet is only logged. The save still runs with
-                        // whichever sheet was last selected, so that file may hold another sheet's
-                        // data.
+                        // Failing to select a sheet is logged and ends the run with an error, so
+                        // no file holds another sheet's data under this sheet's name.
                         try
                         {
                             docServer.Worksheets.ActiveWorksheet = sheet;
@@ -120,6 +119,7 @@ namespace BrasaTec.Converters
                         catch (Exception ex)
                         {
                             Log.Error(ex.GetExceptionDetails());
+                            return ReturnCodes.GetExitCode(ReturnCodeEnum.Error);
                         }
 
                         string cleanSheetName = SpreadsheetUtil.CleanSheetName(sn, '_');
