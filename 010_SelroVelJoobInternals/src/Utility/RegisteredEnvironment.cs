@@ -102,7 +102,7 @@ internal class RegisteredEnvironment : IDisposable
 
     public List<string> SDEAdminServiceEndpoints()
     {
-        return GetNTServiceParameterStrings(DatabaseServiceNTServiceName(), RegistryKeyNameActiveEndpoints);
+        return GetNTServiceParameterStrings(GetNTServiceName(RegistryKeyNameSdeAdminService), RegistryKeyNameActiveEndpoints);
     }
 
     public string DiscoveryServiceNTServiceName()
