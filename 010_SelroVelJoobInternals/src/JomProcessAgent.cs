@@ -2576,7 +2576,7 @@ namespace SelroVel.Joob.Internals
                 {
                     if (descriptor.DBPrimitiveType == (int)PFormat.P_CSTRING_UTF8)
                     {
-                        int bytesCount = Marshal.ReadInt32(buffer);
+                        int bytesCount = Marshal.ReadInt32(buffer, 4);
                         buffer = new IntPtr(buffer.ToInt64() + 4);
                         unpackedLength += 4;
                         buffer = new IntPtr(buffer.ToInt64() + 4);

@@ -1,6 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using SelroVel.Joob.Client;
+using SelroVel.Joob.Interop;
+using SelroVel.Joob.Internals;
 using Xunit;
 
 namespace SelroVel.Joob.Engine.Tests
@@ -63,6 +69,42 @@ namespace SelroVel.Joob.Engine.Tests
                 var first = Dictionary("Ann", "Dan");
                 var second = Dictionary("Bob", "Eve", "Cleo");
                 Assert.Equal(new[] { "Ann", "Bob", "Cleo", "Dan", "Eve" }, first.Merge(second).Select(c => c.Name).ToArray());
+            }
+        }
+
+        /// <summary>One UTF-8 string key of ten characters.</summary>
+        class Utf8Key : IJoobDictionaryKey, IKeyDescriptor
+        {
+            readonly object[] _keys;
+            internal Utf8Key(string key) { _keys = new object[] { key }; }
+            public ReadOnlyCollection<object> Keys => Array.AsReadOnly(_keys);
+            public ReadOnlyCollection<IKeyDescriptor> Descriptors => Array.AsReadOnly(new IKeyDescriptor[] { this });
+            public void AssignKey(int index, object value) => _keys[index] = value;
+            public int Length => 10;
+            public int Precision => 0;
+            public int Scale => 0;
+            public Type Type => typeof(string);
+            public byte DBPrimitiveType => (byte)PFormat.P_CSTRING_UTF8;
+        }
+
+        [Fact]
+        public void AUtf8StringKeyWithNonAsciiCharactersReadsBackWhole()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var key = new Utf8Key("Zo\u00eb \u00c5sa");
+                IntPtr buffer = Marshal.AllocHGlobal(8 + 4 * key.Length);
+                try
+                {
+                    typeof(JomProcessAgent).GetMethod("MakeKey", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { buffer, key });
+                    key.AssignKey(0, null);
+                    typeof(JomProcessAgent).GetMethod("UnpackKeys", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(context.ProcessAgent, new object[] { buffer, key });
+                    Assert.Equal("Zo\u00eb \u00c5sa", key.Keys[0]);
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(buffer);
+                }
             }
         }
     }
