@@ -2384,7 +2384,13 @@ namespace SelroVel.Joob.Internals
                         {
                             Byte[] localBuffer = new Byte[columnLength + 1];
                             p = Marshal.StringToHGlobalAnsi(str);
-                            Marshal.Copy(p, localBuffer, 0, localBuffer.Length);
+                            // The allocation ends at the string's terminator, so the copy stops
+                            // there; a shorter string leaves the rest of localBuffer zero.
+                            int ansiLength = 0;
+                            while (ansiLength < localBuffer.Length && Marshal.ReadByte(p, ansiLength++) != 0)
+                            {
+                            }
+                            Marshal.Copy(p, localBuffer, 0, ansiLength);
                             bool nullFlag = false;
                             for (var i = 0; i < localBuffer.Length; i++)
                             {
