@@ -613,7 +613,11 @@ namespace SelroVel.Joob.Internals
         {
             Type instanceType = NodeAgent.GetTypeFromClassId(oid.ClassId, type, NodeAgent);
             uint valueClassNumber = 0;
-            int rc = NativeMethods.joobGetDynaDictionaryMemberClass(ref _procHandle, ref oid, out valueClassNumber);
+            int rc;
+            using (_ = new Synchronizer(this))
+            {
+                rc = NativeMethods.joobGetDynaDictionaryMemberClass(ref _procHandle, ref oid, out valueClassNumber);
+            }
             if (rc == 0)
             {
                 Type[] typeArguments = instanceType.GetGenericArguments();

@@ -2577,6 +2577,20 @@ int joobSendMsgGetIteratorKeys(Handle *proc, Oid *oid, const char *msg, void **f
     return fail(proc, rc);
 }
 
+/* The member class of a dynamic dictionary. The stand-in has no dynamic dictionaries: a
+   member-key dictionary answers the member class that the schema names. */
+int joobGetDynaDictionaryMemberClass(Handle *proc, Oid *oid, uint32_t *classNo)
+{
+    Process *p; Object *ob; Class *c;
+    LOCK();
+    int rc = keyed(proc, oid, &p, &ob, &c);
+    Class *member = rc == 0 ? class_by_name(NULL, c->member) : NULL;
+    if (rc == 0 && member == NULL) rc = 1003;
+    if (rc == 0) *classNo = member->number;
+    UNLOCK();
+    return fail(proc, rc);
+}
+
 /* ---------------------------------------------------------------- meta-schema ---- */
 
 /* Schema, Class and Property objects for the loaded schema, made at node start: the root

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using SelroVel.Joob.Client;
 using SelroVel.Joob.Interop;
 using SelroVel.Joob.Internals;
@@ -69,6 +70,23 @@ namespace SelroVel.Joob.Engine.Tests
                 var first = Dictionary("Ann", "Dan");
                 var second = Dictionary("Bob", "Eve", "Cleo");
                 Assert.Equal(new[] { "Ann", "Bob", "Cleo", "Dan", "Eve" }, first.Merge(second).Select(c => c.Name).ToArray());
+            }
+        }
+
+        [Fact]
+        public void ReadingADictionarysMemberClassWaitsWhileAnotherThreadUsesTheAgent()
+        {
+            using (var context = new JoobContext(Sample.Connection()))
+            {
+                var agent = context.ProcessAgent;
+                var oid = (DskObjectId)Dictionary("Ann").ObjectId;
+                Task<Type> read;
+                using (new JomProcessAgent.Synchronizer(agent))
+                {
+                    read = Task.Run(() => agent.GetDynaDictionaryTypeFromObjectId(oid, typeof(JoobObject)));
+                    Assert.False(read.Wait(500));
+                }
+                Assert.Equal(typeof(CustomerByName), read.Result);
             }
         }
 
