@@ -613,7 +613,11 @@ namespace SelroVel.Joob.Internals
         {
             Type instanceType = NodeAgent.GetTypeFromClassId(oid.ClassId, type, NodeAgent);
             uint valueClassNumber = 0;
-            int rc = NativeMethods.joobGetDynaDictionaryMemberClass(ref _procHandle, ref oid, out valueClassNumber);
+            int rc;
+            using (_ = new Synchronizer(this))
+            {
+                rc = NativeMethods.joobGetDynaDictionaryMemberClass(ref _procHandle, ref oid, out valueClassNumber);
+            }
             if (rc == 0)
             {
                 Type[] typeArguments = instanceType.GetGenericArguments();
@@ -2384,7 +2388,13 @@ namespace SelroVel.Joob.Internals
                         {
                             Byte[] localBuffer = new Byte[columnLength + 1];
                             p = Marshal.StringToHGlobalAnsi(str);
-                            Marshal.Copy(p, localBuffer, 0, localBuffer.Length);
+                            // The allocation ends at the string's terminator, so the copy stops
+                            // there; a shorter string leaves the rest of localBuffer zero.
+                            int ansiLength = 0;
+                            while (ansiLength < localBuffer.Length && Marshal.ReadByte(p, ansiLength++) != 0)
+                            {
+                            }
+                            Marshal.Copy(p, localBuffer, 0, ansiLength);
                             bool nullFlag = false;
                             for (var i = 0; i < localBuffer.Length; i++)
                             {
@@ -2576,7 +2586,7 @@ namespace SelroVel.Joob.Internals
                 {
                     if (descriptor.DBPrimitiveType == (int)PFormat.P_CSTRING_UTF8)
                     {
-                        int bytesCount = Marshal.ReadInt32(buffer);
+                        int bytesCount = Marshal.ReadInt32(buffer, 4);
                         buffer = new IntPtr(buffer.ToInt64() + 4);
                         unpackedLength += 4;
                         buffer = new IntPtr(buffer.ToInt64() + 4);
