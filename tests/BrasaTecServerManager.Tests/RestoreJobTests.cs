@@ -79,5 +79,30 @@ namespace BrasaTecServerManager.Tests
                 Assert.Equal("backup control", File.ReadAllText(Path.Combine(server.DeployPath, "_control.dat")));
             }
         }
+
+        // J014.2: Select Backup in the dialog shows the newly chosen backup.
+        [Fact]
+        public void AdvancedRestore_SelectBackup_ShowsTheNewBackup()
+        {
+            using (var server = new ServerBase())
+            {
+                ServerBase.CopyDirectory(server.MakeBackup(), Path.Combine(server.BasePath, "backups", "b2"));
+                var shown = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btRestore");
+                    d.ChooseFolder(ProgramDriver.BackupPath);
+                    var restore = d.WaitFor<RestoreDatabaseForm>();
+                    d.Click(restore, "btSelectBackup");
+                    d.ChooseFolder(Path.Combine(Path.GetDirectoryName(ProgramDriver.BackupPath), "b2"));
+                    var label = ProgramDriver.Find<Label>(restore, "lblBackupPath");
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    while (!d.Ui(restore, () => label.Text).EndsWith("b2") && watch.ElapsedMilliseconds < 10000)
+                        System.Threading.Thread.Sleep(200);
+                    return d.Ui(restore, () => label.Text);
+                });
+                Assert.Equal(Path.Combine(server.BasePath, "backups", "b2"), shown);
+            }
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace BrasaTec.Forms {
     /// </summary>
     public class RestoreDatabaseForm : Form {
         private const string RestoreSectionName = "RestoreSteps";
-        private readonly StatusDatabaseRestoreForm _status;
+        private StatusDatabaseRestoreForm _status;
         private readonly string _targetRestoreIniPath;
         private IContainer components;
         private BindingSource statusDatabaseRestoreFormBindingSource;
@@ -299,6 +299,10 @@ namespace BrasaTec.Forms {
                 case BackupReturnMessageBox.OK:
                 case BackupReturnMessageBox.OK_MESSAGE_SHOWN:
                     _backup = backup;
+                    // The status object keeps the backup it was made with, so one is made for the
+                    // new backup and the bound controls are pointed at it.
+                    _status = new StatusDatabaseRestoreForm(ref _backup, ref _targetJadeSystem);
+                    statusDatabaseRestoreFormBindingSource.DataSource = _status;
                     _status.UpdateBackupDetails();
                     // The restore type and options are derived again for the new backup.
                     SetupRestoreType();
