@@ -104,5 +104,39 @@ namespace BrasaTecServerManager.Tests
                 Assert.Equal(Path.Combine(server.BasePath, "backups", "b2"), shown);
             }
         }
+
+        // J014.2: the restore takes the options the dialog shows (Standard onto this base: replace its
+        // ini files) and writes them to the base's temp/restore.ini.
+        [Fact]
+        public void AdvancedRestore_UsesTheShownOptions_AndWritesRestoreIni()
+        {
+            using (var server = new ServerBase())
+            {
+                var backup = server.MakeBackup();
+                Directory.CreateDirectory(Path.Combine(server.BasePath, "temp"));
+                File.AppendAllText(Path.Combine(backup, "ini", "jade.ini"), "\r\n[Restored]\r\nFrom=backup\r\n");
+                server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btRestore");
+                    d.ChooseFolder(ProgramDriver.BackupPath);
+                    var restore = d.WaitFor<RestoreDatabaseForm>();
+                    var tabs = ProgramDriver.Find<TabControl>(form, "tabControl");
+                    d.Ui(form, () => tabs.SelectedIndex = tabs.TabCount - 1);
+                    d.Click(restore, "btRestore");
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    while (d.Ui(form, () => tabs.SelectedTab.Text) != "General" && watch.ElapsedMilliseconds < 30000)
+                    {
+                        d.AnswerMessageBoxes();
+                        System.Threading.Thread.Sleep(200);
+                    }
+                    return 0;
+                });
+                Assert.Equal("backup", server.Ini(server.JadeIni, "Restored", "From"));
+                var restoreIni = Path.Combine(server.BasePath, "temp", "restore.ini");
+                Assert.True(File.Exists(restoreIni));
+                Assert.Equal(backup, server.Ini(restoreIni, "Config", "BackupPath"));
+            }
+        }
     }
 }

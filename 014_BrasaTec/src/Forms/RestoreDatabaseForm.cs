@@ -146,9 +146,9 @@ namespace BrasaTec.Forms {
         }
 
         /// <summary>
-        /// Writes the restore.ini keys. The values are fixed here, whatever the checkboxes show.
-        /// BackupPath and TargetPath come from the current backup and target at the time of the
-        /// call.
+        /// Writes the restore.ini keys. ClearRole and MakeDemo follow the checkboxes; the other
+        /// values are fixed here. BackupPath and TargetPath come from the current backup and
+        /// target at the time of the call.
         /// </summary>
         private void WriteConfig() {
             // hard coded requirements due to restore process
@@ -166,8 +166,8 @@ namespace BrasaTec.Forms {
             IniStatic.IniWriteValue("Config", "Recover", recover, _targetRestoreIniPath);
 
             // custom settings
-            var clearRole = false;
-            var makeDemo = false;
+            var clearRole = cbClearRole.Checked;
+            var makeDemo = cbNoScheduledTasks.Checked;
 
             IniStatic.IniWriteValue("Config", "ClearRole", clearRole, _targetRestoreIniPath);
             IniStatic.IniWriteValue("Config", "MakeDemo", makeDemo, _targetRestoreIniPath);
@@ -312,18 +312,27 @@ namespace BrasaTec.Forms {
         }
 
         private void btRestore_Click(object sender, EventArgs e) {
+            // The options are taken from the dialog here, on the UI thread: a ticked Jade.ini box
+            // overwrites the target's ini and xml files, No Scheduled Tasks makes a demo, and the
+            // two SDS Secondary types (index 2 and 3) make a secondary.
+            var options = new RestoreOptions {
+                RestoreINIJade = cbReplaceIniJade.Checked ? RestoreType.Overwrite : RestoreType.Standard,
+                MakeDemo = cbNoScheduledTasks.Checked,
+                SDSSecondary = cbRestoreType.SelectedIndex >= 2
+            };
+            WriteConfig();
             // The restore runs off the UI thread, so the dialog stays responsive during a long
             // restore.
-            var restoreThread = new Thread(WrapRestore);
+            var restoreThread = new Thread(() => WrapRestore(options));
             restoreThread.Start();
         }
 
-        private void WrapRestore() {
+        private void WrapRestore(RestoreOptions options) {
             _restoreRunning = true;
 
             // The target is passed by ref, so the restore can update _targetJadeSystem. The
             // failure message below reads its ExceptionMessage.
-            var ret = Common.DatabaseRestore.DatabaseRestore.RestoreBackupAdvanced(_backup, ref _targetJadeSystem, new RestoreOptions());
+            var ret = Common.DatabaseRestore.DatabaseRestore.RestoreBackupAdvanced(_backup, ref _targetJadeSystem, options);
 
             DebugHooks.TraceWriteLine(string.Format("RestoreBackup ret={0}", ret));
 
