@@ -138,5 +138,28 @@ namespace BrasaTecServerManager.Tests
                 Assert.Equal(backup, server.Ini(restoreIni, "Config", "BackupPath"));
             }
         }
+
+        // J014.2: going back from Demo to Standard on a live base drops the demo options again.
+        [Fact]
+        public void AdvancedRestore_DemoThenStandard_ClearsTheDemoOptions()
+        {
+            using (var server = new ServerBase())
+            {
+                server.MakeBackup();
+                var ticked = server.Run(new string[0], d =>
+                {
+                    var form = d.WaitForServerForm();
+                    d.Click(form, "btRestore");
+                    d.ChooseFolder(ProgramDriver.BackupPath);
+                    var restore = d.WaitFor<RestoreDatabaseForm>();
+                    var type = ProgramDriver.Find<ComboBox>(restore, "cbRestoreType");
+                    d.Ui(restore, () => type.SelectedIndex = 1);
+                    d.Ui(restore, () => type.SelectedIndex = 0);
+                    return d.Ui(restore, () => ProgramDriver.Find<CheckBox>(restore, "cbNoScheduledTasks").Checked
+                                               || ProgramDriver.Find<CheckBox>(restore, "cbClearRole").Checked);
+                });
+                Assert.False(ticked);
+            }
+        }
     }
 }

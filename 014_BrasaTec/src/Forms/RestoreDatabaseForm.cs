@@ -201,6 +201,8 @@ namespace BrasaTec.Forms {
                         ? CheckState.Checked : CheckState.Unchecked;
                     cbReplaceXmlJadeOdbcConfig.CheckState = _targetJadeSystem.HasJadeOdbcConfigXml
                         ? CheckState.Checked : CheckState.Unchecked;
+                    cbClearRole.Checked = false;
+                    cbNoScheduledTasks.Checked = false;
 
                     // A standard restore onto a demo target replaces none of the target's config
                     // files. It still clears the role and turns off scheduled tasks, as a demo
