@@ -45,6 +45,18 @@ namespace BrasaTecCommonTests
         }
 
         [Fact]
+        public void TlsModel_KeepsTheAppServerRpcEncryptionFlag_WhenTheThinClientSectionDiffers()
+        {
+            TestInstall.ResetIni();
+            File.AppendAllText(JadeIniPath, "\r\n[JadeAppServer]\r\nRPCEncryptionEnabled=false\r\n\r\n[JadeThinClient]\r\nRPCEncryptionEnabled=true\r\n");
+
+            var tls = new Tls(TestInstall.BasePath);
+
+            Assert.False(tls.RpcEncryptionEnabled);
+            Assert.False(IniStatic.IniReadValue("JadeAppServer", "RPCEncryptionEnabled", true, JadeIniPath));
+        }
+
+        [Fact]
         public void JadeSslModel_ReadsConnections_AndWritesSectionChoiceBack()
         {
             TestInstall.ResetIni();

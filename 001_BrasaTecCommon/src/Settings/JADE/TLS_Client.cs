@@ -24,9 +24,9 @@ namespace BrasaTec.Common.Settings.JADE
 
         public void LoadClientDetails()
         {
-            // RpcEncryptionEnabled goes through its setter, so if the thin client value differs
-            // from the server value, both sections are rewritten with it.
-            RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeThinClient, "RPCEncryptionEnabled", false, _jadeIniPath);
+            // RpcEncryptionEnabled writes the app-server section first and mirrors it to the thin
+            // client section, so it is read from the app-server section here as well.
+            RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer, "RPCEncryptionEnabled", false, _jadeIniPath);
             // An empty SSLMethod entry is filled with "<default>", so the entry always exists
             // afterwards. TlsMethod writes to the app-server section, so it is read from there.
             if (IniStatic.IniIsEmptyValue(JADEIniNames.SectionJadeThinClient, "SSLMethod", _jadeIniPath)) IniStatic.IniWriteValue(JADEIniNames.SectionJadeThinClient, "SSLMethod", "<default>", _jadeIniPath);

@@ -26,8 +26,8 @@ namespace BrasaTec.Common.Settings.JADE
         {
 
 
-            // Both the server and the client load read RpcEncryptionEnabled into the same
-            // property, so the later client load decides the final value.
+            // Both the server and the client load read RpcEncryptionEnabled from the app-server
+            // section into the same property.
             RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer, "RPCEncryptionEnabled", false, _jadeIniPath);
             SslRemoteVerify = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer, "SSLRemoteVerify", false, _jadeIniPath);
             // A blank SSLMethod entry is filled with "<default>", so the read below never sees an

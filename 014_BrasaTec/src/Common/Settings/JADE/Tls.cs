@@ -132,10 +132,9 @@ namespace BrasaTec.Common.Settings.JADE
 
         public void LoadClientDetails()
         {
-            // This reads the thin-client entry, but the setter writes the flag to both sections. A
-            // difference between the sections is therefore rewritten the next time the value
-            // changes.
-            RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeThinClient,
+            // The setter writes the app-server entry first and mirrors it to the thin-client
+            // section, so the flag is read from the app-server section here as well.
+            RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer,
                 "RPCEncryptionEnabled",
                 false,
                 _jadeIniPath);
@@ -344,8 +343,7 @@ namespace BrasaTec.Common.Settings.JADE
         private string _clientCertPemKeyFilePath = "";
         public void LoadServerDetails()
         {
-            // This loads the app-server value. LoadClientDetails, which runs after it, then
-            // overwrites the property with the thin-client value.
+            // This loads the app-server value, which LoadClientDetails reads again after it.
             RpcEncryptionEnabled = IniStatic.IniReadValue(JADEIniNames.SectionJadeAppServer,
                 "RPCEncryptionEnabled",
                 false,
