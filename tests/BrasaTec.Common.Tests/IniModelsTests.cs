@@ -57,6 +57,19 @@ namespace BrasaTecCommonTests
         }
 
         [Fact]
+        public void JournalModel_WritesTheArchiveAndRootDirectoriesToTheIni()
+        {
+            TestInstall.ResetIni();
+            var journal = new Journal(JadeIniPath, Path.Combine(TestInstall.SystemPath, "brasatec.ini"));
+
+            journal.JournalArchiveDirectory = @"d:\journals\archive";
+            journal.JournalRootDirectory = @"d:\journals";
+
+            Assert.Equal(@"d:\journals\archive", IniStatic.IniReadValue("PersistentDb", "JournalArchiveDirectory", "", JadeIniPath));
+            Assert.Equal(@"d:\journals", IniStatic.IniReadValue("PersistentDb", "JournalRootDirectory", "", JadeIniPath));
+        }
+
+        [Fact]
         public void JadeSslModel_ReadsConnections_AndWritesSectionChoiceBack()
         {
             TestInstall.ResetIni();

@@ -49,8 +49,8 @@ namespace BrasaTec.Common.Settings.JADE
             // survive the next start.
             IniStatic.IniWriteValue("PersistentDb", "JournalMinSize", "0", _jadeIniPath);
 
-            // The two directory properties do not write to disk in their setters, so these reads
-            // never persist anything by themselves.
+            // The two directory setters write to disk as well, so a missing directory key is
+            // written out as "<default>".
             JournalArchiveDirectory = IniStatic.IniReadValue("PersistentDb", "JournalArchiveDirectory", "<default>", _jadeIniPath);
             JournalCloseAction = IniStatic.IniReadValue("PersistentDb", "JournalCloseAction", "None", _jadeIniPath);
             // The setters for close action, max size and switch interval write back as they load.
@@ -73,8 +73,8 @@ namespace BrasaTec.Common.Settings.JADE
         }
 
         /// <summary>
-        /// Changes here are raised but never written to the INI file, so they last only for the
-        /// life of this object.
+        /// Changes here are raised and written to the server INI file, like the other PersistentDb
+        /// settings.
         /// </summary>
         public string JournalArchiveDirectory
         {
@@ -84,6 +84,7 @@ namespace BrasaTec.Common.Settings.JADE
                 if (!CheckPropertyChanged("JournalArchiveDirectory", ref _archiveDirectory, ref value)) return;
 
                 RaiseEventPropertyChanged("JournalArchiveDirectory");
+                IniStatic.IniWriteValue("PersistentDb", "JournalArchiveDirectory", _archiveDirectory, _jadeIniPath);
             }
         }
 
@@ -119,6 +120,7 @@ namespace BrasaTec.Common.Settings.JADE
                 if (!CheckPropertyChanged("JournalRootDirectory", ref _rootDirectory, ref value)) return;
 
                 RaiseEventPropertyChanged("JournalRootDirectory");
+                IniStatic.IniWriteValue("PersistentDb", "JournalRootDirectory", _rootDirectory, _jadeIniPath);
             }
         }
 

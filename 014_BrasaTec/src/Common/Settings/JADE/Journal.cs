@@ -44,8 +44,8 @@ namespace BrasaTec.Common.Settings.JADE
       IniStatic.IniWriteValue("PersistentDb", "JournalSyncStats", "true", _jadeIniPath);
       IniStatic.IniWriteValue("PersistentDb", "JournalMinSize", "0", _jadeIniPath);
 
-      // Assigning through setters writes close action, max size and switch interval back to the
-      // file right away, while the two directories are only held in memory.
+      // Assigning through setters writes every value, the two directories included, back to the
+      // file right away.
       JournalArchiveDirectory = IniStatic.IniReadValue("PersistentDb", "JournalArchiveDirectory", "<default>", _jadeIniPath);
       JournalCloseAction = IniStatic.IniReadValue("PersistentDb", "JournalCloseAction", "None", _jadeIniPath);
       JournalMaxSize = IniStatic.IniReadValue("PersistentDb", "JournalMaxSize", "4M", _jadeIniPath);
@@ -73,6 +73,7 @@ namespace BrasaTec.Common.Settings.JADE
       {
         if (!CheckPropertyChanged("JournalArchiveDirectory", ref _archiveDirectory, ref value)) return;
         RaiseEventPropertyChanged();
+        IniStatic.IniWriteValue("PersistentDb", "JournalArchiveDirectory", _archiveDirectory, _jadeIniPath);
       }
     }
 
@@ -110,6 +111,7 @@ namespace BrasaTec.Common.Settings.JADE
       {
         if (!CheckPropertyChanged("JournalRootDirectory", ref _rootDirectory, ref value)) return;
         RaiseEventPropertyChanged();
+        IniStatic.IniWriteValue("PersistentDb", "JournalRootDirectory", _rootDirectory, _jadeIniPath);
       }
     }
 
