@@ -85,6 +85,21 @@ namespace BrasaTecCommonTests
             Assert.True(CertificateUtil.PemHasPrivateKey(path));
         }
 
+        [Fact]
+        public void CertificateBuilder_WithNoSerialSet_GivesEachCertificateItsOwnSerial()
+        {
+            AsymmetricKeyParameter caPublic, caPrivate, publicKey, privateKey;
+            BcCertificate caCert, first, second;
+            var ca = new CertificateBuilder { KeyStrength = 2048 }.CreateCACertificate("CN=Test CA", out caPublic, out caPrivate, out caCert);
+            var builder = new CertificateBuilder { KeyStrength = 2048, Issuer = ca, IssuerPublicKey = caPublic, IssuerPrivateKey = caPrivate };
+
+            builder.CreateCertificate("CN=one", out publicKey, out privateKey, out first);
+            builder.CreateCertificate("CN=two", out publicKey, out privateKey, out second);
+
+            Assert.NotEqual(first.SerialNumber, second.SerialNumber);
+            Assert.NotEqual(caCert.SerialNumber, first.SerialNumber);
+        }
+
         static CertificateBuilder NewBuilder(System.Security.Cryptography.X509Certificates.X509Certificate2 ca,
             AsymmetricKeyParameter caPublic, AsymmetricKeyParameter caPrivate, KeyPurposeID usage, string dnsName)
         {

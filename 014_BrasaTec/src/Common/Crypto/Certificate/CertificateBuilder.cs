@@ -9,6 +9,7 @@ using Org.BouncyCastle.Crypto.Prng;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
+using Org.BouncyCastle.Utilities;
 using Org.BouncyCastle.X509;
 using Org.BouncyCastle.X509.Extension;
 using System;
@@ -33,10 +34,10 @@ namespace BrasaTec.Common.Crypto.Certificate
         public DateTime NotBefore = DateTime.UtcNow.Date.AddDays(-1);
         public DateTime NotAfter = DateTime.UtcNow.Date.AddYears(30);
         /// <summary>
-        /// Serial number zero is used unless the caller sets one; issuing several certificates
-        /// without changing it gives them all the same serial.
+        /// Left null, each Create call takes a new random serial number; a serial set here is
+        /// used as given.
         /// </summary>
-        public BigInteger SerialNumber = new BigInteger("0");
+        public BigInteger SerialNumber;
         /// <summary>
         /// RSA modulus size in bits; 4096 makes key generation noticeably slow, and it runs once
         /// per Create call.
@@ -89,7 +90,7 @@ namespace BrasaTec.Common.Crypto.Certificate
             X509V3CertificateGenerator CertificateGenerator = new X509V3CertificateGenerator();
 
             // Serial Number
-            CertificateGenerator.SetSerialNumber(SerialNumber);
+            CertificateGenerator.SetSerialNumber(SerialNumber ?? BigIntegers.CreateRandomInRange(BigInteger.One, BigInteger.One.ShiftLeft(127), Random));
 
             // Subject Name
             var subjectDN = new X509Name(subjectName);
@@ -189,7 +190,7 @@ namespace BrasaTec.Common.Crypto.Certificate
             X509V3CertificateGenerator CertificateGenerator = new X509V3CertificateGenerator();
 
             // Serial Number
-            CertificateGenerator.SetSerialNumber(SerialNumber);            
+            CertificateGenerator.SetSerialNumber(SerialNumber ?? BigIntegers.CreateRandomInRange(BigInteger.One, BigInteger.One.ShiftLeft(127), Random));            
        
             // Not Before
             CertificateGenerator.SetNotBefore(NotBefore);
