@@ -5,13 +5,16 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Threading.Tasks;
+using BrasaTec.Common.Crypto;
 using BrasaTec.Common.Crypto.Certificate;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Math;
 using Org.BouncyCastle.OpenSsl;
 using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
 using Xunit;
 using BcCertificate = Org.BouncyCastle.X509.X509Certificate;
 
@@ -98,6 +101,26 @@ namespace BrasaTecCommonTests
 
             Assert.NotEqual(first.SerialNumber, second.SerialNumber);
             Assert.NotEqual(caCert.SerialNumber, first.SerialNumber);
+        }
+
+        [Fact]
+        public void CertificateDetails_GetStrength_DoesNotThrowForAnEllipticCurveKey()
+        {
+            var keys = new ECKeyPairGenerator();
+            keys.Init(new KeyGenerationParameters(new SecureRandom(), 256));
+            var pair = keys.GenerateKeyPair();
+            var generator = new X509V3CertificateGenerator();
+            generator.SetSerialNumber(BigInteger.One);
+            generator.SetSubjectDN(new X509Name("CN=ec"));
+            generator.SetIssuerDN(new X509Name("CN=ec"));
+            generator.SetNotBefore(System.DateTime.UtcNow.AddDays(-1));
+            generator.SetNotAfter(System.DateTime.UtcNow.AddDays(1));
+            generator.SetPublicKey(pair.Public);
+            var cert = generator.Generate(new Asn1SignatureFactory("SHA256WITHECDSA", pair.Private));
+            var details = new CertificateDetails();
+
+            Assert.True(details.LoadCertificate(new System.Security.Cryptography.X509Certificates.X509Certificate2(cert.GetEncoded())));
+            Assert.Equal("", details.GetStrength);
         }
 
         static CertificateBuilder NewBuilder(System.Security.Cryptography.X509Certificates.X509Certificate2 ca,

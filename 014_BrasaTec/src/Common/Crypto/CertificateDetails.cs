@@ -368,10 +368,17 @@ namespace BrasaTec.Common.Crypto
                 if (_myCert == null) return string.Empty;
 
                 var encKey = _myCert.PublicKey;
-                // Unlike GetDetails, nothing here catches an exception if the key type cannot be
-                // built.
-                var key = encKey.Key;
-                return string.Format("{0} Bits", key.KeySize);
+                // As in GetDetails, a key type the provider cannot build (such as ECC) gives no
+                // length.
+                try
+                {
+                    var key = encKey.Key;
+                    return string.Format("{0} Bits", key.KeySize);
+                }
+                catch (NotSupportedException)
+                {
+                    return string.Empty;
+                }
             }
         }
 
