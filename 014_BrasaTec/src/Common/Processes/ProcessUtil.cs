@@ -74,11 +74,9 @@ namespace BrasaTec.Common.Processes
             var mos = new ManagementObjectSearcher(string.Format("Select * From Win32_Process Where ParentProcessID={0}", process.Id));
             foreach (ManagementObject mo in mos.Get())
             {
+               // The query already selects the children by their parent id.
                var p = Process.GetProcessById(Convert.ToInt32(mo["ProcessID"]));
-               // StartInfo is only filled in for processes this instance started, so this filter
-               // may drop children it did not start.
-               if (p.StartInfo.FileName.Length > 0)
-                  children.Add(p);
+               children.Add(p);
             }
          }
          catch
