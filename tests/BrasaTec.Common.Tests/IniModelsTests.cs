@@ -45,6 +45,31 @@ namespace BrasaTecCommonTests
         }
 
         [Fact]
+        public void TlsModel_KeepsTheAppServerRpcEncryptionFlag_WhenTheThinClientSectionDiffers()
+        {
+            TestInstall.ResetIni();
+            File.AppendAllText(JadeIniPath, "\r\n[JadeAppServer]\r\nRPCEncryptionEnabled=false\r\n\r\n[JadeThinClient]\r\nRPCEncryptionEnabled=true\r\n");
+
+            var tls = new Tls(TestInstall.BasePath);
+
+            Assert.False(tls.RpcEncryptionEnabled);
+            Assert.False(IniStatic.IniReadValue("JadeAppServer", "RPCEncryptionEnabled", true, JadeIniPath));
+        }
+
+        [Fact]
+        public void JournalModel_WritesTheArchiveAndRootDirectoriesToTheIni()
+        {
+            TestInstall.ResetIni();
+            var journal = new Journal(JadeIniPath, Path.Combine(TestInstall.SystemPath, "brasatec.ini"));
+
+            journal.JournalArchiveDirectory = @"d:\journals\archive";
+            journal.JournalRootDirectory = @"d:\journals";
+
+            Assert.Equal(@"d:\journals\archive", IniStatic.IniReadValue("PersistentDb", "JournalArchiveDirectory", "", JadeIniPath));
+            Assert.Equal(@"d:\journals", IniStatic.IniReadValue("PersistentDb", "JournalRootDirectory", "", JadeIniPath));
+        }
+
+        [Fact]
         public void JadeSslModel_ReadsConnections_AndWritesSectionChoiceBack()
         {
             TestInstall.ResetIni();
