@@ -58,23 +58,7 @@ namespace BrasaTecServerManager.Tests
             using (var server = new ServerBase())
             {
                 server.MakeBackup();
-                var tab = server.Run(new string[0], d =>
-                {
-                    var form = d.WaitForServerForm();
-                    d.Click(form, "btRestore");
-                    d.ChooseFolder(ProgramDriver.BackupPath);
-                    var restore = d.WaitFor<RestoreDatabaseForm>();
-                    var tabs = ProgramDriver.Find<TabControl>(form, "tabControl");
-                    d.Ui(form, () => tabs.SelectedIndex = tabs.TabCount - 1);
-                    d.Click(restore, "btRestore");
-                    var watch = System.Diagnostics.Stopwatch.StartNew();
-                    while (d.Ui(form, () => tabs.SelectedTab.Text) != "General" && watch.ElapsedMilliseconds < 30000)
-                    {
-                        d.AnswerMessageBoxes();
-                        System.Threading.Thread.Sleep(200);
-                    }
-                    return d.Ui(form, () => tabs.SelectedTab.Text);
-                });
+                var tab = server.Run(new string[0], RestoreFromTheLastTab);
                 Assert.Equal("General", tab);
                 Assert.Equal("backup control", File.ReadAllText(Path.Combine(server.DeployPath, "_control.dat")));
             }
@@ -115,23 +99,7 @@ namespace BrasaTecServerManager.Tests
                 var backup = server.MakeBackup();
                 Directory.CreateDirectory(Path.Combine(server.BasePath, "temp"));
                 File.AppendAllText(Path.Combine(backup, "ini", "jade.ini"), "\r\n[Restored]\r\nFrom=backup\r\n");
-                server.Run(new string[0], d =>
-                {
-                    var form = d.WaitForServerForm();
-                    d.Click(form, "btRestore");
-                    d.ChooseFolder(ProgramDriver.BackupPath);
-                    var restore = d.WaitFor<RestoreDatabaseForm>();
-                    var tabs = ProgramDriver.Find<TabControl>(form, "tabControl");
-                    d.Ui(form, () => tabs.SelectedIndex = tabs.TabCount - 1);
-                    d.Click(restore, "btRestore");
-                    var watch = System.Diagnostics.Stopwatch.StartNew();
-                    while (d.Ui(form, () => tabs.SelectedTab.Text) != "General" && watch.ElapsedMilliseconds < 30000)
-                    {
-                        d.AnswerMessageBoxes();
-                        System.Threading.Thread.Sleep(200);
-                    }
-                    return 0;
-                });
+                server.Run(new string[0], RestoreFromTheLastTab);
                 Assert.Equal("backup", server.Ini(server.JadeIni, "Restored", "From"));
                 var restoreIni = Path.Combine(server.BasePath, "temp", "restore.ini");
                 Assert.True(File.Exists(restoreIni));
@@ -160,6 +128,26 @@ namespace BrasaTecServerManager.Tests
                 });
                 Assert.False(ticked);
             }
+        }
+
+        // Opens the restore dialog on the sample backup from the window's last tab, restores, and waits
+        // until the window is back on a tab; answers that tab's text.
+        static string RestoreFromTheLastTab(ProgramDriver d)
+        {
+            var form = d.WaitForServerForm();
+            d.Click(form, "btRestore");
+            d.ChooseFolder(ProgramDriver.BackupPath);
+            var restore = d.WaitFor<RestoreDatabaseForm>();
+            var tabs = ProgramDriver.Find<TabControl>(form, "tabControl");
+            d.Ui(form, () => tabs.SelectedIndex = tabs.TabCount - 1);
+            d.Click(restore, "btRestore");
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (d.Ui(form, () => tabs.SelectedTab.Text) != "General" && watch.ElapsedMilliseconds < 30000)
+            {
+                d.AnswerMessageBoxes();
+                System.Threading.Thread.Sleep(200);
+            }
+            return d.Ui(form, () => tabs.SelectedTab.Text);
         }
     }
 }
